@@ -1,0 +1,8 @@
+namespace EVRARO.ST.Semantic.Extensions
+{
+    internal enum NonErroneousNodesOptions
+    {
+        Direct,
+        IncludeChildren
+    }
+}

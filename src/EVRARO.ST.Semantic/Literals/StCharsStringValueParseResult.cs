@@ -1,0 +1,10 @@
+namespace EVRARO.ST.Semantic.Literals
+{
+    internal enum StCharsStringValueParseResult
+    {
+        Ok,
+        IllegalControlSequence,
+        UnexpectedEndOfControlSequence,
+        CharacterOutOfBounds
+    }
+}

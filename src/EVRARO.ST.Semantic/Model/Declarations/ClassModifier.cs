@@ -1,0 +1,12 @@
+namespace EVRARO.ST.Semantic.Model.Declarations
+{
+    using JetBrains.Annotations;
+
+    [PublicAPI]
+    public enum ClassModifier
+    {
+        None,
+        Final,
+        Abstract
+    }
+}

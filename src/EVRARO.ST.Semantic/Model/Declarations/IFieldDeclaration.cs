@@ -1,0 +1,10 @@
+namespace EVRARO.ST.Semantic.Model.Declarations
+{
+    using JetBrains.Annotations;
+
+    [PublicAPI]
+    public interface IFieldDeclaration : IStorageDeclaration
+    {
+        AccessModifier AccessModifier { get; }
+    }
+}

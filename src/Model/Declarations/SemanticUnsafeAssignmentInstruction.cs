@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using EVRARO.ST.Semantic.Model.Expressions;
+using EVRARO.ST.Semantic.Tree;
+using AX.Text;
+using JetBrains.Annotations;
+
+namespace EVRARO.ST.Semantic.Model
+{
+    internal class SemanticUnsafeAssignmentInstruction : SemanticNode, ISemanticUnsafeAssignmentInstruction
+    {
+        public SemanticUnsafeAssignmentInstruction([NotNull] ISemanticExpression storageLocation, [NotNull] ISemanticExpression expression, [NotNull] Location location) : base(location)
+        {
+            StorageLocation = storageLocation;
+            Expression = expression;
+        }
+
+        public ISemanticExpression StorageLocation { get; set; }
+
+        public ISemanticExpression Expression { get; set; }
+
+        public override IEnumerable<ISemanticNode> ChildNodes
+        {
+            get
+            {
+                yield return StorageLocation;
+                yield return Expression;
+            }
+        }
+
+        public override void Accept<T>(ISemanticNodeVisitor<T> visitor, T data)
+            => visitor.Visit(this, data);
+    }
+}

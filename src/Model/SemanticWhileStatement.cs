@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using EVRARO.ST.Semantic.Arithmetic;
+using EVRARO.ST.Semantic.Tree;
+using AX.Text;
+using JetBrains.Annotations;
+
+namespace EVRARO.ST.Semantic.Model
+{
+    internal class SemanticWhileStatement : SemanticNode, ISemanticWhileStatement
+    {
+        public SemanticWhileStatement(
+            [NotNull] ISemanticExpression condition,
+            [NotNull] ISemanticInstructionList instructions,
+            [NotNull] Location location)
+            : base(location)
+        {
+            Condition = condition;
+            Instructions = instructions;
+        }
+
+        [NotNull]
+        public ISemanticExpression Condition { get; set; }
+
+        [NotNull]
+        public ISemanticInstructionList Instructions { get; }
+
+        public override IEnumerable<ISemanticNode> ChildNodes
+        {
+            get
+            {
+                yield return Condition;
+                yield return Instructions;
+            }
+        }
+
+        public override void Accept<T>(ISemanticNodeVisitor<T> visitor, T data) => visitor.Visit(this, data);
+    }
+}

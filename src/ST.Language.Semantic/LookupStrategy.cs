@@ -1,0 +1,10 @@
+namespace EVRARO.ST.Semantic
+{
+    public enum LookupStrategy
+    {
+        Local,
+        LocalAscending,
+        Parent,
+        ParentAscending,
+    }
+}

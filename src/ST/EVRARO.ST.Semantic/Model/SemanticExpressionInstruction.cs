@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using EVRARO.ST.Semantic.Tree;
+using AX.Text;
+using JetBrains.Annotations;
+
+namespace EVRARO.ST.Semantic.Model
+{
+    internal class SemanticExpressionInstruction : SemanticNode, ISemanticExpressionInstruction
+    {
+        public SemanticExpressionInstruction([NotNull] ISemanticExpression expression, [NotNull] Location location)
+            : base(location)
+        {
+            Expression = expression ?? throw new ArgumentNullException(nameof(expression));
+        }
+
+        public ISemanticExpression Expression { get; set; }
+
+        public override IEnumerable<ISemanticNode> ChildNodes
+        {
+            get
+            {
+                yield return Expression;
+            }
+        }
+
+        public override void Accept<T>(ISemanticNodeVisitor<T> visitor, T data)
+        {
+            visitor.Visit(this, data);
+        }
+    }
+}
