@@ -1,4 +1,4 @@
-using EVRARO.Text;
+using AX.Text;
 using JetBrains.Annotations;
 
 namespace EVRARO.ST.Semantic

@@ -1,7 +1,7 @@
 namespace EVRARO.ST.Semantic
 {
-    using EVRARO.Text;
-    using EVRARO.Text.Diagnostics;
+    using AX.Text;
+    using AX.Text.Diagnostics;
 
     using JetBrains.Annotations;
 

@@ -182,7 +182,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
             ConstantExpressionsChecker.CheckConstantExpression(DiagnosticTarget, expression);
 
-            if (stringType.Kind != DeclarationKind.None && expression.Type is IStringTypeDeclaration valueType)
+            if (stringType.Kind != DeclarationKind.Undefined && expression.Type is IStringTypeDeclaration valueType)
             {
                 if (valueType.Capacity > stringType.MaxTypeCapacity)
                     return;

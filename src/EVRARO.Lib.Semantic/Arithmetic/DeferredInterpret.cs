@@ -1,4 +1,3 @@
-using EVRARO.ST.Semantic.Model.Storage.Intrinsic;
 
 namespace EVRARO.ST.Semantic.Arithmetic
 {

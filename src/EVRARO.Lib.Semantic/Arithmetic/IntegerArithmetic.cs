@@ -1,5 +1,4 @@
 using System;
-using ST = EVRARO.ST.Semantic.Model.Storage.Intrinsic;
 
 namespace EVRARO.ST.Semantic.Arithmetic {
 

@@ -2,9 +2,9 @@ namespace EVRARO.ST.Semantic.Analyzer
 {
     using System;
 
-    using EVRARO.Text;
-    using EVRARO.Text.Analyzer;
-    using EVRARO.Text.Diagnostics;
+    using AX.Text;
+    using AX.Text.Analyzer;
+    using AX.Text.Diagnostics;
 
     using JetBrains.Annotations;
 

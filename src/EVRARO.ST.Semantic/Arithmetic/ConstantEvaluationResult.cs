@@ -31,14 +31,14 @@ namespace EVRARO.ST.Semantic.Arithmetic
             ExpressionEvalResultType resultType, ExpressionEvalResultsFlags flags, ExpressionEvalError error,
             params ConstantEvaluationResult[] prevResults)
             : this(dataBytes, resultType, prevResults.Aggregate(flags,
-                (x, z) => x | z.Flags), error, null)
+                (x, z) => x | z.Flags), error, (ISemanticExpression)null)
         { }
 
         public ConstantEvaluationResult(long signedValue, bool overflow,
             params ConstantEvaluationResult[] prevResults)
             : this(BitConverter.GetBytes(signedValue),
                   ExpressionEvalResultType.SignedInteger, overflow ?
-                  ExpressionEvalResultsFlags.Overflow : ExpressionEvalResultsFlags.None,
+                  ExpressionEvalResultsFlags.IntegerOverflow : ExpressionEvalResultsFlags.None,
                   ExpressionEvalError.None, prevResults)
         { }
 
@@ -58,7 +58,7 @@ namespace EVRARO.ST.Semantic.Arithmetic
             params ConstantEvaluationResult[] prevResults)
             : this(BitConverter.GetBytes(unsignedValue),
                   ExpressionEvalResultType.UnsignedInteger, overflow ?
-                  ExpressionEvalResultsFlags.Overflow : ExpressionEvalResultsFlags.None,
+                  ExpressionEvalResultsFlags.IntegerOverflow : ExpressionEvalResultsFlags.None,
                   ExpressionEvalError.None, prevResults)
         { }
 

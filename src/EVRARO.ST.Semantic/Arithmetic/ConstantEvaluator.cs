@@ -5,8 +5,7 @@ using EVRARO.ST.Semantic.Model.Declarations;
 using EVRARO.ST.Semantic.Model.Expressions;
 using EVRARO.ST.Semantic.Model.Init;
 using EVRARO.ST.Semantic.Tree;
-using EVRARO.Text;
-using EVRARO.Utils;
+using AX.Text;
 using JetBrains.Annotations;
 
 namespace EVRARO.ST.Semantic.Arithmetic

@@ -1,7 +1,5 @@
 using System;
-using EVRARO.ST.Semantic.Arithmetic.Resources;
 using EVRARO.ST.Semantic.Model;
-using ST = EVRARO.ST.Semantic.Model.Storage.Intrinsic;
 
 namespace EVRARO.ST.Semantic.Arithmetic
 {

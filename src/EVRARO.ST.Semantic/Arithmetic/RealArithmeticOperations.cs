@@ -1,9 +1,6 @@
 using System;
-using EVRARO.ST.Semantic.Arithmetic.Resources;
 using EVRARO.ST.Semantic.Model;
 using EVRARO.ST.Semantic.Model.Expressions;
-using EVRARO.ST.Semantic.Model.Storage.Intrinsic;
-using EVRARO.Utils;
 using FlagsEnum = EVRARO.ST.Semantic.Model.Expressions.ExpressionEvalResultsFlags;
 
 namespace EVRARO.ST.Semantic.Arithmetic

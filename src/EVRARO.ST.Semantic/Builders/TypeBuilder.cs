@@ -57,7 +57,7 @@ namespace EVRARO.ST.Semantic.Builders
     {
       var typeName     = structDeclarationSyntax.Name.Text;
       var typeSymbol   = new Symbol(typeName, structDeclarationSyntax.Name.Location);
-      var localScope   = this.ScopeTable.GetOrCreateScope(typeName, surroundingNamespace.LocalScope, isCaseInsensitive: false);
+      var localScope   = this.ScopeTable.GetOrCreateScope(typeName, surroundingNamespace.LocalScope, isInternal: false);
 
       var typeDeclaration = new StructuredTypeDeclaration(localScope, typeSymbol, structDeclarationSyntax.Location, null, null, null, pragmas?.ToArray());
       typeSymbol.Declaration = typeDeclaration;
@@ -156,7 +156,7 @@ namespace EVRARO.ST.Semantic.Builders
       if (!enumTypeDeclarationSyntax.ExpressionInitializer.IsNullOrHasError())
         initializer = this.InitializerBuilder.Build(enumTypeDeclarationSyntax.ExpressionInitializer, parentScope);
 
-      var localScope      = this.ScopeTable.GetOrCreateScope(typeName, parentScope, isCaseInsensitive: false);
+      var localScope      = this.ScopeTable.GetOrCreateScope(typeName, parentScope, isInternal: false);
       var typeDeclaration = new EnumTypeDeclaration(localScope, typeSymbol, enumTypeDeclarationSyntax.Location, initializer, pragmas?.ToArray());
 
       typeDeclaration.AccessModifier = accessModifier;
@@ -202,7 +202,7 @@ namespace EVRARO.ST.Semantic.Builders
       if (!namedValueTypeDeclarationSyntax.ExpressionInitializer.IsNullOrHasError())
         initializer = this.InitializerBuilder.Build(namedValueTypeDeclarationSyntax.ExpressionInitializer, parentScope);
 
-      var localScope      = this.ScopeTable.GetOrCreateScope(typeName, parentScope, isCaseInsensitive: false);
+      var localScope      = this.ScopeTable.GetOrCreateScope(typeName, parentScope, isInternal: false);
       var typeDeclaration = new NamedValueTypeDeclaration(localScope, typeSymbol, namedValueTypeDeclarationSyntax.Location, valueTypeAccess, initializer, pragmas?.ToArray());
 
       typeDeclaration.AccessModifier = accessModifier;
@@ -212,7 +212,7 @@ namespace EVRARO.ST.Semantic.Builders
       var firstValue = typeDeclaration.Values.FirstOrDefault();
       if (typeDeclaration.Initializer == null && firstValue != null)
       {
-        var identifierAccess = new SemanticIdentifierAccess(firstValue.Symbol, firstValue.Location, isDeclaration: false);
+        var identifierAccess = new SemanticIdentifierAccess(firstValue.Symbol, firstValue.Location, isThis: false);
         typeDeclaration.Initializer = new SemanticInitializerExpression(identifierAccess, firstValue.Location);
       }
 

@@ -1,4 +1,5 @@
 using EVRARO.ST.Semantic.Checks.Code;
+using EVRARO.ST.Semantic.Checks.Code.Literals;
 using EVRARO.ST.Semantic.Checks.Config;
 using EVRARO.ST.Semantic.Model.Declarations;
 using EVRARO.ST.Semantic.Tree;

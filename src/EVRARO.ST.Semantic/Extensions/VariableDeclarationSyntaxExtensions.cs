@@ -216,7 +216,7 @@ namespace EVRARO.ST.Semantic.Extensions
             return Section.Undefined;
         }
 
-        public static StorageModifier GetStorageModifier([NotNull] IVarDeclarationSectionSyntax section)
+        public static StorageModifier GetStorageModifier([NotNull] this IVarDeclarationSectionSyntax section)
         {
             if (section?.SectionModifier != null)
             {

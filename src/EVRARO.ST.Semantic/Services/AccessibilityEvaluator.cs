@@ -50,7 +50,7 @@ namespace EVRARO.ST.Semantic.Services
 
             if (accessedNamespace.Equals(localNamespace) || accessedNamespace.IsAbove(localNamespace))
             {
-                return symbolVisibility == AccessModifier.Default ||
+                return symbolVisibility == AccessModifier.Public ||
                        symbolVisibility == AccessModifier.Internal;
             }
 

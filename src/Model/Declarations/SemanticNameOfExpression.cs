@@ -66,7 +66,7 @@ namespace EVRARO.ST.Semantic.Model
         {
             var isConstant = IsConstant;
             expressionEvalResult = new ConstantEvaluationResult(Operand,
-                isConstant ? ExpressionEvalError.None : ExpressionEvalError.NonConstantValue);
+                isConstant ? ExpressionEvalError.None : ExpressionEvalError.NotConstant);
             return isConstant;
         }
 

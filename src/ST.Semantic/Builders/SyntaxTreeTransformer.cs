@@ -152,7 +152,7 @@ namespace EVRARO.ST.Semantic.Builders
                 foreach (var id in namespaceDeclarationSyntax.Name.Identifiers)
                 {
                     var parentScope = payload.CurrentNamespace;
-                    var @namespaceScope = this.ScopeTable.GetOrCreateScope(id.Text, parentScope, isUserVisible: false);
+                    var @namespaceScope = this.ScopeTable.GetOrCreateScope(id.Text, parentScope, isInternal: false);
                     var symbol = new Symbol(id.Text, id.Location);
                     var currentNamespace = new NamespaceDeclaration(namespaceScope, symbol,
                         namespaceDeclarationSyntax.Location);

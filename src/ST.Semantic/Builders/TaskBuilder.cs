@@ -52,7 +52,7 @@ namespace EVRARO.ST.Semantic.Builders
                 .NonErroneousNodes()
                 .DeclareVariablesInSections(
                     taskDeclaration, this.InitializerBuilder, this.ExpressionBuilder,
-                    permitConstAlways: false);
+                    varIsTemp: false);
             taskDeclaration.Variables = variableDeclarations.ToArray();
 
             var usingDirectives =

@@ -100,7 +100,7 @@ namespace EVRARO.ST.Semantic.Builders
                 new SemanticParameterAssignment(
                     parameterAssignmentSyntax.ColonEqualsToken != null
                         ? AssignOperator.Assign
-                        : AssignOperator.RightToLeftAssign,
+                        : AssignOperator.Arrow,
                     symbol,
                     rhs,
                     parameterAssignmentSyntax.Location

@@ -2,7 +2,6 @@ using System;
 using EVRARO.ST.Semantic.Model;
 using EVRARO.ST.Semantic.Model.Declarations.Types;
 using EVRARO.ST.Semantic.Model.Declarations.Types.Limits;
-using EVRARO.ST.Semantic.Model.Values;
 using JetBrains.Annotations;
 using EVRARO.ST.Semantic.Model.Declarations;
 

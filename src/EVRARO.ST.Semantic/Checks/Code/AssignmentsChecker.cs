@@ -90,7 +90,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
             var parameter = paramAssignment.ParameterExpression;
             var section = paramAssignment.Parameter.Declaration is IVariableDeclaration variable
                               ? variable.Section
-                              : Section.None;
+                              : Section.Undefined;
 
             if (!CheckAssignmentOperator(section, paramAssignment))
             {

@@ -7,7 +7,7 @@ using EVRARO.ST.Semantic.Model.Declarations;
 using EVRARO.ST.Semantic.Model.Expressions;
 using EVRARO.ST.Semantic.Tree;
 using JetBrains.Annotations;
-using EVRARO.Text.Diagnostics;
+using AX.Text.Diagnostics;
 
 namespace EVRARO.ST.Semantic.Checks.Code
 {

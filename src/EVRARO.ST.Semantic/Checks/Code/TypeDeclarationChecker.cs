@@ -477,4 +477,6 @@ internal static class TypeDeclarationChecker
             relatedDiagnosticBuilder.Report();
         }
     }
+
+    private static string Stringify(DeclarationKind declarationKind) => declarationKind.Stringify();
 }

@@ -5,8 +5,13 @@ namespace EVRARO.ST.Semantic.Model.Declarations
     using JetBrains.Annotations;
 
     [PublicAPI]
-    public interface IFunctionBlockDeclaration : IPouDeclaration
+    public interface IFunctionBlockDeclaration : IPouDeclaration, ICallableTypeDeclaration
     {
+        [NotNull]
+        new IScope LocalScope { get; }
+
+        new AccessModifier AccessModifier { get; }
+
         [NotNull]
         IStructuredTypeDeclaration FunctionBlockType { get; }
     }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using EVRARO.Text;
+using AX.Text;
 using EVRARO.ST.Semantic.Pragmas;
 using EVRARO.ST.Semantic.Symbols;
 using EVRARO.ST.Semantic.Tree;

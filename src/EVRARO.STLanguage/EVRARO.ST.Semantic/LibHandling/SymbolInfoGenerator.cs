@@ -17,6 +17,13 @@ using ClassDeclaration = EVRARO.ST.Semantic.Model.Declarations.ClassDeclaration;
 using Type = AX.Languages.Iec.Symbols.V1.Type;
 using EnumTypeDeclaration = AX.Languages.Iec.Symbols.V1.EnumTypeDeclaration;
 using NamedValueTypeDeclaration = AX.Languages.Iec.Symbols.V1.NamedValueTypeDeclaration;
+using ArrayTypeDeclaration = AX.Languages.Iec.Symbols.V1.ArrayTypeDeclaration;
+using ReferenceTypeDeclaration = AX.Languages.Iec.Symbols.V1.ReferenceTypeDeclaration;
+using FunctionBlockDeclaration = AX.Languages.Iec.Symbols.V1.FunctionBlockDeclaration;
+using StringTypeDeclaration = AX.Languages.Iec.Symbols.V1.StringTypeDeclaration;
+using ConfigurationDeclaration = AX.Languages.Iec.Symbols.V1.ConfigurationDeclaration;
+using TaskDeclaration = AX.Languages.Iec.Symbols.V1.TaskDeclaration;
+using NamedValueDeclaration = AX.Languages.Iec.Symbols.V1.NamedValueDeclaration;
 
 namespace EVRARO.ST.Semantic.LibHandling
 {

@@ -18,7 +18,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations
 
 
 		protected ScopeDeclaration([NotNull] IScope localScope, [NotNull] EVRARO.ST.Semantic.Symbols.ISymbol symbol,
-			[NotNull] Location declarationLocation, [CanBeNull] IReadOnlyCollection<IPragma> pragmas)
+			[NotNull] Location declarationLocation, [CanBeNull] IReadOnlyCollection<IPragma> pragmas = null)
 			: base(localScope.Parent ?? throw new ArgumentException($"Scope {localScope.Name} has no parent scope"),
 				symbol, declarationLocation, pragmas)
 		{

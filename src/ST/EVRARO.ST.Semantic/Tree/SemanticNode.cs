@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using JetBrains.Annotations;
-using EVRARO.Text;
+using AX.Text;
 
 namespace EVRARO.ST.Semantic.Tree {
 	[DebuggerDisplay("{GetType().Name}")]

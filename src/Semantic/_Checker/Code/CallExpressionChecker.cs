@@ -7,8 +7,8 @@ using EVRARO.ST.Semantic.Model.Declarations;
 using EVRARO.ST.Semantic.Model.Declarations.Types;
 using EVRARO.ST.Semantic.Symbols;
 using EVRARO.ST.Semantic.Tree;
-using EVRARO.Text;
-using EVRARO.Text.Diagnostics;
+using AX.Text;
+using AX.Text.Diagnostics;
 using JetBrains.Annotations;
 
 namespace EVRARO.ST.Semantic.Checks.Code

@@ -5,8 +5,8 @@ using EVRARO.ST.Semantic.Model;
 using EVRARO.ST.Semantic.Model.Declarations;
 using EVRARO.ST.Semantic.Model.Declarations.Types;
 using EVRARO.ST.Semantic.Tree;
-using EVRARO.Text;
-using EVRARO.Text.Diagnostics;
+using AX.Text;
+using AX.Text.Diagnostics;
 
 namespace EVRARO.ST.Semantic.Checks.Code
 {

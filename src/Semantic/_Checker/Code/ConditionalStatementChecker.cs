@@ -1,9 +1,8 @@
-using EVRARO.ST.Semantic.ControlFlow.Connector;
 using EVRARO.ST.Semantic.Extensions;
 using EVRARO.ST.Semantic.Model;
 using EVRARO.ST.Semantic.Model.Declarations;
 using EVRARO.ST.Semantic.Tree;
-using EVRARO.Text.Diagnostics;
+using AX.Text.Diagnostics;
 using JetBrains.Annotations;
 
 namespace EVRARO.ST.Semantic.Checks.Code

@@ -2,7 +2,7 @@ using EVRARO.ST.Semantic.Extensions;
 using EVRARO.ST.Semantic.Model.Declarations;
 using EVRARO.ST.Semantic.Model.Declarations.Types;
 using EVRARO.ST.Semantic.Tree;
-using EVRARO.Text.Diagnostics;
+using AX.Text.Diagnostics;
 using JetBrains.Annotations;
 
 namespace EVRARO.ST.Semantic.Checks.Code

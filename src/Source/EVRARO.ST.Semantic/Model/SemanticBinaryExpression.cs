@@ -39,7 +39,7 @@ namespace EVRARO.ST.Semantic.Model
 
         public T GetValue<T>() => ConstantEvaluator.GetValue<T>(this);
 
-        public byte[] GetBytes() => ConstantSerializer.SerializeValueOfExpression(this, state: null);
+        public byte[] GetBytes() => ConstantSerializer.SerializeValueOfExpression(this, implicitConvertedType: null);
 
         public bool IsTypeDefined => !Type.Equals(UndefinedTypeDeclaration.Instance);
 

@@ -109,7 +109,7 @@ namespace EVRARO.ST.Semantic.Literals
         {
             (StCharsTypeKind typeKind, StCharsValueKind valueKind, string valueData) = StCharAndStringUtils.DissectStringOrCharLiteral(literal);
 
-            if (valueKind == StCharsValueKind.None)
+            if (valueKind == StCharsValueKind.Undefined)
             {
                 throw new FormatException("The literal value «" + StCharAndStringUtils.SafeEscape(literal) + "» is invalid.");
             }

@@ -14,8 +14,8 @@ internal abstract class TypeDeclaration(
     [NotNull] IScope parentScope,
     [NotNull] ISymbol symbol,
     [NotNull] Location declarationLocation,
-    [CanBeNull] [ItemNotNull] IReadOnlyCollection<ISemanticTypeAccess> extendedTypes,
-    [CanBeNull] [ItemNotNull] IReadOnlyCollection<ISemanticTypeAccess> implementedTypes,
+    [CanBeNull] [ItemNotNull] IReadOnlyCollection<ISemanticTypeAccess> extendedTypes = null,
+    [CanBeNull] [ItemNotNull] IReadOnlyCollection<ISemanticTypeAccess> implementedTypes = null,
     [CanBeNull] ISemanticInitializer initializer = null,
     [CanBeNull] IReadOnlyCollection<IPragma> pragmas = null)
     : Declaration(parentScope, symbol, declarationLocation, pragmas), ITypeDeclaration

@@ -4,7 +4,6 @@ using EVRARO.ST.Semantic.Pragmas;
 using EVRARO.ST.Semantic.Services;
 using EVRARO.ST.Semantic.Symbols;
 using EVRARO.ST.Semantic.Tree;
-using EVRARO.ST.Semantic.Tree.Visitors;
 using AX.Text;
 using JetBrains.Annotations;
 using System;

@@ -1,7 +1,7 @@
 using EVRARO.ST.Semantic.Model.Declarations.Types;
 using EVRARO.ST.Semantic.Pragmas;
 using EVRARO.ST.Semantic.Symbols;
-using EVRARO.ST.Semantic.Tree.Visitors;
+using EVRARO.ST.Semantic.Tree;
 using AX.Text;
 using JetBrains.Annotations;
 using System.Collections.Generic;

@@ -1,12 +1,10 @@
 using EVRARO.ST.Semantic.Arithmetic;
-using EVRARO.ST.Semantic.Evaluation;
 using EVRARO.ST.Semantic.Model.Declarations.Types;
 using EVRARO.ST.Semantic.Model.Expressions;
 using EVRARO.ST.Semantic.Model.Init;
 using EVRARO.ST.Semantic.Pragmas;
 using EVRARO.ST.Semantic.Symbols;
 using EVRARO.ST.Semantic.Tree;
-using EVRARO.ST.Semantic.Tree.Visitors;
 using AX.Text;
 using JetBrains.Annotations;
 using System;

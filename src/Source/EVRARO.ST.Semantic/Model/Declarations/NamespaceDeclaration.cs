@@ -1,7 +1,6 @@
 using EVRARO.ST.Semantic.Extensions;
 using EVRARO.ST.Semantic.Symbols;
 using EVRARO.ST.Semantic.Tree;
-using EVRARO.ST.Semantic.Tree.Visitors;
 using AX.Text;
 using JetBrains.Annotations;
 using System;

@@ -39,7 +39,7 @@ namespace EVRARO.ST.Semantic.Builders
                 IVariableDeclaration parameterDeclaration = parameters[parameterIndex];
                 var symbol = new Symbol(parameterDeclaration.Name, Location.None) {Declaration = parameterDeclaration};
                 parameterAssignment.Parameter = symbol;
-                parameterAssignment.Operator = parameterDeclaration.Section == Section.Output ? AssignOperator.VarOutputAssignment : AssignOperator.VarInputAssignment;
+                parameterAssignment.Operator = parameterDeclaration.Section == Section.Output ? AssignOperator.Arrow : AssignOperator.Assign;
 
                 parameterIndex += 1;
             }

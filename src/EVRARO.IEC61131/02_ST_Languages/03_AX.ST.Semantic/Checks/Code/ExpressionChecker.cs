@@ -154,7 +154,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
                 return;
             }
 
-            if (lhs.Type.Kind == DeclarationKind.Unknown)
+            if (lhs.Type.Kind == DeclarationKind.Undefined)
             {
                 return;
             }

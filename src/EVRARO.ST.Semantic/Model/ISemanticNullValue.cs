@@ -1,0 +1,9 @@
+namespace EVRARO.ST.Semantic.Model
+{
+    /// <summary>
+    /// The NULL literal.
+    /// </summary>
+    public interface ISemanticNullValue : ISemanticConstantExpression
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace EVRARO.ST.Semantic.Model
+{
+    /// <summary>
+    /// REPEAT instructions UNTIL condition END_REPEAT.
+    /// </summary>
+    public interface ISemanticRepeatStatement : ISemanticInstruction, IConditionalInstructionList
+    {
+    }
+}
