@@ -110,7 +110,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
                 return;
             }
 
-            var duplicates = structureInitializer.MemberInitializers.GroupBy(p => p.Member.AccessedSymbol.Name).Where(g => g.Count() > 1).SelectMany(p => p);
+            var duplicates = structureInitializer.MemberInitializers.GroupBy(p => p.Member.AccessedSymbol.Name, StringComparer.OrdinalIgnoreCase).Where(g => g.Count() > 1).SelectMany(p => p);
             foreach (var duplicate in duplicates)
                 ReportDuplicateMembers(duplicate);
 

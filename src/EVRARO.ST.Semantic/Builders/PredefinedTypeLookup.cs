@@ -13,8 +13,10 @@ namespace EVRARO.ST.Semantic.Builders
     /// </summary>
     /// <remarks>
     ///     <list type="bullet">
-    ///         <item>An integer without type prefix (decimal or based) gets the smallest signed type that holds it
-    ///         (SINT, INT, DINT, LINT), a positive value beyond LINT gets ULINT.</item>
+    ///         <item>An integer without type prefix (decimal or based) gets the first type that holds it: a negative one the first of
+    ///         SINT, INT, DINT, LINT; a non-negative one the first of USINT, INT, UINT, DINT, UDINT, LINT, ULINT. Under the implicit conversions
+    ///         of <see cref="PredefinedTypeDeclarations"/> this order makes the literal assignable to the most integer types (e.g. USINT
+    ///         converts to all wider signed and unsigned types, SINT only to the signed ones; INT before UINT since INT is the more common).</item>
     ///         <item>A real without type prefix gets REAL if it lies within the REAL range, otherwise LREAL.</item>
     ///         <item><c>TRUE</c> and <c>FALSE</c> get BOOL.</item>
     ///         <item>A literal with a type prefix (<c>INT#5</c>, <c>T#1s</c>, <c>TOD#12:00:00</c>, <c>CHAR#'a'</c>, ...) gets the named
@@ -67,6 +69,25 @@ namespace EVRARO.ST.Semantic.Builders
             { "DT", PredefinedTypeDeclarations.DT },
             { "LDATE_AND_TIME", PredefinedTypeDeclarations.LDT },
             { "LDT", PredefinedTypeDeclarations.LDT },
+        };
+
+        /// <summary>
+        ///     The types an untyped negative integer literal may get, in the order they are tried.
+        /// </summary>
+        [NotNull]
+        private static readonly IScalarTypeDeclaration[] NegativeIntegerTypes =
+        {
+            PredefinedTypeDeclarations.SInt, PredefinedTypeDeclarations.Int, PredefinedTypeDeclarations.DInt, PredefinedTypeDeclarations.LInt,
+        };
+
+        /// <summary>
+        ///     The types an untyped non-negative integer literal may get, in the order they are tried.
+        /// </summary>
+        [NotNull]
+        private static readonly IScalarTypeDeclaration[] NonNegativeIntegerTypes =
+        {
+            PredefinedTypeDeclarations.USInt, PredefinedTypeDeclarations.Int, PredefinedTypeDeclarations.UInt, PredefinedTypeDeclarations.DInt,
+            PredefinedTypeDeclarations.UDInt, PredefinedTypeDeclarations.LInt, PredefinedTypeDeclarations.ULInt,
         };
 
         /// <summary>
@@ -180,11 +201,18 @@ namespace EVRARO.ST.Semantic.Builders
                 return PredefinedTypeDeclarations.LInt;
             }
 
-            if (value >= sbyte.MinValue && value <= sbyte.MaxValue) return PredefinedTypeDeclarations.SInt;
-            if (value >= short.MinValue && value <= short.MaxValue) return PredefinedTypeDeclarations.Int;
-            if (value >= int.MinValue && value <= int.MaxValue) return PredefinedTypeDeclarations.DInt;
-            if (value >= long.MinValue && value <= long.MaxValue) return PredefinedTypeDeclarations.LInt;
-            return value > 0 && value <= ulong.MaxValue ? PredefinedTypeDeclarations.ULInt : PredefinedTypeDeclarations.LInt;
+            IEnumerable<IScalarTypeDeclaration> candidates = value < decimal.Zero ? NegativeIntegerTypes : NonNegativeIntegerTypes;
+            foreach (IScalarTypeDeclaration candidate in candidates)
+            {
+                var (lowerBound, _, upperBound) = candidate.GetBounds<decimal>();
+                if (value >= lowerBound && value <= upperBound)
+                {
+                    return candidate;
+                }
+            }
+
+            // too large for any integer type: the literals check reports it against the range of the largest type
+            return value < decimal.Zero ? PredefinedTypeDeclarations.LInt : PredefinedTypeDeclarations.ULInt;
         }
 
         [NotNull]

@@ -118,14 +118,6 @@ namespace EVRARO.ST.Syntax.Parsing
             ["WCHAR"] = SyntaxKind.WcharKeyword,
             ["STRING"] = SyntaxKind.StringKeyword,
             ["WSTRING"] = SyntaxKind.WStringKeyword,
-            ["REF"] = SyntaxKind.RefKeyword,
-            ["NAMEOF"] = SyntaxKind.NameOfKeyword,
-            ["SHL"] = SyntaxKind.ShlKeyword,
-            ["SHR"] = SyntaxKind.ShrKeyword,
-            ["ROL"] = SyntaxKind.RolKeyword,
-            ["ROR"] = SyntaxKind.RorKeyword,
-            ["LBOUND"] = SyntaxKind.LboundKeyword,
-            ["UBOUND"] = SyntaxKind.UboundKeyword,
             ["PUBLIC"] = IecSyntaxKind.AccessModifierPublicToken,
             ["PRIVATE"] = IecSyntaxKind.AccessModifierPrivateToken,
             ["PROTECTED"] = IecSyntaxKind.AccessModifierProtectedToken,
@@ -134,6 +126,30 @@ namespace EVRARO.ST.Syntax.Parsing
             ["FALSE"] = SyntaxKind.BooleanLiteral,
             ["NULL"] = SyntaxKind.Null,
         };
+
+        /// <summary>
+        /// Built-in operators that are written like calls; they are keywords only in front of '(' (contextual).
+        /// </summary>
+        private static readonly Dictionary<string, int> CallLikeOperators = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["REF"] = SyntaxKind.RefKeyword,
+            ["NAMEOF"] = SyntaxKind.NameOfKeyword,
+            ["SHL"] = SyntaxKind.ShlKeyword,
+            ["SHR"] = SyntaxKind.ShrKeyword,
+            ["ROL"] = SyntaxKind.RolKeyword,
+            ["ROR"] = SyntaxKind.RorKeyword,
+            ["LBOUND"] = SyntaxKind.LboundKeyword,
+            ["UBOUND"] = SyntaxKind.UboundKeyword,
+        };
+
+        /// <summary>
+        /// The keyword kind of a call-like operator name (REF, NAMEOF, SHL, SHR, ROL, ROR, LBOUND, UBOUND), or
+        /// <see cref="SyntaxKind.None"/>.
+        /// </summary>
+        public static int ClassifyCallLikeOperator(string word)
+        {
+            return CallLikeOperators.TryGetValue(word, out var kind) ? kind : SyntaxKind.None;
+        }
 
         /// <summary>
         /// The kind of a word: a keyword kind, or <see cref="SyntaxKind.Identifier"/>.

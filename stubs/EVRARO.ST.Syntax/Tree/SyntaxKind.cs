@@ -268,7 +268,7 @@ namespace EVRARO.ST.Syntax.Tree
 
         #endregion
 
-        #region More keywords
+        #region Call-like operators (contextual: keywords only in front of '(', otherwise identifiers)
 
         public const int RefKeyword = 210;
         public const int NameOfKeyword = 211;

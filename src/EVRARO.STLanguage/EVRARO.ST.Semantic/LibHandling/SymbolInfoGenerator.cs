@@ -38,6 +38,7 @@ namespace EVRARO.ST.Semantic.LibHandling
 			}
 
 			var symbolInfo = new SymbolInfo { Version = SymbolInfo.CurrentVersion };
+			TypeDecls.Clear();
 
 			foreach (var funcOrClass in semanticTree.NamedTypes.Concat(semanticTree.FunctionBlocks.Cast<ITypeDeclaration>()))
 			{
@@ -625,6 +626,7 @@ namespace EVRARO.ST.Semantic.LibHandling
 							throw new ArgumentException($"No symbol info for anonymous type '{typeDeclaration.FullyQualifiedName}'. ");
 					}
 
+					recursionGuard.Remove(typeDeclaration);
 					return info;
 				}
 				else

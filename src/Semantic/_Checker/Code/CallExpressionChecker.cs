@@ -95,7 +95,7 @@ if (missingParameters.Any())
 ReportMissingParameters(callExpression, missingParameters);
 
 foreach (var duplicateParameterAssignment in callExpression.ParameterList
-.GroupBy(p => p.Parameter.Name)
+.GroupBy(p => p.Parameter.Name, StringComparer.OrdinalIgnoreCase)
 .Where(g => g.Count() > 1)
 .SelectMany(p => p).ToArray())
 {

@@ -1,4 +1,4 @@
-// Stand-in for the configuration syntax interfaces of EVRARO.ST.Syntax.Tree of the outside library EVRARO.ST.Syntax, which can't be had.
+// Stand-in for the configuration syntax interfaces (namespace EVRARO.ST.Syntax.Tree) of the outside library EVRARO.ST.Syntax, which can't be had.
 
 using System.Collections.Generic;
 

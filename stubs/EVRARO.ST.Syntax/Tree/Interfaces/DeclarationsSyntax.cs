@@ -1,4 +1,4 @@
-// Stand-in for the declarations syntax interfaces of EVRARO.ST.Syntax.Tree of the outside library EVRARO.ST.Syntax, which can't be had.
+// Stand-in for the declarations syntax interfaces (namespace EVRARO.ST.Syntax.Tree) of the outside library EVRARO.ST.Syntax, which can't be had.
 
 using System.Collections.Generic;
 
@@ -374,11 +374,6 @@ namespace EVRARO.ST.Syntax.Tree
         /// The access modifier; null when absent.
         /// </summary>
         IAccessModifierSyntax AccessModifier { get; }
-
-        /// <summary>
-        /// The ABSTRACT keyword.
-        /// </summary>
-        ISyntaxToken AbstractKeyword { get; }
 
         /// <summary>
         /// The method name; null when missing.

@@ -1,4 +1,4 @@
-// Stand-in for the declarations syntax node classes of EVRARO.ST.Syntax.Tree of the outside library EVRARO.ST.Syntax, which can't be had.
+// Stand-in for the declarations syntax node classes (namespace EVRARO.ST.Syntax.Tree) of the outside library EVRARO.ST.Syntax, which can't be had.
 
 using System;
 using System.Collections.Generic;
@@ -460,8 +460,6 @@ namespace EVRARO.ST.Syntax.Tree
         public IEnumerable<IPragmaSyntax> Pragmas { get; internal set; } = Array.Empty<IPragmaSyntax>();
 
         public IAccessModifierSyntax AccessModifier { get; internal set; }
-
-        public ISyntaxToken AbstractKeyword { get; internal set; }
 
         public ISyntaxToken Name { get; internal set; }
 

@@ -1,4 +1,4 @@
-// Stand-in for the expressions syntax node classes of EVRARO.ST.Syntax.Tree of the outside library EVRARO.ST.Syntax, which can't be had.
+// Stand-in for the expressions syntax node classes (namespace EVRARO.ST.Syntax.Tree) of the outside library EVRARO.ST.Syntax, which can't be had.
 
 using System;
 using System.Collections.Generic;
