@@ -70,9 +70,17 @@ r := G(a := r);
 fb(i := 1, I := 2);
 fb(1, 2);
 END_PROGRAM
+FUNCTION Idx : INT
+VAR a : ARRAY[0..9, 100..199] OF INT; r : REAL; END_VAR
+Idx := a[r, 150] + a[10, 99];
+END_FUNCTION
 CONFIGURATION Cfg PROGRAM Main : P; END_CONFIGURATION";
             Assert.Equal(
-                new[] { "AmbiguousDeclaration@16", "Parameters@17", "Parameters@17", "Parameters@18", "TypeMismatch@14", "TypeMismatch@15", "UnsupportedType@3" },
+                new[]
+                {
+                    "AmbiguousDeclaration@16", "InvalidAccess@22", "InvalidAccess@22", "Parameters@17", "Parameters@17", "Parameters@18",
+                    "TypeMismatch@14", "TypeMismatch@15", "TypeMismatch@22", "UnsupportedType@3",
+                },
                 St.Diagnostics(wrong));
 
             const string right = @"TYPE
@@ -95,6 +103,11 @@ r := G(3);
 fb(i := 1);
 fb(2);
 END_PROGRAM
+FUNCTION Idx : DINT
+VAR_IN_OUT arr : ARRAY[*] OF INT; END_VAR
+VAR a : ARRAY[0..9, 100..199] OF INT; END_VAR
+Idx := UBOUND(arr, 1) - LBOUND(arr, 1) + a[9, 150];
+END_FUNCTION
 CONFIGURATION Cfg PROGRAM Main : P; END_CONFIGURATION";
             Assert.Empty(St.Diagnostics(right));
         }
@@ -114,12 +127,16 @@ FOR r := 1 TO 10 DO i := 1; END_FOR;
 EXIT;
 i + 1;
 F := H();
-END_FUNCTION";
+END_FUNCTION
+FUNCTION_BLOCK Fb
+VAR_INPUT i : INT; END_VAR
+EXIT;
+END_FUNCTION_BLOCK";
             Assert.Equal(
                 new[]
                 {
                     "InvalidCaseListElement@8", "InvalidStatement@11", "Recursive@1", "Recursive@4", "TypeMismatch@6", "TypeMismatch@7",
-                    "TypeMismatch@9", "UnresolvedJump@10",
+                    "TypeMismatch@9", "UnresolvedJump@10", "UnresolvedJump@16",
                 },
                 St.Diagnostics(wrong));
 

@@ -1,20 +1,18 @@
-using System;
+using System.Collections.Generic;
 using System.Linq;
 using AX.Languages.Iec.Symbols.V1;
 using AX.Library;
 using EVRARO.ST.Semantic.LibHandling;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace EVRARO.ST.Semantic.Tests
 {
+    /// <summary>
+    /// Compiling a library, exporting its symbols and using them from another compilation (J2, J3).
+    /// </summary>
     public class LibraryTests
     {
-        private readonly ITestOutputHelper output;
-        public LibraryTests(ITestOutputHelper output) { this.output = output; }
-
-        private const string LibSource = @"
-NAMESPACE Lib
+        private const string LibSource = @"NAMESPACE Lib
     TYPE
         Point : STRUCT x : INT := 3; y : INT; END_STRUCT;
         Color : (Red, Green, Blue);
@@ -32,7 +30,8 @@ NAMESPACE Lib
         count := count + inc;
     END_FUNCTION_BLOCK
     CLASS Acc
-        VAR total : INT; name : STRING[10]; END_VAR
+        VAR PUBLIC name, alias : STRING[10]; END_VAR
+        VAR total : INT; END_VAR
         METHOD PUBLIC Put : INT
             VAR_INPUT v : INT; END_VAR
             total := total + v;
@@ -40,132 +39,139 @@ NAMESPACE Lib
         END_METHOD
     END_CLASS
     INTERFACE IShape
-        METHOD Area : REAL END_METHOD
+        METHOD Area : INT END_METHOD
     END_INTERFACE
-    TASK MyTask
+    TASK Cyclic
         VAR_INPUT prio : INT; END_VAR
     END_TASK
-END_NAMESPACE
-";
+END_NAMESPACE";
 
-        private void Run(string libSrc, string useSrc)
+        private static readonly LibraryId LibId = new LibraryId("Lib", "1.0");
+
+        private static Compilation.Settings Using(ILibraryProvider provider, SemanticOptions options = SemanticOptions.Default)
         {
-            var lib = St.Compile(libSrc, St.Settings(options: SemanticOptions.CompileToLib));
-            foreach (var d in lib.GetDiagnostics()) output.WriteLine("LIB " + St.Describe(d) + " " + d.Message);
-            var info = new SymbolInfoGenerator().GenerateSymbolInfo(lib.GetSemanticTree());
-            foreach (var t in info.TypeDeclarations) output.WriteLine("TYPE " + t);
-            var provider = DefaultLibraryProvider.Empty.WithLibrary(new LibraryId("Lib", "1.0.0"), info);
-            try {
-            var tr = EVRARO.ST.Syntax.Tree.SyntaxTree.Parse(useSrc + "\nCONFIGURATION Cfg END_CONFIGURATION\n", "u.st");
-            foreach (var d in tr.GetDiagnostics().Concat(Compilation.Create(new[] { tr }, new Compilation.Settings(provider, FeatureFlags.None, SemanticOptions.Default)).Result.GetDiagnostics())) output.WriteLine("USE " + St.Describe(d) + " " + d.Message + " " + d.Severity);
-            } catch (Exception e) { output.WriteLine("EXC " + e.GetBaseException().GetType().Name + " " + e.GetBaseException().Message); }
+            return new Compilation.Settings(provider, FeatureFlags.None, options);
         }
 
-        [Fact]
-        public void Explore3()
+        private static Compilation CompileLib(string source, ILibraryProvider provider = null)
         {
-            var gen = new SymbolInfoGenerator();
-            var a = gen.GenerateSymbolInfo(St.Compile(@"NAMESPACE LibA TYPE Point : STRUCT x : INT; END_STRUCT; END_TYPE END_NAMESPACE", St.Settings(options: SemanticOptions.CompileToLib)).GetSemanticTree());
-            var idA = new LibraryId("LibA", "1.0");
-            var pa = DefaultLibraryProvider.Empty.WithLibrary(idA, a);
-            var cb = St.Compile(@"NAMESPACE LibB FUNCTION GetX : INT VAR_INPUT p : LibA.Point; END_VAR GetX := p.x; END_FUNCTION END_NAMESPACE", new Compilation.Settings(pa, FeatureFlags.None, SemanticOptions.CompileToLib));
-            foreach (var d in cb.GetDiagnostics()) output.WriteLine("LIBB " + St.Describe(d) + " " + d.Message);
-            var b = gen.GenerateSymbolInfo(cb.GetSemanticTree());
-            foreach (var t in b.TypeDeclarations) output.WriteLine("BTYPE " + t);
-            foreach (var n in b.Namespaces) output.WriteLine("BNS " + n.Name);
-            var prov = DefaultLibraryProvider.Empty.WithLibrary(new LibraryId("LibB", "2.0"), b, idA).WithLibrary(idA, a);
-            try {
-            foreach (var d in St.Compile(@"USING LibA; USING LibB;
-PROGRAM P VAR p : Point; i : INT; END_VAR i := GetX(p := p); END_PROGRAM
-CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION", new Compilation.Settings(prov, FeatureFlags.None, SemanticOptions.Default)).GetDiagnostics()) output.WriteLine("USE " + St.Describe(d) + " " + d.Message);
-            } catch (Exception e) { output.WriteLine("EXC " + e.GetBaseException().GetType().Name + " " + e.GetBaseException().Message); }
+            return St.Compile(source, Using(provider ?? DefaultLibraryProvider.Empty, SemanticOptions.CompileToLib));
         }
 
-        [Fact]
-        public void Explore2()
-        {
-            output.WriteLine("--- shared anon");
-            Run(@"NAMESPACE Lib FUNCTION F : INT VAR_INPUT s1, s2 : STRING[20]; END_VAR F := 1; END_FUNCTION END_NAMESPACE",
-                @"USING Lib; PROGRAM P VAR i : INT; END_VAR i := F(s1 := 'a', s2 := 'b'); END_PROGRAM");
-            output.WriteLine("--- mutual");
-            Run(@"NAMESPACE Lib TYPE A : STRUCT b : REF_TO B; END_STRUCT; B : STRUCT a : REF_TO A; END_STRUCT; END_TYPE END_NAMESPACE",
-                @"USING Lib; PROGRAM P VAR x : A; y : B; END_VAR x.b := REF(y); END_PROGRAM");
-            output.WriteLine("--- mutual classes");
-            Run(@"NAMESPACE Lib CLASS A VAR PUBLIC b : REF_TO B; END_VAR END_CLASS CLASS B VAR PUBLIC a : REF_TO A; END_VAR END_CLASS END_NAMESPACE",
-                @"USING Lib; PROGRAM P VAR x : A; y : B; END_VAR x.b := REF(y); END_PROGRAM");
-            output.WriteLine("--- string");
-            Run(@"NAMESPACE Lib CLASS A VAR PUBLIC s : STRING[5]; w : WSTRING; t : STRING; END_VAR END_CLASS END_NAMESPACE",
-                @"USING Lib; PROGRAM P VAR x : A; END_VAR x.s := 'abc'; x.t := 'abc'; END_PROGRAM");
-            output.WriteLine("--- enum/named");
-            Run(@"NAMESPACE Lib TYPE E : (X, Y) := Y; N : INT (Lo := 1, Hi := 2) := Hi; END_TYPE FUNCTION F : E VAR_INPUT n : N; END_VAR F := E#X; END_FUNCTION END_NAMESPACE",
-                @"USING Lib; PROGRAM P VAR e : E; END_VAR e := F(n := N#Lo); e := E#Y; END_PROGRAM");
-            output.WriteLine("--- nested ns, interface impl, extends");
-            Run(@"NAMESPACE Lib.Inner INTERFACE I METHOD M : INT END_METHOD END_INTERFACE CLASS ABSTRACT Base IMPLEMENTS I METHOD PUBLIC M : INT M := 1; END_METHOD END_CLASS END_NAMESPACE",
-                @"USING Lib.Inner; CLASS D EXTENDS Base END_CLASS PROGRAM P VAR d : D; i : I; k : INT; END_VAR i := d; k := i.M(); END_PROGRAM");
-        }
+        private static string Describe(Variable v) => $"{v.BaseAttributes.Name}:{(Model.Declarations.Section) v.Section}";
 
         [Fact]
-        public void Explore()
+        public void LibraryRoundTripsThroughSymbolInfoIntoASecondCompilation()
         {
-            var lib = St.Compile(LibSource, St.Settings(options: SemanticOptions.CompileToLib));
-            foreach (var d in lib.GetDiagnostics()) output.WriteLine("LIB " + St.Describe(d) + " " + d.Message);
-            var info = new SymbolInfoGenerator().GenerateSymbolInfo(lib.GetSemanticTree());
-            foreach (var n in info.Namespaces) output.WriteLine($"NS {n.Name} parent={n.Parent}");
-            foreach (var t in info.TypeDeclarations) output.WriteLine("TYPE " + t);
-            foreach (var f in info.Functions) output.WriteLine($"FN {f.BaseAttributes.Namespace}.{f.BaseAttributes.Name} ret={f.ReturnType?.SymbolicTypeRef?.Name} params={string.Join(",", f.Parameters.Select(p => p.BaseAttributes.Name + ":" + p.Section))}");
-            foreach (var t in info.TaskDeclarations) output.WriteLine($"TASK {t.BaseAttributes.Namespace}.{t.BaseAttributes.Name} {t.Variables.Count}");
-            var en = info.TypeDeclarations[1].EnumType;
-            foreach (var v in en.EnumValues) output.WriteLine($"ENUM {v.Name} init={v.Initializer?.ConstantInitializer?.Constant}");
-            var local = St.Diagnostics(@"
-TYPE Col2 : (Red, Green := 5, Blue); END_TYPE
-PROGRAM P VAR col : Col2; END_VAR col := Col2#Green; END_PROGRAM
-CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION");
-            output.WriteLine("LOCAL " + string.Join(" ", local));
-            foreach (var d in St.Compile(@"
-NAMESPACE Lib FUNCTION Add : INT VAR_INPUT a : INT; b : INT; END_VAR Add := a + b; END_FUNCTION END_NAMESPACE
-USING Lib;
-PROGRAM P VAR i : INT; END_VAR
-    i := Add(a := 'x', b := 2);
-    i := Lib.Nope(a := 1);
-    i := Add(a := TRUE, b := 2);
-    i := Add(a := 1);
-    i := Add(a := TRUE, b := 2);
-    i := Add(a := 1);
-END_PROGRAM
-CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION").GetDiagnostics()) output.WriteLine("LOCAL2 " + St.Describe(d) + " " + d.Message);
-            var acc = info.TypeDeclarations[6].ClassType;
-            foreach (var f in acc.Fields) output.WriteLine($"FIELD {f.BaseAttributes.Name} sym={f.Type.SymbolicTypeRef?.Name} str={f.Type.StringRef?.Capacity} acc={f.BaseAttributes.AccessModifier}");
-            foreach (var m in acc.Methods) output.WriteLine($"METH {m.BaseAttributes.Name} ret={m.ReturnType?.SymbolicTypeRef?.Name} {string.Join(",", m.Parameters.Select(p => p.BaseAttributes.Name + ":" + p.Section))} acc={m.BaseAttributes.AccessModifier} ns={m.BaseAttributes.Namespace}");
-            foreach (var v in info.TypeDeclarations[5].FunctionBlockType.Variables) output.WriteLine($"FBVAR {v.BaseAttributes.Name} {v.Section}");
-            foreach (var f in info.TypeDeclarations[0].StructType.Fields) output.WriteLine($"SFIELD {f.BaseAttributes.Name} {f.Initializer?.ConstantInitializer?.Constant}");
-            foreach (var m in info.TypeDeclarations[7].InterfaceType.Methods) output.WriteLine($"PROTO {m.BaseAttributes.Name} ret={m.ReturnType?.SymbolicTypeRef?.Name}");
-            var provider = DefaultLibraryProvider.Empty.WithLibrary(new LibraryId("Lib", "1.0.0"), info);
-            var use = @"
-USING Lib;
+            Compilation lib = CompileLib(LibSource);
+            Assert.Empty(lib.GetDiagnostics());
+            SymbolInfo info = new SymbolInfoGenerator().GenerateSymbolInfo(lib.GetSemanticTree());
+
+            Assert.Equal(new[] { "Lib:" }, info.Namespaces.Select(n => $"{n.Name}:{n.Parent}"));
+            Assert.Equal(
+                new[] { "StructType: Point", "EnumType: Color", "ArrayType: Buf", "ReferenceType: PPoint", "NamedValueType: Level", "FunctionBlockType: Counter", "ClassType: Acc", "InterfaceType: IShape" },
+                info.TypeDeclarations.Select(t => t.ToString().Replace("Type { ", "").TrimEnd(' ', '}')));
+            FunctionSignature add = info.Functions.Single();
+            Assert.Equal(("Add", "Lib", "INT"), (add.BaseAttributes.Name, add.BaseAttributes.Namespace, add.ReturnType.SymbolicTypeRef.Name));
+            Assert.Equal(new[] { "a:Input", "b:Input" }, add.Parameters.Select(Describe));
+            Assert.Equal(new[] { "inc:Input", "count:Output" }, info.TypeDeclarations[5].FunctionBlockType.Variables.Select(Describe));
+            ClassTypeDeclaration acc = info.TypeDeclarations[6].ClassType;
+            Assert.Equal(new[] { 10, 10 }, acc.Fields.Take(2).Select(f => f.Type.StringRef.Capacity));
+            FunctionSignature put = acc.Methods.Single();
+            Assert.Equal(("Put", "INT", "v:Input"), (put.BaseAttributes.Name, put.ReturnType.SymbolicTypeRef.Name, Describe(put.Parameters.Single())));
+            Assert.Equal("Area", info.TypeDeclarations[7].InterfaceType.Methods.Single().BaseAttributes.Name);
+            Assert.Equal("3", info.TypeDeclarations[0].StructType.Fields[0].Initializer.ConstantInitializer.Constant);
+            Assert.Equal(new[] { "Red=0", "Green=1", "Blue=2" }, info.TypeDeclarations[1].EnumType.EnumValues.Select(v => $"{v.Name}={v.Initializer.ConstantInitializer.Constant}"));
+            Assert.Equal("Lib.Cyclic", $"{info.TaskDeclarations.Single().BaseAttributes.Namespace}.{info.TaskDeclarations.Single().BaseAttributes.Name}");
+
+            Assert.Empty(St.Diagnostics(@"USING Lib;
+CLASS Square IMPLEMENTS IShape
+    METHOD PUBLIC Area : INT Area := 1; END_METHOD
+END_CLASS
 PROGRAM P
-    VAR c : Counter; ac : Acc; pt : Point; r : PPoint; col : Color; bf : Buf; lv : Level; i : INT; q : Lib.Point; END_VAR
-    i := Add(a := 1, b := 2);
-    i := Lib.Add(a := i, b := 2);
+    VAR c : Counter; ac : Acc; pt : Lib.Point; r : PPoint; col : Color; bf : Buf; lv : Level; i : INT; END_VAR
+    i := Add(a := 1, b := 2) + Lib.Add(a := i, b := 2);
     c(inc := 1);
-    i := c.count;
-    i := ac.Put(v := 3);
-    pt.x := 1;
+    i := c.count + ac.Put(v := 3) + pt.x;
+    ac.alias := 'abc';
     r := REF(pt);
     col := Color#Green;
     bf[1] := i;
     lv := Level#High;
+END_PROGRAM
+CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION", Using(DefaultLibraryProvider.Empty.WithLibrary(LibId, info))));
+        }
+
+        [Fact]
+        public void MisusedLibrarySymbolsGetTheUsualDiagnostics()
+        {
+            SymbolInfo info = new SymbolInfoGenerator().GenerateSymbolInfo(CompileLib(LibSource).GetSemanticTree());
+
+            Assert.Equal(new[] { "AmbiguousDeclaration@4", "InvalidAccess@7", "TypeMismatch@6", "UnresolvedName@5" }, St.Diagnostics(@"USING Lib;
+PROGRAM P
+    VAR ac : Acc; pt : Point; i : INT; END_VAR
     i := Add(a := 'x', b := 2);
     i := Lib.Nope(a := 1);
-    i := Add(a := TRUE, b := 2);
-    i := Add(a := 1);
+    pt.x := 'abc';
+    i := ac.total;
 END_PROGRAM
-CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION
-";
-            var s = new Compilation.Settings(provider, FeatureFlags.None, SemanticOptions.Default);
-            var tree = EVRARO.ST.Syntax.Tree.SyntaxTree.Parse(use, "use.st");
-            foreach (var d in tree.GetDiagnostics()) output.WriteLine("PARSE " + St.Describe(d) + " " + d.Message);
-            var c2 = Compilation.Create(new[] { tree }, s).Result;
-            foreach (var d in c2.GetDiagnostics()) output.WriteLine("USE " + St.Describe(d) + " " + d.Message);
+CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION", Using(DefaultLibraryProvider.Empty.WithLibrary(LibId, info))));
+        }
+
+        [Fact]
+        public void DependentLibraryExportedWithTheSameGeneratorLoadsAfterItsDependency()
+        {
+            var generator = new SymbolInfoGenerator();
+            var idA = new LibraryId("LibA", "1.0");
+            SymbolInfo a = generator.GenerateSymbolInfo(CompileLib(@"NAMESPACE LibA TYPE Point : STRUCT x : INT; END_STRUCT; END_TYPE END_NAMESPACE").GetSemanticTree());
+            Compilation libB = CompileLib(@"NAMESPACE LibB FUNCTION GetX : INT VAR_INPUT pt : LibA.Point; END_VAR GetX := pt.x; END_FUNCTION END_NAMESPACE",
+                DefaultLibraryProvider.Empty.WithLibrary(idA, a));
+            Assert.Empty(libB.GetDiagnostics());
+            SymbolInfo b = generator.GenerateSymbolInfo(libB.GetSemanticTree());
+
+            Assert.Empty(b.TypeDeclarations);
+            Assert.Equal("LibA.Point", $"{b.Functions.Single().Parameters.Single().TypeInfo.SymbolicTypeRef.Namespace}.Point");
+            DefaultLibraryProvider provider = DefaultLibraryProvider.Empty.WithLibrary(new LibraryId("LibB", "2.0"), b, idA).WithLibrary(idA, a);
+            Assert.Empty(St.Diagnostics(@"USING LibA; USING LibB;
+PROGRAM P VAR q : Point; i : INT; END_VAR i := GetX(pt := q); END_PROGRAM
+CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION", Using(provider)));
+        }
+
+        [Fact]
+        public void LoaderReportsDependencyErrorsAndThenLoadsNoLibrary()
+        {
+            SymbolInfo lib = new SymbolInfoGenerator().GenerateSymbolInfo(CompileLib(LibSource).GetSemanticTree());
+            var empty = new SymbolInfo();
+            LibraryId b1 = new LibraryId("B", "1.0"), b2 = new LibraryId("B", "2.0"), c = new LibraryId("C", "1.0");
+
+            IEnumerable<string> Errors(DefaultLibraryProvider provider) => St.Compile(@"USING Lib;
+PROGRAM P VAR i : INT; END_VAR i := Add(a := 1, b := 2); END_PROGRAM
+CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION", Using(provider)).GetDiagnostics()
+                .Select(d => d.Location.IsInSource ? St.Describe(d) : $"{d.Code}: {d.Message}").OrderBy(d => d);
+
+            Assert.Equal(new[] { "LibraryError: Missing dependent library 'B (1.0)'.", "UnresolvedName@1", "UnresolvedName@2" },
+                Errors(DefaultLibraryProvider.Empty.WithLibrary(LibId, lib, b1)));
+            Assert.Equal(new[] { "LibraryError: Found dependency to library 'B (1.0)', but referenced 'B (2.0)'." },
+                Errors(DefaultLibraryProvider.Empty.WithLibrary(LibId, lib, b1).WithLibrary(b2, empty)).Take(1));
+            Assert.Equal(new[] { "LibraryError: The library 'B' cannot be referenced in version '1.0' and '2.0'." },
+                Errors(DefaultLibraryProvider.Empty.WithLibrary(LibId, lib).WithLibrary(b1, empty).WithLibrary(b2, empty)).Take(1));
+            Assert.Equal(new[] { "LibraryError: Found circular dependency of library 'Lib (1.0)' with 'B (1.0)'." },
+                Errors(DefaultLibraryProvider.Empty.WithLibrary(LibId, lib, b1).WithLibrary(b1, empty, LibId)).Take(1));
+            Assert.Equal(new[] { "LibraryError: Found circular dependency of library 'Lib (1.0)' with one of 'B (1.0), C (1.0)'." },
+                Errors(DefaultLibraryProvider.Empty.WithLibrary(LibId, lib, b1).WithLibrary(b1, empty, c).WithLibrary(c, empty, LibId)).Take(1));
+        }
+
+        [Fact]
+        public void LibraryWithoutNamespaceGetsNotAllowedAddressErrors()
+        {
+            Compilation lib = CompileLib(@"FUNCTION F : INT VAR_INPUT a : INT; END_VAR F := a; END_FUNCTION");
+
+            Assert.Equal(new[]
+                {
+                    "NotAllowedAddress: A library must contain at least one top level namespace.",
+                    "NotAllowedAddress@1: The FUNCTION 'F' must be declared inside a namespace.",
+                },
+                lib.GetDiagnostics().Select(d => $"{St.Describe(d)}: {d.Message}").OrderBy(d => d));
         }
     }
 }

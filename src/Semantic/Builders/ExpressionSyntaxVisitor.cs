@@ -315,7 +315,7 @@ namespace EVRARO.ST.Semantic.Builders
             ISemanticExpression lhs = this.VisitExpression(boundExpressionSyntax.Lhs, data);
             ISemanticExpression rhs = this.VisitExpression(boundExpressionSyntax.Rhs, data);
 
-            data.SetReturnNode(boundExpressionSyntax, new SemanticBinaryExpression(lhs, rhs, boundExpressionSyntax.LowerBoundKeyword?.SyntaxKind == SyntaxKind.LboundKeyword ? SemanticBinaryExpressionKind.GreaterEqualThan : SemanticBinaryExpressionKind.LessEqualThan, boundExpressionSyntax.Location));
+            data.SetReturnNode(boundExpressionSyntax, new SemanticBinaryExpression(lhs, rhs, boundExpressionSyntax.LowerBoundKeyword?.SyntaxKind == SyntaxKind.LboundKeyword ? SemanticBinaryExpressionKind.LowerBound : SemanticBinaryExpressionKind.UpperBound, boundExpressionSyntax.Location));
         }
 
         public override void Accept(ILiteralSyntax literalSyntax, CodeBuilderData data)

@@ -19,6 +19,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
         {
             csnv.AddVisitingMethod<IFunctionDeclaration>(t => new IterationControlVisitor(t, DiagnosticTarget).Run());
             csnv.AddVisitingMethod<IProgramDeclaration>(t => new IterationControlVisitor(t, DiagnosticTarget).Run());
+            csnv.AddVisitingMethod<IFunctionBlockDeclaration>(t => new IterationControlVisitor(t, DiagnosticTarget).Run());
             csnv.AddVisitingMethod<IMethodDeclaration>(t => new IterationControlVisitor(t, DiagnosticTarget).Run());
         }
 

@@ -207,9 +207,14 @@ namespace EVRARO.ST.Semantic.Checks.Code
                 return;
             }
 
-            var index = 0;
-            foreach (ISemanticExpression arrayDimensionIndex in arrayAccessExpression.Indices.Where(i => i.IsTypeDefined))
+            for (var index = 0; index < arrayAccessExpression.Indices.Count; index++)
             {
+                ISemanticExpression arrayDimensionIndex = arrayAccessExpression.Indices[index];
+                if (!arrayDimensionIndex.IsTypeDefined)
+                {
+                    continue;
+                }
+
                 if (!arrayDimensionIndex.Type.IsOfGenericType(GenericDataType.AnyInt))
                 {
                     ReportErrorForInvalidOperationType(arrayDimensionIndex, arrayDimensionIndex.Type);
@@ -230,8 +235,6 @@ namespace EVRARO.ST.Semantic.Checks.Code
                         ReportMessage(arrayDimensionIndex.Location, DiagnosticCodes.InvalidAccess, $"The index of '{dimensionValue}' exceeds the bounds of " + $"{dimension.LowerBoundValue}..{dimension.UpperBoundValue}.");
                     }
                 }
-
-                index++;
             }
         }
 
