@@ -55,13 +55,6 @@ public readonly struct HighPrecisionTimeSpan : IComparable<HighPrecisionTimeSpan
 
     public override int GetHashCode() => this.HighPrecisionTimestamp.GetHashCode();
 
-    public static bool operator ==(HighPrecisionTimeSpan left, HighPrecisionTimeSpan right) => left.Equals(right);
-    public static bool operator !=(HighPrecisionTimeSpan left, HighPrecisionTimeSpan right) => !left.Equals(right);
-    public static bool operator < (HighPrecisionTimeSpan left, HighPrecisionTimeSpan right) => left.CompareTo(right) < 0;
-    public static bool operator > (HighPrecisionTimeSpan left, HighPrecisionTimeSpan right) => left.CompareTo(right) > 0;
-    public static bool operator <= (HighPrecisionTimeSpan left, HighPrecisionTimeSpan right) => left.CompareTo(right) <= 0;
-    public static bool operator >= (HighPrecisionTimeSpan left, HighPrecisionTimeSpan right) => left.CompareTo(right) >= 0;
-
     /// <summary>
     /// Returns the duration in IEC 61131-3 literal notation, e.g. <c>T#-1d2h3m4s5ms6us7ns</c>.
     /// </summary>

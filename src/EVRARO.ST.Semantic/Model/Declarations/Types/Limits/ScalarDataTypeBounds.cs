@@ -60,8 +60,6 @@ public readonly struct ScalarDataTypeBounds<T>
         upperBound = this.UpperBound;
     }
 
-    public override string ToString() => $"[{this.LowerBound}..{this.UpperBound}] (default {this.Default})";
-
     private static T GetDefaultWithin(T lowerBound, T upperBound)
     {
         T zero = default(T);
