@@ -1,5 +1,6 @@
 // Parses the ST files given, compiles them together with the default settings and prints the syntax and semantic
-// diagnostics, one a line as file(line,col): severity code: message. Exits 1 when there is an error.
+// diagnostics, one a line as file(line,col): severity code: message (severity code: message when it has no place in a
+// source), each followed by its related messages, indented, as file(line,col): message. Exits 1 when there is an error.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,6 +14,10 @@ var diagnostics = syntaxTrees.SelectMany(tree => tree.GetDiagnostics()).Concat(c
 foreach (var diagnostic in diagnostics)
 {
     Console.WriteLine(diagnostic);
+    foreach (var related in diagnostic.RelatedInformation)
+    {
+        Console.WriteLine(related.Location.IsInSource ? $"    {related.Location.GetLineSpan()}: {related.Message}" : $"    {related.Message}");
+    }
 }
 
 return diagnostics.Any(diagnostic => diagnostic.Severity == DiagnosticSeverity.Error) ? 1 : 0;

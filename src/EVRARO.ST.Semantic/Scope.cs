@@ -143,8 +143,6 @@ namespace EVRARO.ST.Semantic
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => this.FullyQualifiedName;
-
         /// <summary>
         ///     The scopes searched by <paramref name="strategy"/>, nearest first.
         /// </summary>

@@ -25,8 +25,6 @@ namespace AX.Library
                 && string.Equals(this.Version, other.Version, StringComparison.Ordinal);
         }
 
-        public override bool Equals(object obj) => obj is LibraryId other && this.Equals(other);
-
         public override int GetHashCode()
         {
             unchecked
@@ -34,10 +32,6 @@ namespace AX.Library
                 return ((this.Name?.GetHashCode() ?? 0) * 397) ^ (this.Version?.GetHashCode() ?? 0);
             }
         }
-
-        public static bool operator ==(LibraryId left, LibraryId right) => left.Equals(right);
-
-        public static bool operator !=(LibraryId left, LibraryId right) => !left.Equals(right);
 
         public override string ToString() => $"{this.Name} ({this.Version})";
     }

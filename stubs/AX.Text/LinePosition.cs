@@ -18,22 +18,19 @@ namespace AX.Text
     }
 
     /// <summary>
-    /// The file of a location with its first and last line and column.
+    /// The file of a location with its first line and column.
     /// </summary>
     public readonly struct FileLinePositionSpan
     {
-        public FileLinePositionSpan(string filename, LinePosition start, LinePosition end)
+        public FileLinePositionSpan(string filename, LinePosition start)
         {
             this.Filename = filename;
             this.StartLinePosition = start;
-            this.EndLinePosition = end;
         }
 
         public string Filename { get; }
 
         public LinePosition StartLinePosition { get; }
-
-        public LinePosition EndLinePosition { get; }
 
         public override string ToString() => $"{this.Filename}({this.StartLinePosition.Line + 1},{this.StartLinePosition.Character + 1})";
     }

@@ -48,8 +48,7 @@ namespace AX.Text
         {
             return new FileLinePositionSpan(
                 this.SourceText.Filename,
-                this.SourceText.GetLinePosition(this.Span.Start),
-                this.SourceText.GetLinePosition(this.Span.End));
+                this.SourceText.GetLinePosition(this.Span.Start));
         }
 
         public override string GetText() => this.SourceText.ToString(this.Span);

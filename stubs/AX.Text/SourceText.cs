@@ -26,8 +26,6 @@ namespace AX.Text
 
         public int Length => this.text.Length;
 
-        public char this[int position] => this.text[position];
-
         public string ToString(TextSpan span) => this.text.Substring(span.Start, span.Length);
 
         public override string ToString() => this.text;

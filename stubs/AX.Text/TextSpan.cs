@@ -32,10 +32,6 @@ namespace AX.Text
 
         public bool Equals(TextSpan other) => this.Start == other.Start && this.Length == other.Length;
 
-        public override bool Equals(object obj) => obj is TextSpan other && this.Equals(other);
-
         public override int GetHashCode() => (this.Start * 397) ^ this.Length;
-
-        public override string ToString() => $"[{this.Start}..{this.End})";
     }
 }

@@ -19,6 +19,7 @@ VAR
   w : INT := INT#40000;
   c : STRING := '$Q';
   u : ULINT := ULINT#18446744073709551616;
+  r : REAL := REAL#16#FF;
 END_VAR
 F := 1;
 END_FUNCTION";
@@ -26,7 +27,7 @@ END_FUNCTION";
                 new[]
                 {
                     "InvalidAccess@4", "UnsupportedConstant@3", "UnsupportedConstant@5", "UnsupportedConstant@6", "UnsupportedConstant@7",
-                    "UnsupportedConstant@8",
+                    "UnsupportedConstant@8", "UnsupportedConstant@9",
                 },
                 St.Diagnostics(wrong));
 
@@ -38,6 +39,8 @@ VAR
   w : INT := INT#32767;
   c : STRING := '$'$N';
   u : ULINT := ULINT#18446744073709551615;
+  tod1 : TOD := TOD#23:59:59;
+  dt1 : DT := DT#2000-01-02-03:04:05;
 END_VAR
 F := 1;
 END_FUNCTION";

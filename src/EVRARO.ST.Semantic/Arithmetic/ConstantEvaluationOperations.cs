@@ -221,7 +221,7 @@ namespace EVRARO.ST.Semantic.Arithmetic
             {
                 value = constantExpression.GetValue<TTransfer>();
             }
-            catch (OverflowException)
+            catch (Exception ex) when (ex is OverflowException || ex is FormatException)
             {
                 return new ConstantEvaluationResult(
                     constantExpression, ExpressionEvalError.ConstantOutOfRange);

@@ -20,7 +20,7 @@ namespace EVRARO.ST.Semantic.Builders
     ///         <item>A real without type prefix gets REAL if it lies within the REAL range, otherwise LREAL.</item>
     ///         <item><c>TRUE</c> and <c>FALSE</c> get BOOL.</item>
     ///         <item>A literal with a type prefix (<c>INT#5</c>, <c>T#1s</c>, <c>TOD#12:00:00</c>, <c>CHAR#'a'</c>, ...) gets the named
-    ///         elementary type; a prefix that is no elementary type name is looked up as a type in the scope (<c>MyEnum#Red</c>).</item>
+    ///         elementary type.</item>
     ///         <item>A string gets a STRING[n] or WSTRING[n] type sized to its length (<see cref="TypeBuilder.DeclareStringLiteralType(ISyntaxToken, IScope)"/>);
     ///         an untyped string of exactly one character gets CHAR or WCHAR instead, which is assignable to both the character and the string types.</item>
     ///         <item>Anything else gets <see cref="UndefinedTypeDeclaration.Instance"/>.</item>
@@ -93,22 +93,17 @@ namespace EVRARO.ST.Semantic.Builders
         /// <summary>
         ///     Finds the type of the given literal.
         /// </summary>
-        /// <param name="scope">The scope the literal is used in; user-defined type prefixes are looked up from here, sized string types are declared here.</param>
+        /// <param name="scope">The scope the literal is used in; sized string types are declared here.</param>
         /// <param name="literal">The literal.</param>
         /// <returns>The type of the literal, or <see cref="UndefinedTypeDeclaration.Instance"/> if it can't be determined.</returns>
         [NotNull]
         public ITypeDeclaration FindType([NotNull] IScope scope, [NotNull] ILiteralSyntax literal)
         {
-            ISyntaxToken token = literal?.LiteralToken;
-            string text = token?.Text;
+            ISyntaxToken token = literal.LiteralToken;
+            string text = token.Text;
             if (string.IsNullOrEmpty(text))
             {
                 return UndefinedTypeDeclaration.Instance;
-            }
-
-            if (token.SyntaxKind == SyntaxKind.Null || string.Equals(text, "NULL", StringComparison.OrdinalIgnoreCase))
-            {
-                return NullTypeDeclaration.Instance;
             }
 
             if (IsQuoted(text))
@@ -136,13 +131,9 @@ namespace EVRARO.ST.Semantic.Builders
         }
 
         [NotNull]
-        private static ITypeDeclaration FindPrefixedType([CanBeNull] IScope scope, [NotNull] ISyntaxToken token, [NotNull] string prefix, [NotNull] string value)
+        private static ITypeDeclaration FindPrefixedType([NotNull] IScope scope, [NotNull] ISyntaxToken token, [NotNull] string prefix, [NotNull] string value)
         {
-            if (!TypesByPrefix.TryGetValue(prefix, out ITypeDeclaration type))
-            {
-                return scope?.LookupDeclaration<ITypeDeclaration>(prefix, LookupStrategy.LocalAscending) ?? UndefinedTypeDeclaration.Instance;
-            }
-
+            ITypeDeclaration type = TypesByPrefix[prefix];
             if (type is IStringTypeDeclaration stringType)
             {
                 // STRING#'abc', WSTRING#"abc": sized to the value like an untyped string, but of the named string type
@@ -154,7 +145,7 @@ namespace EVRARO.ST.Semantic.Builders
         }
 
         [NotNull]
-        private static ITypeDeclaration FindStringType([CanBeNull] IScope scope, [NotNull] ISyntaxToken token, [NotNull] string text, bool isString, bool typed = false)
+        private static ITypeDeclaration FindStringType([NotNull] IScope scope, [NotNull] ISyntaxToken token, [NotNull] string text, bool isString, bool typed = false)
         {
             if (!typed && StCharAndStringUtils.SingleCharUntypedStringPattern.IsMatch(text))
             {
@@ -165,7 +156,7 @@ namespace EVRARO.ST.Semantic.Builders
             bool kindIsWString = token.SyntaxKind == SyntaxKind.WStringLiteral || token.SyntaxKind == SyntaxKind.TypedWStringLiteral;
             if (isString ? kindIsString : kindIsWString)
             {
-                return TypeBuilder.DeclareStringLiteralType(token, scope ?? EmptyScope.Instance);
+                return TypeBuilder.DeclareStringLiteralType(token, scope);
             }
 
             // the token kind does not tell the string type (e.g. WSTRING#'abc'): size it here
@@ -181,7 +172,7 @@ namespace EVRARO.ST.Semantic.Builders
                 length = Math.Max(0, text.Length - quote - 2);
             }
 
-            return TypeBuilder.DeclareStringLiteralType(scope ?? EmptyScope.Instance, token.Location, length, isString);
+            return TypeBuilder.DeclareStringLiteralType(scope, token.Location, length, isString);
         }
 
         [NotNull]

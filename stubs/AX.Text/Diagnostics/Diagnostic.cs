@@ -62,11 +62,12 @@ namespace AX.Text.Diagnostics
         public IReadOnlyList<DiagnosticRelatedInformation> RelatedInformation { get; }
 
         /// <summary>
-        /// The diagnostic as <c>file(line,col): severity code: message</c>.
+        /// The diagnostic as <c>file(line,col): severity code: message</c>, or <c>severity code: message</c> when it has no place in a source.
         /// </summary>
         public override string ToString()
         {
-            return $"{this.Location.GetLineSpan()}: {this.Severity.ToString().ToLowerInvariant()} {this.Code}: {this.Message}";
+            string place = this.Location.IsInSource ? $"{this.Location.GetLineSpan()}: " : string.Empty;
+            return $"{place}{this.Severity.ToString().ToLowerInvariant()} {this.Code}: {this.Message}";
         }
     }
 }

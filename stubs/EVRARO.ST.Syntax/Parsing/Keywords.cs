@@ -165,6 +165,22 @@ namespace EVRARO.ST.Syntax.Parsing
         public static bool IsElementaryType(int kind) => kind >= SyntaxKind.DtKeyword && kind <= SyntaxKind.WStringKeyword;
 
         /// <summary>
+        /// The long names of DT, LDT, TOD and LTOD, under which the library declares these types.
+        /// </summary>
+        private static readonly Dictionary<int, string> LongTypeNames = new Dictionary<int, string>
+        {
+            [SyntaxKind.DtKeyword] = "DATE_AND_TIME",
+            [SyntaxKind.LdtKeyword] = "LDATE_AND_TIME",
+            [SyntaxKind.TodKeyword] = "TIME_OF_DAY",
+            [SyntaxKind.LtodKeyword] = "LTIME_OF_DAY",
+        };
+
+        /// <summary>
+        /// The type name of an elementary type keyword: the long name of a date and time type, otherwise the text as written.
+        /// </summary>
+        public static string TypeName(ISyntaxToken keyword) => LongTypeNames.TryGetValue(keyword.SyntaxKind, out var name) ? name : keyword.Text;
+
+        /// <summary>
         /// True for the access modifier keywords.
         /// </summary>
         public static bool IsAccessModifier(int kind) =>

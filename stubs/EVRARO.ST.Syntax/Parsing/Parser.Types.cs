@@ -202,7 +202,8 @@ namespace EVRARO.ST.Syntax.Parsing
                     var tokens = new List<ISyntaxToken>();
                     if (Keywords.IsElementaryType(this.Kind))
                     {
-                        tokens.Add(this.Next());
+                        var keyword = this.Next();
+                        tokens.Add(new SyntaxToken(keyword.SyntaxKind, Keywords.TypeName(keyword), keyword.Location));
                     }
                     else if (this.At(SyntaxKind.Identifier))
                     {

@@ -23,17 +23,12 @@ namespace EVRARO.ST.Syntax.Tree
 
         public static implicit operator SyntaxKind(int kind) => new SyntaxKind(kind);
 
-        public override string ToString() => GetKindText(this.value);
-
         #region Special tokens
 
         public const int None = 0;
         public const int EndOfFile = 1;
         public const int BadToken = 2;
         public const int Identifier = 3;
-
-        /// <summary>A pragma <c>{...}</c> (text with braces).</summary>
-        public const int Pragma = 4;
 
         /// <summary>A direct address like <c>%IX0.1</c>.</summary>
         public const int DirectAddress = 5;

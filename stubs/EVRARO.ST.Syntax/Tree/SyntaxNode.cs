@@ -53,7 +53,5 @@ namespace EVRARO.ST.Syntax.Tree
                 }
             }
         }
-
-        public override string ToString() => $"{Tree.SyntaxKind.GetKindText(this.SyntaxKind)} {this.Location}";
     }
 }

@@ -21,7 +21,5 @@ namespace EVRARO.ST.Syntax.Tree
         public int SyntaxKind { get; }
 
         public Location Location { get; }
-
-        public override string ToString() => $"{Tree.SyntaxKind.GetKindText(this.SyntaxKind)} '{this.Text}'";
     }
 }

@@ -17,12 +17,7 @@ namespace EVRARO.ST.Semantic.Literals
             Match match = Real.Match(literal);
             if (!match.Success)
             {
-                // a based integer (e.g. REAL#16#FF is not allowed, but an integer constant of a real type is)
-                if (DecimalValueProvider.TryParse(literal, out decimal integer))
-                {
-                    return (double)integer;
-                }
-
+                // e.g. REAL#16#FF: a based integer is no real literal
                 throw new FormatException($"The literal '{literal}' is not a valid real literal.");
             }
 

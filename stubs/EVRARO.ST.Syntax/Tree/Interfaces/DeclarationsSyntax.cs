@@ -5,17 +5,6 @@ using System.Collections.Generic;
 namespace EVRARO.ST.Syntax.Tree
 {
     /// <summary>
-    /// The root of a syntax tree: the declarations of one source file.
-    /// </summary>
-    public interface ICompilationUnitSyntax : ISyntaxNode
-    {
-        /// <summary>
-        /// The using directives, namespaces, POUs, TYPE sections, tasks and configurations, in source order.
-        /// </summary>
-        IEnumerable<ISyntaxNode> Members { get; }
-    }
-
-    /// <summary>
     /// A <c>USING</c> directive.
     /// </summary>
     public interface IUsingDirectiveSyntax : ISyntaxNode
@@ -35,11 +24,6 @@ namespace EVRARO.ST.Syntax.Tree
         /// The (possibly dotted) namespace name.
         /// </summary>
         IQualifiedNameSyntax Name { get; }
-
-        /// <summary>
-        /// The nested declarations, in source order.
-        /// </summary>
-        IEnumerable<ISyntaxNode> Members { get; }
     }
 
     /// <summary>

@@ -13,11 +13,6 @@ namespace EVRARO.ST.Syntax.Tree
         /// The access modifier of all types in the section; null when absent.
         /// </summary>
         IAccessModifierSyntax AccessModifier { get; }
-
-        /// <summary>
-        /// The type declarations of the section.
-        /// </summary>
-        IEnumerable<ISyntaxNode> TypeDeclarations { get; }
     }
 
     /// <summary>

@@ -8,9 +8,9 @@ namespace EVRARO.ST.Syntax.Tree
     using Kind = EVRARO.ST.Syntax.Tree.SyntaxKind;
 
     /// <summary>
-    /// The node of <see cref="ICompilationUnitSyntax"/>.
+    /// The root of a syntax tree: the using directives, namespaces, POUs, TYPE sections, tasks and configurations of one source file.
     /// </summary>
-    public sealed class CompilationUnitSyntax : SyntaxNode, ICompilationUnitSyntax
+    public sealed class CompilationUnitSyntax : SyntaxNode
     {
         public CompilationUnitSyntax()
             : base(Kind.CompilationUnitSyntax)

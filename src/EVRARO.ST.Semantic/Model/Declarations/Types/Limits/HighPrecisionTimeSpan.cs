@@ -14,7 +14,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations.Types.Limits;
 /// <see cref="TimeSpan"/> only has a precision of 100 ns.
 /// </remarks>
 [PublicAPI]
-public readonly struct HighPrecisionTimeSpan : IComparable<HighPrecisionTimeSpan>, IEquatable<HighPrecisionTimeSpan>, IConvertible
+public readonly struct HighPrecisionTimeSpan : IComparable<HighPrecisionTimeSpan>
 {
     /// <summary>
     /// Creates a duration from its components; all components are added (e.g. 25 hours are allowed).
@@ -48,12 +48,6 @@ public readonly struct HighPrecisionTimeSpan : IComparable<HighPrecisionTimeSpan
     public HighPrecisionTimeSpan Negate() => new HighPrecisionTimeSpan(-this.HighPrecisionTimestamp);
 
     public int CompareTo(HighPrecisionTimeSpan other) => this.HighPrecisionTimestamp.CompareTo(other.HighPrecisionTimestamp);
-
-    public bool Equals(HighPrecisionTimeSpan other) => this.HighPrecisionTimestamp == other.HighPrecisionTimestamp;
-
-    public override bool Equals(object obj) => obj is HighPrecisionTimeSpan other && this.Equals(other);
-
-    public override int GetHashCode() => this.HighPrecisionTimestamp.GetHashCode();
 
     /// <summary>
     /// Returns the duration in IEC 61131-3 literal notation, e.g. <c>T#-1d2h3m4s5ms6us7ns</c>.
@@ -91,65 +85,4 @@ public readonly struct HighPrecisionTimeSpan : IComparable<HighPrecisionTimeSpan
         Append(decimal.One, "ns");
         return builder.ToString();
     }
-
-    #region Implementation of IConvertible
-
-    TypeCode IConvertible.GetTypeCode() => TypeCode.Object;
-
-    bool IConvertible.ToBoolean(IFormatProvider provider) => throw new NotSupportedException();
-
-    char IConvertible.ToChar(IFormatProvider provider) => throw new NotSupportedException();
-
-    sbyte IConvertible.ToSByte(IFormatProvider provider) => throw new NotSupportedException();
-
-    byte IConvertible.ToByte(IFormatProvider provider) => throw new NotSupportedException();
-
-    short IConvertible.ToInt16(IFormatProvider provider) => throw new NotSupportedException();
-
-    ushort IConvertible.ToUInt16(IFormatProvider provider) => throw new NotSupportedException();
-
-    int IConvertible.ToInt32(IFormatProvider provider) => throw new NotSupportedException();
-
-    uint IConvertible.ToUInt32(IFormatProvider provider) => throw new NotSupportedException();
-
-    public long ToInt64(IFormatProvider provider) => Convert.ToInt64(this.HighPrecisionTimestamp, provider);
-
-    ulong IConvertible.ToUInt64(IFormatProvider provider) => throw new NotSupportedException();
-
-    float IConvertible.ToSingle(IFormatProvider provider) => throw new NotSupportedException();
-
-    double IConvertible.ToDouble(IFormatProvider provider) => throw new NotSupportedException();
-
-    public decimal ToDecimal(IFormatProvider provider) => this.HighPrecisionTimestamp;
-
-    DateTime IConvertible.ToDateTime(IFormatProvider provider) => throw new NotSupportedException();
-
-    public string ToString(IFormatProvider provider) => this.ToString();
-
-    public object ToType(Type conversionType, IFormatProvider provider)
-    {
-        if (conversionType == typeof(HighPrecisionTimeSpan))
-        {
-            return this;
-        }
-
-        if (conversionType == typeof(long))
-        {
-            return this.ToInt64(provider);
-        }
-
-        if (conversionType == typeof(decimal))
-        {
-            return this.ToDecimal(provider);
-        }
-
-        if (conversionType == typeof(string))
-        {
-            return this.ToString(provider);
-        }
-
-        throw new NotSupportedException();
-    }
-
-    #endregion
 }

@@ -63,11 +63,6 @@ public readonly struct ScalarDataTypeBounds<T>
     private static T GetDefaultWithin(T lowerBound, T upperBound)
     {
         T zero = default(T);
-        if (zero == null)
-        {
-            return lowerBound;
-        }
-
         Comparer<T> comparer = Comparer<T>.Default;
         return comparer.Compare(lowerBound, zero) <= 0 && comparer.Compare(zero, upperBound) <= 0 ? zero : lowerBound;
     }
