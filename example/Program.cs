@@ -16,7 +16,7 @@ foreach (var diagnostic in diagnostics)
     Console.WriteLine(diagnostic);
     foreach (var related in diagnostic.RelatedInformation)
     {
-        Console.WriteLine(related.Location.IsInSource ? $"    {related.Location.GetLineSpan()}: {related.Message}" : $"    {related.Message}");
+        Console.WriteLine($"    {related}");
     }
 }
 

@@ -25,6 +25,11 @@ namespace AX.Text.Diagnostics
         public Location Location { get; }
 
         public string Message { get; }
+
+        /// <summary>
+        /// The related message as <c>file(line,col): message</c>, or the message alone when it has no place in a source.
+        /// </summary>
+        public override string ToString() => $"{Diagnostic.Place(this.Location)}{this.Message}";
     }
 
     /// <summary>
@@ -66,8 +71,12 @@ namespace AX.Text.Diagnostics
         /// </summary>
         public override string ToString()
         {
-            string place = this.Location.IsInSource ? $"{this.Location.GetLineSpan()}: " : string.Empty;
-            return $"{place}{this.Severity.ToString().ToLowerInvariant()} {this.Code}: {this.Message}";
+            return $"{Place(this.Location)}{this.Severity.ToString().ToLowerInvariant()} {this.Code}: {this.Message}";
         }
+
+        /// <summary>
+        /// <c>file(line,col): </c> for a location in a source, otherwise nothing.
+        /// </summary>
+        internal static string Place(Location location) => location.IsInSource ? $"{location.GetLineSpan()}: " : string.Empty;
     }
 }
