@@ -14,7 +14,7 @@ namespace EVRARO.ST.Semantic.Model
             : base(location)
         {
             Language = language.Text.Trim('"');
-            CodeBodyText = codeBody.Text.Trim('{', '}');
+            CodeBodyText = codeBody.Text.Substring(1, codeBody.Text.Length - 2);
         }
 
         public override IEnumerable<ISemanticNode> ChildNodes => Enumerable.Empty<ISemanticNode>();

@@ -44,8 +44,27 @@ VAR CONSTANT
     c : INT := 3;
 END_VAR
 F := a + c;
+END_FUNCTION
+FUNCTION Sum : INT
+VAR_IN_OUT a : ARRAY[*] OF INT; END_VAR
+Sum := 1;
+END_FUNCTION
+FUNCTION Sum : INT
+VAR_INPUT b : ARRAY[0..3] OF INT; END_VAR
+Sum := 2;
 END_FUNCTION";
             Assert.Empty(St.Diagnostics(right));
+
+            // an ambiguous name in a call argument is reported like one anywhere else
+            const string ambiguous = @"USING A;
+USING B;
+NAMESPACE A TYPE E : (X, Y); END_TYPE END_NAMESPACE
+NAMESPACE B TYPE E : (X, Y); END_TYPE END_NAMESPACE
+FUNCTION G : INT
+VAR_INPUT a : INT; END_VAR
+G := G(a := E#X);
+END_FUNCTION";
+            Assert.Equal(new[] { "AmbiguousDeclaration@7", "UnresolvedName@7" }, St.Diagnostics(ambiguous));
         }
 
         [Fact]
@@ -86,6 +105,8 @@ CONFIGURATION Cfg PROGRAM Main : P; END_CONFIGURATION";
             const string right = @"TYPE
     Point : STRUCT x : INT; y : INT; END_STRUCT;
     Grid : ARRAY[1..2, 1..2] OF INT;
+    Node : STRUCT next : REF_TO List; END_STRUCT;
+    List : STRUCT head : Node; END_STRUCT;
 END_TYPE
 FUNCTION_BLOCK Fb
 VAR_INPUT i : INT; END_VAR
@@ -204,9 +225,15 @@ END_CLASS
 CLASS Square EXTENDS Shape
 METHOD PUBLIC OVERRIDE Area : REAL Area := 4.0; END_METHOD
 END_CLASS
+INTERFACE I0 END_INTERFACE
+INTERFACE IX END_INTERFACE
+INTERFACE I1 EXTENDS I0 END_INTERFACE
+INTERFACE I2 EXTENDS I0, IX END_INTERFACE
+INTERFACE I3 EXTENDS I1, I2 END_INTERFACE
 PROGRAM P
-VAR b : Derived; x : INT; END_VAR
+VAR b : Derived; x : INT; i3 : I3; ix : IX; END_VAR
 x := b.shown + b.M();
+ix := i3;
 END_PROGRAM
 CONFIGURATION Cfg PROGRAM Main : P; END_CONFIGURATION";
             Assert.Empty(St.Diagnostics(right));

@@ -131,10 +131,13 @@ CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION", Using(DefaultLibraryProvid
 
             Assert.Empty(b.TypeDeclarations);
             Assert.Equal("LibA.Point", $"{b.Functions.Single().Parameters.Single().TypeInfo.SymbolicTypeRef.Namespace}.Point");
-            DefaultLibraryProvider provider = DefaultLibraryProvider.Empty.WithLibrary(new LibraryId("LibB", "2.0"), b, idA).WithLibrary(idA, a);
-            Assert.Empty(St.Diagnostics(@"USING LibA; USING LibB;
+            const string user = @"USING LibA; USING LibB;
 PROGRAM P VAR q : Point; i : INT; END_VAR i := GetX(pt := q); END_PROGRAM
-CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION", Using(provider)));
+CONFIGURATION Cfg PROGRAM p1 : P; END_CONFIGURATION";
+            Assert.Empty(St.Diagnostics(user, Using(DefaultLibraryProvider.Empty.WithLibrary(new LibraryId("LibB", "2.0"), b, idA).WithLibrary(idA, a))));
+
+            // a dependency that names a library already loaded in another case loads it once
+            Assert.Empty(St.Diagnostics(user, Using(DefaultLibraryProvider.Empty.WithLibrary(idA, a).WithLibrary(new LibraryId("LibB", "2.0"), b, new LibraryId("liba", "1.0")))));
         }
 
         [Fact]

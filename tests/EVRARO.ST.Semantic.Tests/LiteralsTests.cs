@@ -95,6 +95,10 @@ END_FUNCTION";
             Assert.Equal((-128m, 0m, 127m), (min, initial, max));
             Assert.Equal(18446744073709551615m, Model.Declarations.PredefinedTypeDeclarations.ULInt.GetBounds<decimal>().UpperBound);
             Assert.Equal(long.MinValue, Model.Declarations.PredefinedTypeDeclarations.LTime.GetBounds<HighPrecisionTimeSpan>().LowerBound.HighPrecisionTimestamp);
+
+            // one nanosecond before the epoch is 1969-12-31 23:59:59.999999999
+            var beforeEpoch = new HighPrecisionDateTime { HighPrecisionTimestamp = -1m };
+            Assert.Equal((-1m, 59, 999_999_999L), (beforeEpoch.HighPrecisionTimestamp, (int)beforeEpoch.Second, beforeEpoch.Nanosecond));
         }
     }
 }

@@ -289,7 +289,7 @@ namespace EVRARO.ST.Semantic.Builders
       int length;
       try
       {
-        length = StringValueProvider.GetValue(literalSyntax.Text).Length;
+        length = (isString ? StringValueProvider : WStringValueProvider).GetValue(literalSyntax.Text).Length;
       }
       catch (FormatException)
       {

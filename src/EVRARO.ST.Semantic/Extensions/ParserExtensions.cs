@@ -88,13 +88,13 @@ namespace EVRARO.ST.Semantic.Extensions
 
             isValid = uint.TryParse(splitOffsetText[0], out var word);
             if (!isValid || partsCount == 1)
-                return word << 3;
+                return (ulong)word << 3;
 
             if (width == 1)
             {
                 isValid = isValid & byte.TryParse(splitOffsetText[1], out byte bit);
                 isValid = isValid & bit < 8;
-                return (word << 3) + bit;
+                return ((ulong)word << 3) + bit;
             }
 
             isValid = false;

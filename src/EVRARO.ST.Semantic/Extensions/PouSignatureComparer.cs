@@ -109,13 +109,13 @@ namespace EVRARO.ST.Semantic.Extensions
                 if (StringComparer.OrdinalIgnoreCase.Equals(x.Name, y.Name) && x.Type.IsEqualType(y.Type))
                     return true;
 
-                return Options.HasFlag(Options.TreatInOutAsInput) && 
+                return Options.HasFlag(Options.TreatInOutAsInput) && StringComparer.OrdinalIgnoreCase.Equals(x.Name, y.Name) &&
                        (CheckIsArrayStarWithSameDimensions(x, y) || CheckIsArrayStarWithSameDimensions(y, x));
             }
 
             public int GetHashCode(IVariableDeclaration variable)
             {
-                return (StringComparer.OrdinalIgnoreCase.GetHashCode(variable)*397) ^ variable.Type.GetHashCode();
+                return (StringComparer.OrdinalIgnoreCase.GetHashCode(variable.Name)*397) ^ variable.Type.GetHashCode();
             }
             
             private static bool CheckIsArrayStarWithSameDimensions(

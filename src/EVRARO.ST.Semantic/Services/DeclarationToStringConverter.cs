@@ -40,7 +40,7 @@ namespace EVRARO.ST.Semantic.Services
                 {
                     var sectionName = ParameterSectionToString(parametersPerSection.Key);
 
-                    ForSection(parametersPerSection, sb, sectionName);
+                    ForSection(parametersPerSection, sb, sectionName, indent);
                 }
             }
 

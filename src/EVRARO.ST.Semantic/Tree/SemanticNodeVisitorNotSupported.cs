@@ -324,7 +324,7 @@ namespace EVRARO.ST.Semantic.Tree
             BuildException(namedValueDeclaration);
         }
         
-        public void Visit([NotNull] ISemanticUnsafeAssignmentInstruction unsafeAssignment, TContext data)
+        public virtual void Visit([NotNull] ISemanticUnsafeAssignmentInstruction unsafeAssignment, TContext data)
         {
             BuildException(unsafeAssignment);
         }

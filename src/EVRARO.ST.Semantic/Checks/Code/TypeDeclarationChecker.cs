@@ -240,7 +240,7 @@ internal static class TypeDeclarationChecker
             {
                 if (baseTypeDecl.TypeSymbol.IsDefined)
                 {
-                    CheckRecursiveDeclarations(baseTypeDecl.Type, dependingDeclarations, false);
+                    CheckRecursiveDeclarations(baseTypeDecl.Type, dependingDeclarations, byReference);
                 }
             }
 
@@ -251,13 +251,13 @@ internal static class TypeDeclarationChecker
                     var fields = structuredType.Fields;
                     foreach (var fieldDecl in fields)
                     {
-                        CheckRecursiveDeclarations(fieldDecl.TypeAccess.Type, dependingDeclarations, false);
+                        CheckRecursiveDeclarations(fieldDecl.TypeAccess.Type, dependingDeclarations, byReference);
                     }
 
                     break;
                 }
                 case IArrayTypeDeclaration arrayType:
-                    CheckRecursiveDeclarations(arrayType.ElementTypeAccess.Type, dependingDeclarations, false);
+                    CheckRecursiveDeclarations(arrayType.ElementTypeAccess.Type, dependingDeclarations, byReference);
                     break;
                 case IReferenceTypeDeclaration referenceType:
                     CheckRecursiveDeclarations(referenceType.ReferencedType.Type, dependingDeclarations, true);
@@ -325,7 +325,7 @@ internal static class TypeDeclarationChecker
         }
         if (elementType.Kind == DeclarationKind.Task)
         {
-            diagnosticTarget.ReportError(arrayType.ElementTypeAccess.Location, DiagnosticCodes.AbstractClassErrors,
+            diagnosticTarget.ReportError(arrayType.ElementTypeAccess.Location, DiagnosticCodes.UnsupportedType,
                                          "The element type of an " + Stringify(DeclarationKind.Array) + " cannot be a " +
                                          Stringify(DeclarationKind.Task) + ".");
         }

@@ -44,9 +44,9 @@ namespace EVRARO.ST.Semantic.Checks.Config
                 return;
             }
 
-            initializer.TryGetScalarMemberValue("iPriority", out decimal priority);
+            bool hasPriority = initializer.TryGetScalarMemberValue("iPriority", out decimal priority);
 
-            if (priority > maxPriority)
+            if (priority > maxPriority || (hasPriority && priority < 1m))
             {
                 string msg = $"{DeclarationKind.Task.Stringify()} '{task.Name}' has invalid Priority "
                            + $"(allowed: [1-{maxPriority}], actual: {priority}).";

@@ -8,7 +8,7 @@ namespace EVRARO.ST.Semantic.Model
 {
     internal class SemanticCaseSelection : SemanticNode, ISemanticCaseSelection
     {
-        public SemanticCaseSelection([NotNull] [ItemNotNull] IReadOnlyList<ISemanticSubrange> caseList, [NotNull] Location location, [CanBeNull] ISemanticInstructionList instructions)
+        public SemanticCaseSelection([NotNull] [ItemNotNull] IReadOnlyList<ISemanticSubrange> caseList, [NotNull] Location location, [NotNull] ISemanticInstructionList instructions)
             : base(location)
         {
             CaseList = caseList ?? throw new ArgumentNullException(nameof(caseList));

@@ -142,7 +142,18 @@ namespace EVRARO.ST.Semantic.LibHandling
             }
 
             dependencyStack.Remove(libraryId);
-            libsSorted.Add(libraryId);
+
+            // the opened id may differ from the one asked for, e.g. in case or in a resolved version
+            LibraryId sortedId = libsSorted.FirstOrDefault(id => System.StringComparer.OrdinalIgnoreCase.Equals(id.Name, libraryId.Name));
+            if (sortedId.Name == null)
+            {
+                libsSorted.Add(libraryId);
+            }
+            else if (!sortedId.Version.Equals(libraryId.Version))
+            {
+                ReportVersionMismatch(sortedId, libraryId, diagnosticTarget);
+                return false;
+            }
 
             return true;
         }

@@ -13,7 +13,7 @@ namespace EVRARO.ST.Semantic.Literals
         /// <summary>
         /// Regular expression for matching single char string literals.
         /// </summary>
-        public static readonly Regex SingleCharUntypedStringPattern = new Regex(@"^('([^\$]|\$([lLnNpPrRtT'""\$]|[a-fA-F0-9]{2}))')|(""([^\$]|\$([lLnNpPrRtT'""\$]|[a-fA-F0-9]{4}))"")$", RegexOptions.ExplicitCapture | RegexOptions.Compiled);
+        public static readonly Regex SingleCharUntypedStringPattern = new Regex(@"^(('([^\$]|\$([lLnNpPrRtT'""\$]|[a-fA-F0-9]{2}))')|(""([^\$]|\$([lLnNpPrRtT'""\$]|[a-fA-F0-9]{4}))""))$", RegexOptions.ExplicitCapture | RegexOptions.Compiled);
 
         /// <summary>
         /// Regular expression for parsing char and string literals.

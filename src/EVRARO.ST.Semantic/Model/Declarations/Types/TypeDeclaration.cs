@@ -212,8 +212,8 @@ internal abstract class TypeDeclaration(
             ITypeDeclaration extendedInterface = extendedInterfaceAccess.Type;
             if (!allBaseTypes.Add(extendedInterface))
             {
-                // on error in parent if there is a recursive extension
-                return false;
+                // already searched: a base shared by several paths, or a recursive extension
+                continue;
             }
 
             if (@interface switch

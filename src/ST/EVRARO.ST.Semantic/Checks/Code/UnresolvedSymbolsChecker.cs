@@ -132,7 +132,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
                 {
                 });
 
-                VisitArguments(call.ParameterList);
+                VisitArguments(call.ParameterList, ambiguityHandler);
             }
 
             public override void Visit(ISymbol symbol, AmbiguityHandler ambiguityHandler)
@@ -140,11 +140,11 @@ namespace EVRARO.ST.Semantic.Checks.Code
                 CheckSymbol(symbol, ambiguityHandler);
             }
 
-            private void VisitArguments([NotNull] ISemanticParameterList parameterList)
+            private void VisitArguments([NotNull] ISemanticParameterList parameterList, [NotNull] AmbiguityHandler ambiguityHandler)
             {
                 foreach (var argument in parameterList)
                 {
-                    argument.Argument.Accept(this, null);
+                    argument.Argument.Accept(this, ambiguityHandler);
                 }
             }
 

@@ -103,12 +103,12 @@ public class HighPrecisionDateTime : IComparable<HighPrecisionDateTime>, IConver
 
     private void SetNanosSinceEpoch(decimal nanos)
     {
-        long totalTicks = (long)(nanos / TicksToNanos);
+        long totalTicks = (long)Math.Floor(nanos / TicksToNanos);
         long secondsPastEpoch = TicksToEpoch + totalTicks;
 
         var converted = new DateTime(secondsPastEpoch, DateTimeKind.Utc);
         AssignDate(converted);
-        AssignTime(converted, (long)(nanos % 1_000_000_000));
+        AssignTime(converted, (long)((nanos % 1_000_000_000 + 1_000_000_000) % 1_000_000_000));
     }
 
     private void AssignDate(DateTime dateTime)
@@ -139,7 +139,7 @@ public class HighPrecisionDateTime : IComparable<HighPrecisionDateTime>, IConver
     {
         var epochDate = NewEpochDate();
         var actual = NewDate();
-        var daysPastEpoch = (actual - epochDate).Days;
+        var daysPastEpoch = (int)Math.Floor((actual - epochDate).TotalDays);
         return daysPastEpoch;
     }
 
