@@ -59,8 +59,8 @@ namespace EVRARO.ST.Semantic
                 case IEnumTypeDeclaration _:
                 case ScalarTypeDeclaration<decimal> _:
                     return SerializeDecimal(getDecimal(), toType);
-                case INamedValueTypeDeclaration scalarValueType:
-                    return SerializeDecimal(getDecimal(), scalarValueType.ValueTypeAccess.Type);
+                case INamedValueTypeDeclaration namedValueType:
+                    return SerializeDecimal(getDecimal(), namedValueType.ValueTypeAccess.Type);
                 case ScalarTypeDeclaration<double> _:
                     return ConstantSerializer.SerializeReal(
                         fromType is ScalarTypeDeclaration<decimal> ? (double)getDecimal() : getDouble(),

@@ -15,28 +15,28 @@ namespace EVRARO.ST.Semantic.Builders
 		/// Formal calls by definition pass every argument
 		/// explicitly by name, the parameters left unmatched are counted as defaults.
 		/// </summary>
-		public static bool MatchFormalCall([NotNull]ISemanticParameterList arguments, [NotNull]ICallableTypeDeclaration fDeclType,
+		public static bool MatchFormalCall([NotNull]ISemanticParameterList arguments, [NotNull]ICallableTypeDeclaration callableType,
 			out uint implicitConversions, out uint defaultParamCount)
 		{
-			defaultParamCount = (uint) fDeclType.Parameters.Count;
+			defaultParamCount = (uint) callableType.Parameters.Count;
 			implicitConversions = 0;
 
 			foreach (var actualParam in arguments)
 			{
-				var formalParam = fDeclType.GetParameter(actualParam.Parameter.Name);
+				var formalParam = callableType.GetParameter(actualParam.Parameter.Name);
 				// if there is a formal parameter with that name.
 				if (formalParam != null)
 				{
 					// If the actual argument assignment is valid
-					var isAssigableMatch = IsAssignable(formalParam, actualParam.Argument, out bool hadImplicitConversion);
-					defaultParamCount = isAssigableMatch ? defaultParamCount - 1 : defaultParamCount;
+					var isAssignableMatch = IsAssignable(formalParam, actualParam.Argument, out bool hadImplicitConversion);
+					defaultParamCount = isAssignableMatch ? defaultParamCount - 1 : defaultParamCount;
 
 					if (hadImplicitConversion)
 					{
 						implicitConversions += 1;
 					}
 					// continue. Else cancel this matching attempt immediately
-					if (isAssigableMatch)
+					if (isAssignableMatch)
 						continue;
 
 					return false;
@@ -58,18 +58,18 @@ namespace EVRARO.ST.Semantic.Builders
 		/// left out. To indicate the parameter order which isnt passed
 		/// we count the number of parameters to expect.
 		/// </summary>
-		public static bool MatchInformalCall([NotNull]ISemanticParameterList arguments, [NotNull]ICallableTypeDeclaration fDeclType, out uint implicitConversions, out uint defaultParamCount)
+		public static bool MatchInformalCall([NotNull]ISemanticParameterList arguments, [NotNull]ICallableTypeDeclaration callableType, out uint implicitConversions, out uint defaultParamCount)
 		{
-			defaultParamCount = (uint)fDeclType.Parameters.Count;
+			defaultParamCount = (uint)callableType.Parameters.Count;
 			implicitConversions = 0;
 
-			if (arguments.Count() > fDeclType.Parameters.Count)
+			if (arguments.Count() > callableType.Parameters.Count)
 			{
 				return false;
 			}
 
 			foreach (var (formalParam, actualParam) in 
-				fDeclType.Parameters.Zip(arguments, (formal, actual) => (formal, actual)))
+				callableType.Parameters.Zip(arguments, (formal, actual) => (formal, actual)))
 			{
 				var isAssignableMatch = IsAssignable(formalParam, actualParam.Argument, out var hadImplicitConversion);
 				if (hadImplicitConversion)

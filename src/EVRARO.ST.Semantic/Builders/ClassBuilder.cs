@@ -61,13 +61,13 @@ namespace EVRARO.ST.Semantic.Builders
 				classModifiers = ClassModifier.Abstract;
 			}
 
-			ISemanticTypeAccess baseClassName = null;
+			ISemanticTypeAccess baseClassAccess = null;
 			if (!classDeclarationSyntax.BaseClassName.IsNullOrHasErrorDescendent())
-				baseClassName = new SemanticTypeAccess(SemanticQualifiedAccess.FromTokens(classDeclarationSyntax.BaseClassName.Identifiers), classDeclarationSyntax.BaseClassName.Location);
+				baseClassAccess = new SemanticTypeAccess(SemanticQualifiedAccess.FromTokens(classDeclarationSyntax.BaseClassName.Identifiers), classDeclarationSyntax.BaseClassName.Location);
 
 			var implementsList = classDeclarationSyntax.ImplementsList?.GetImplementedInterfaces();
 
-			var classDeclaration = new ClassDeclaration(localScope, nameSymbol, classDeclarationSyntax.Location, classModifiers, baseClassName, implementsList, null, pragmas?.ToArray())
+			var classDeclaration = new ClassDeclaration(localScope, nameSymbol, classDeclarationSyntax.Location, classModifiers, baseClassAccess, implementsList, null, pragmas?.ToArray())
 			{
 				AccessModifier = classDeclarationSyntax.AccessModifier.GetAccessModifier(AccessModifier.Public)
 			};
@@ -90,12 +90,12 @@ namespace EVRARO.ST.Semantic.Builders
 				methodImplBuilders.Add(PouDeclBuilder.DeclareAbstractMethod(abstractMethDeclnSyntax, classDeclaration));
 			}
 			
-			classDeclaration.Methods = methodImplBuilders.Select(mab => mab.Item1).ToArray();
+			classDeclaration.Methods = methodImplBuilders.Select(mab => mab.Method).ToArray();
 
 			var usingDirectives = classDeclarationSyntax.UsingDirectives.GetUsingDirectives(GlobalNamespace, ScopeTable);
 			classDeclaration.AddImports(usingDirectives);
 
-			return (classDeclaration, methodImplBuilders.Select(mab => mab.Item2).Where(b => b != null));
+			return (classDeclaration, methodImplBuilders.Select(mab => mab.Builder).Where(b => b != null));
 		}
 		
 		[NotNull, ItemNotNull]

@@ -80,13 +80,13 @@ namespace EVRARO.ST.Semantic.Builders
             var taskDeclaration = new TaskDeclaration(taskScope, taskSymbol, Location.None, null);
             taskSymbol.Declaration = taskDeclaration;
 
-            var dtType = PredefinedTypeDeclarations.Int;
+            var priorityType = PredefinedTypeDeclarations.Int;
 
             var priorityVarSymbol = new Symbol("iPriority", Location.None);
-            var dtType2 = new SemanticTypeAccess(dtType.Symbol, Location.None);
-            ((IEditableSymbol)dtType2.TypeSymbol).Declaration = dtType;
+            var priorityTypeAccess = new SemanticTypeAccess(priorityType.Symbol, Location.None);
+            ((IEditableSymbol)priorityTypeAccess.TypeSymbol).Declaration = priorityType;
             var priorityVarDeclaration = new VariableDeclaration(taskDeclaration.LocalScope, priorityVarSymbol, Location.None,
-                dtType2, Section.Static);
+                priorityTypeAccess, Section.Static);
             priorityVarSymbol.Declaration = priorityVarDeclaration;
             taskScope.Add(priorityVarDeclaration);
 
@@ -96,7 +96,7 @@ namespace EVRARO.ST.Semantic.Builders
 
             // same for interval task
 
-            var ltimeType = PredefinedTypeDeclarations.Time;
+            var intervalType = PredefinedTypeDeclarations.Time;
 
             var taskIntervalSymbol = new Symbol("DefaultIntervalTask", Location.None);
             var taskIntervalScope = new Scope(taskIntervalSymbol.Name, scope, false);
@@ -104,21 +104,21 @@ namespace EVRARO.ST.Semantic.Builders
             taskIntervalSymbol.Declaration = taskIntervalDeclaration;
 
             var priorityIntervalVarSymbol = new Symbol("iPriority", Location.None);
-            var dtIntervalType2 = new SemanticTypeAccess(dtType.Symbol, Location.None);
+            var intervalPriorityTypeAccess = new SemanticTypeAccess(priorityType.Symbol, Location.None);
 
             var priorityIntervalVarDeclaration = new VariableDeclaration(taskIntervalDeclaration.LocalScope,
                 priorityIntervalVarSymbol, Location.None,
-                dtIntervalType2, Section.Static);
+                intervalPriorityTypeAccess, Section.Static);
             priorityIntervalVarSymbol.Declaration = priorityIntervalVarDeclaration;
             taskIntervalScope.Add(priorityIntervalVarDeclaration);
 
             var intervalVarSymbol = new Symbol("tInterval", Location.None);
-            var intervalVarType2 = new SemanticTypeAccess(ltimeType.Symbol, Location.None);
-            ((IEditableSymbol)intervalVarType2.TypeSymbol).Declaration = ltimeType;
+            var intervalTypeAccess = new SemanticTypeAccess(intervalType.Symbol, Location.None);
+            ((IEditableSymbol)intervalTypeAccess.TypeSymbol).Declaration = intervalType;
 
             var intervalVarDeclaration = new VariableDeclaration(taskIntervalDeclaration.LocalScope,
                 intervalVarSymbol, Location.None,
-                intervalVarType2, Section.Static);
+                intervalTypeAccess, Section.Static);
             intervalVarSymbol.Declaration = intervalVarDeclaration;
             taskIntervalScope.Add(intervalVarDeclaration);
 
@@ -176,14 +176,14 @@ namespace EVRARO.ST.Semantic.Builders
                 ISemanticInitializer taskInitializer =
                     new SemanticStructureInitializer(memberInitializers, taskCfgSyntax.TaskInit.Location);
 
-                var taskInit =
+                var taskTypeAccess =
                     intervalExpression == null
                         ? new SemanticTypeAccess(defaultTask.Symbol, Location.None)
                         : new SemanticTypeAccess(intervalTask.Symbol, Location.None);
 
                 var symbol = new Symbol(taskCfgSyntax.Name.Text, taskCfgSyntax.Name.Location);
                 var configuration = new TaskConfigurationDeclaration(scope,
-                    symbol, taskCfgSyntax.Location, taskInit, taskInitializer,
+                    symbol, taskCfgSyntax.Location, taskTypeAccess, taskInitializer,
                     taskCfgSyntax.Pragmas.GetPragmas()?.ToArray());
 
                 symbol.Declaration = configuration;

@@ -226,9 +226,9 @@ namespace EVRARO.ST.Semantic.Builders
 
         public override void Accept(INotExpressionSyntax notExpressionSyntax, CodeBuilderData data)
         {
-            ISemanticExpression rhs = this.VisitExpression(notExpressionSyntax.Operand, data);
+            ISemanticExpression operand = this.VisitExpression(notExpressionSyntax.Operand, data);
 
-            data.SetReturnNode(notExpressionSyntax, new SemanticUnaryExpression(rhs, SemanticUnaryExpressionKind.Not, notExpressionSyntax.Location));
+            data.SetReturnNode(notExpressionSyntax, new SemanticUnaryExpression(operand, SemanticUnaryExpressionKind.Not, notExpressionSyntax.Location));
         }
 
         public override void Accept(IReferenceExpressionSyntax referenceExpressionSyntax, CodeBuilderData data)
@@ -363,9 +363,9 @@ namespace EVRARO.ST.Semantic.Builders
                     throw new ArgumentException($"invalid partial access token {token.Text[2]}.");
             }
 
-            bool offsetKnown = int.TryParse(token.Text.Substring(3), out int knownVal);
+            bool offsetKnown = int.TryParse(token.Text.Substring(3), out int offset);
 
-            PartialVariableAccessOffset offsetValue = new PartialVariableAccessOffset(knownVal, offsetKnown);
+            PartialVariableAccessOffset offsetValue = new PartialVariableAccessOffset(offset, offsetKnown);
 
             data.SetReturnNode(partialAccessExpressionSyntax, new PartialAccessExpression(lhs, type, offsetValue, partialAccessExpressionSyntax.Location));
         }
@@ -380,16 +380,16 @@ namespace EVRARO.ST.Semantic.Builders
 
         public override void Accept(ISuperExpressionSyntax superExpressionSyntax, CodeBuilderData data)
         {
-            var newData = new CodeBuilderData(superExpressionSyntax.IdentifierAccess, data);
-            superExpressionSyntax.IdentifierAccess.Visit(this, newData);
-            ISemanticIdentifierAccess identifierAccess = (ISemanticIdentifierAccess) newData.ReturnNode!;
+            var identifierData = new CodeBuilderData(superExpressionSyntax.IdentifierAccess, data);
+            superExpressionSyntax.IdentifierAccess.Visit(this, identifierData);
+            ISemanticIdentifierAccess identifierAccess = (ISemanticIdentifierAccess) identifierData.ReturnNode!;
 
             SemanticParameterList parameterList;
             if (superExpressionSyntax.ParameterList != null)
             {
-                var newData2 = new CodeBuilderData(superExpressionSyntax.ParameterList, data);
-                superExpressionSyntax.ParameterList.Visit(this, newData2);
-                parameterList = (SemanticParameterList) newData2.ReturnNode!;
+                var parameterListData = new CodeBuilderData(superExpressionSyntax.ParameterList, data);
+                superExpressionSyntax.ParameterList.Visit(this, parameterListData);
+                parameterList = (SemanticParameterList) parameterListData.ReturnNode!;
             }
             else
             {

@@ -10,7 +10,7 @@ namespace EVRARO.ST.Semantic.Builders
 {
     internal class InformalCallLinker : SemanticNodeVisitorBase<object>
     {
-        public override void Visit(ISemanticCallExpression call, object a)
+        public override void Visit(ISemanticCallExpression call, object data)
         {
             if (!(call.Callee.Type is ICallableTypeDeclaration callableType))
             {
@@ -22,7 +22,7 @@ namespace EVRARO.ST.Semantic.Builders
                 LinkFormalParameters(call, callableType);
             }
 
-            base.Visit(call, a);
+            base.Visit(call, data);
         }
 
         private static void LinkFormalParameters(ISemanticCallExpression call, ICallableTypeDeclaration callableType)

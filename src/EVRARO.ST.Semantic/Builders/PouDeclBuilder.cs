@@ -117,11 +117,11 @@ internal class PouDeclBuilder
         IEditableScope scope = new Scope(name, surroundingNamespace.LocalScope, false);
         var functionBlockNameLocation = functionBlockDeclarationSyntax.Name.Location;
 
-        IStructuredTypeDeclaration DeclareFunctionBlockType(FunctionBlockDeclaration scope)
+        IStructuredTypeDeclaration DeclareFunctionBlockType(FunctionBlockDeclaration functionBlock)
         {
-            var typeScope = new Scope("$Type", scope, true);
+            var typeScope = new Scope("$Type", functionBlock, true);
             var typeNameSymbol = new Symbol("$Type", functionBlockNameLocation);
-            var typeDeclaration = new StructuredTypeDeclaration(typeScope, typeNameSymbol, declarationLocation, pragmas: scope.Pragmas);
+            var typeDeclaration = new StructuredTypeDeclaration(typeScope, typeNameSymbol, declarationLocation, pragmas: functionBlock.Pragmas);
 
             var representedVariables = Enumerable.Empty<IVariableDeclarationSyntax>();
             foreach (var varDeclarationSection in functionBlockDeclarationSyntax.Declarations.NonErroneousNodes(NonErroneousNodesOptions.Direct))
@@ -157,7 +157,7 @@ internal class PouDeclBuilder
         return (functionBlockDeclaration, builder);
     }
 
-    public (MethodDeclaration, PouDeclarationBuilder) DeclareMethod([NotNull] IMethodDeclarationSyntax methodDeclarationSyntax, [NotNull] ClassDeclaration classDeclaration)
+    public (MethodDeclaration Method, PouDeclarationBuilder Builder) DeclareMethod([NotNull] IMethodDeclarationSyntax methodDeclarationSyntax, [NotNull] ClassDeclaration classDeclaration)
     {
         var name = methodDeclarationSyntax.Name.Text;
         var nameSymbol = new Symbol(name, methodDeclarationSyntax.Name.Location);
@@ -189,7 +189,7 @@ internal class PouDeclBuilder
         return (methodDeclaration, builder);
     }
 
-    public (MethodDeclaration, PouDeclarationBuilder) DeclareAbstractMethod([NotNull] IAbstractMethodDeclarationSyntax abstractMethodDeclarationSyntax, [NotNull] ClassDeclaration classDeclaration)
+    public (MethodDeclaration Method, PouDeclarationBuilder Builder) DeclareAbstractMethod([NotNull] IAbstractMethodDeclarationSyntax abstractMethodDeclarationSyntax, [NotNull] ClassDeclaration classDeclaration)
     {
         var name = abstractMethodDeclarationSyntax.Name.Text;
         var nameSymbol = new Symbol(name, abstractMethodDeclarationSyntax.Name.Location);
@@ -215,17 +215,17 @@ internal class PouDeclBuilder
     }
 
     [NotNull]
-    public MethodPrototypeDeclaration DeclareMethodPrototype([NotNull] IMethodPrototypeDeclarationSyntax methodPrototypeDeclaration, [NotNull] InterfaceDeclaration interfaceDeclaration)
+    public MethodPrototypeDeclaration DeclareMethodPrototype([NotNull] IMethodPrototypeDeclarationSyntax methodPrototypeSyntax, [NotNull] InterfaceDeclaration interfaceDeclaration)
     {
-        var name = methodPrototypeDeclaration.Name.Text;
-        var nameSymbol = new Symbol(name, methodPrototypeDeclaration.Name.Location);
+        var name = methodPrototypeSyntax.Name.Text;
+        var nameSymbol = new Symbol(name, methodPrototypeSyntax.Name.Location);
         IEditableScope scope = new Scope(name, interfaceDeclaration, false);
-        var methodPrototype = new MethodPrototypeDeclaration(scope, nameSymbol, methodPrototypeDeclaration.Location, methodPrototypeDeclaration.Pragmas.GetPragmas()?.ToArray());
+        var methodPrototype = new MethodPrototypeDeclaration(scope, nameSymbol, methodPrototypeSyntax.Location, methodPrototypeSyntax.Pragmas.GetPragmas()?.ToArray());
         nameSymbol.Declaration = methodPrototype;
         interfaceDeclaration.Add(methodPrototype);
         var thisVariable = DeclareThisVariable(interfaceDeclaration, methodPrototype);
-        var returnVariable = DeclareReturnVariableIfRequired(methodPrototypeDeclaration.ReturnType, methodPrototype);
-        var variables = methodPrototypeDeclaration.Declarations.NonErroneousNodes(NonErroneousNodesOptions.Direct)
+        var returnVariable = DeclareReturnVariableIfRequired(methodPrototypeSyntax.ReturnType, methodPrototype);
+        var variables = methodPrototypeSyntax.Declarations.NonErroneousNodes(NonErroneousNodesOptions.Direct)
                                                   .DeclareVariablesInSections(methodPrototype, InitializerBuilder, ExpressionBuilder, true).ToList();
         if (returnVariable != null)
             variables.Add(returnVariable);

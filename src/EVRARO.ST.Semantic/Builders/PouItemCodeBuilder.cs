@@ -36,7 +36,7 @@ namespace EVRARO.ST.Semantic.Builders
 
         public void Build()
         {
-            var visitor = new SyntaxSyntaxVisitor(this, ExpressionBuilder);
+            var visitor = new StatementSyntaxVisitor(this, ExpressionBuilder);
 
             var data = new CodeBuilderData(PouDeclarationBuilder.CodeBodySyntax, PouDeclarationBuilder.LocalScope);
             PouDeclarationBuilder.CodeBodySyntax.Visit(visitor, data);
@@ -44,9 +44,9 @@ namespace EVRARO.ST.Semantic.Builders
             PouDeclarationBuilder.Build();
         }
 
-        private sealed class SyntaxSyntaxVisitor : ExpressionSyntaxVisitor
+        private sealed class StatementSyntaxVisitor : ExpressionSyntaxVisitor
         {
-            public SyntaxSyntaxVisitor([NotNull] PouItemCodeBuilder builder, [NotNull] IExpressionBuilder expressionBuilder)
+            public StatementSyntaxVisitor([NotNull] PouItemCodeBuilder builder, [NotNull] IExpressionBuilder expressionBuilder)
                 : base(builder.TypeLookup)
             {
                 ExpressionBuilder = expressionBuilder;
@@ -75,18 +75,18 @@ namespace EVRARO.ST.Semantic.Builders
                 data.SetReturnNode(unsafeAssignStatementSyntax, new SemanticUnsafeAssignmentInstruction(lhs, rhs, unsafeAssignStatementSyntax.Location));
             }
 
-            public override void Accept(IAssignmentAttemptStatementSyntax assignmentAttemptStatementStatementSyntax, CodeBuilderData data)
+            public override void Accept(IAssignmentAttemptStatementSyntax assignmentAttemptStatementSyntax, CodeBuilderData data)
             {
-                var lhs = VisitExpression(assignmentAttemptStatementStatementSyntax.Lhs, data);
-                var rhs = VisitExpression(assignmentAttemptStatementStatementSyntax.Rhs, data);
-                data.SetReturnNode(assignmentAttemptStatementStatementSyntax, new SemanticAssignmentAttemptInstruction(lhs, rhs, assignmentAttemptStatementStatementSyntax.Location));
+                var lhs = VisitExpression(assignmentAttemptStatementSyntax.Lhs, data);
+                var rhs = VisitExpression(assignmentAttemptStatementSyntax.Rhs, data);
+                data.SetReturnNode(assignmentAttemptStatementSyntax, new SemanticAssignmentAttemptInstruction(lhs, rhs, assignmentAttemptStatementSyntax.Location));
             }
 
             public override void Accept(ICaseStatementSyntax caseStatementSyntax, CodeBuilderData data)
             {
                 var caseSelector = VisitExpression(caseStatementSyntax.CaseSelector, data);
 
-                var instructions = new System.Collections.Generic.List<ISemanticCaseSelection>();
+                var caseSelections = new System.Collections.Generic.List<ISemanticCaseSelection>();
                 foreach (var selection in caseStatementSyntax.CaseSelections)
                 {
                     var subrange = selection.CaseList.CommaCaseListElems.Select(
@@ -101,12 +101,12 @@ namespace EVRARO.ST.Semantic.Builders
                             return new SemanticSubrange(rangeBegin, singleSubrange.Location, rangeEnd);
                         })
                         .ToArray();
-                    var returnStatement = VisitStatementList(selection.StatementList, data);
-                    instructions.Add(new SemanticCaseSelection(subrange, selection.Location, returnStatement));
+                    var statements = VisitStatementList(selection.StatementList, data);
+                    caseSelections.Add(new SemanticCaseSelection(subrange, selection.Location, statements));
                 }
 
                 ISemanticInstructionList elseStatement = caseStatementSyntax.ElseStatement != null ? VisitStatementList(caseStatementSyntax.ElseStatement.Statements, data) : null;
-                var instruction = new SemanticCaseStatement(caseSelector, instructions, caseStatementSyntax.Location, elseStatement);
+                var instruction = new SemanticCaseStatement(caseSelector, caseSelections, caseStatementSyntax.Location, elseStatement);
                 data.SetReturnNode(caseStatementSyntax, instruction);
             }
 
@@ -171,14 +171,14 @@ namespace EVRARO.ST.Semantic.Builders
                 forStatementSyntax.InitalValueAssignment.Visit(this, localData);
                 var initalValueAssignment = (ISemanticAssignmentInstruction)localData.ReturnNode;
                 var finalValue = VisitExpression(forStatementSyntax.FinalValue, data);
-                ISemanticExpression forStatement = null;
+                ISemanticExpression incrementValue = null;
                 if (forStatementSyntax.IncrementValue != null)
                 {
-                    forStatement = VisitExpression(forStatementSyntax.IncrementValue, data);
+                    incrementValue = VisitExpression(forStatementSyntax.IncrementValue, data);
                 }
 
                 var statements = VisitStatementList(forStatementSyntax.Statements, data);
-                data.SetReturnNode(forStatementSyntax, new SemanticForStatement(initalValueAssignment, finalValue, forStatement, statements, forStatementSyntax.Location));
+                data.SetReturnNode(forStatementSyntax, new SemanticForStatement(initalValueAssignment, finalValue, incrementValue, statements, forStatementSyntax.Location));
             }
 
             public override void Accept(IWhileStatementSyntax whileStatementSyntax, CodeBuilderData data)

@@ -75,13 +75,13 @@ namespace EVRARO.ST.Semantic.Builders
         public IEditableScope GetOrCreateScope(string name, IScope parentScope, bool isInternal = false)
         {
             string lookup = parentScope != null && !parentScope.IsInternal ? $"{parentScope.FullyQualifiedNameExcludingInternals}.{name}" : name;
-            if (!Scopes.TryGetValue(lookup, out var predefinedType))
+            if (!Scopes.TryGetValue(lookup, out var scope))
             {
-                predefinedType = new Scope(name, parentScope, isInternal);
-                Scopes[lookup] = predefinedType;
+                scope = new Scope(name, parentScope, isInternal);
+                Scopes[lookup] = scope;
             }
 
-            return predefinedType;
+            return scope;
         }
 
         public IEditableScope GetScope(string fullyQualifiedName)

@@ -25,13 +25,13 @@ namespace EVRARO.ST.Semantic.Builders
         {
             var root = semanticTree.GetRoot();
 
-            var codeLinker = new DeclarationsLinker();
-            root.Accept<ScopeData>(codeLinker, new ScopeData(semanticTree.GlobalScope));
+            var declarationsLinker = new DeclarationsLinker();
+            root.Accept<ScopeData>(declarationsLinker, new ScopeData(semanticTree.GlobalScope));
 
-            if (codeLinker.ExpressionToLink.Count > 0)
+            if (declarationsLinker.ExpressionToLink.Count > 0)
             {
                 var expressionLinker = new CodeLinker();
-                foreach (var (expression, scope) in codeLinker.ExpressionToLink)
+                foreach (var (expression, scope) in declarationsLinker.ExpressionToLink)
                 {
                     var walkerContext = new ScopeData(scope);
                     expression.Accept<ScopeData>(expressionLinker, walkerContext);
@@ -86,13 +86,13 @@ namespace EVRARO.ST.Semantic.Builders
         [NotNull]
         private static IDeclaration BindCallableSymbol(
             [NotNull] ISymbol symbol, 
-            in ScopeData scope, 
+            in ScopeData scopeData, 
             [NotNull] ISemanticParameterList parameterList, 
             LookupStrategy lookupStrategy = LookupStrategy.LocalAscending)
         {
             if (!symbol.IsDefined)
             {
-                return RebindCallableSymbol(symbol, scope, parameterList, lookupStrategy);
+                return RebindCallableSymbol(symbol, scopeData, parameterList, lookupStrategy);
             }
 
             return symbol.Declaration;
@@ -101,7 +101,7 @@ namespace EVRARO.ST.Semantic.Builders
         [NotNull]
         private static IDeclaration RebindCallableSymbol(
             [NotNull] ISymbol symbol, 
-            in ScopeData scope, 
+            in ScopeData scopeData, 
             [NotNull] ISemanticParameterList parameterList, 
             LookupStrategy lookupStrategy = LookupStrategy.LocalAscending)
         {
@@ -110,7 +110,7 @@ namespace EVRARO.ST.Semantic.Builders
                 return UndefinedDeclaration.Instance;
             }
 
-            editableSymbol.Declaration = RebindSymbol<IPouDeclaration>(symbol, in scope, lookupStrategy, OverloadStrategy.WithOverloads);
+            editableSymbol.Declaration = RebindSymbol<IPouDeclaration>(symbol, in scopeData, lookupStrategy, OverloadStrategy.WithOverloads);
 
             IPouDeclaration[] possibleMatches;
             switch (editableSymbol.Declaration)
@@ -132,7 +132,7 @@ namespace EVRARO.ST.Semantic.Builders
 
             if (possibleMatches.Length != 0)
             {
-                editableSymbol.Declaration = FilterPossibleMatchesByParameters(scope.AccessScope, parameterList, possibleMatches);
+                editableSymbol.Declaration = FilterPossibleMatchesByParameters(scopeData.AccessScope, parameterList, possibleMatches);
             }
             else
             {
@@ -224,16 +224,16 @@ namespace EVRARO.ST.Semantic.Builders
                 return possibleMatches;
             }
             
-            IScope currentLookat = startScope;
-            while (currentLookat != null)
+            IScope currentScope = startScope;
+            while (currentScope != null)
             {
-                if (possibleMatches.Any((x) => x.Declaration.ContainingScope.Equals(currentLookat)))
+                if (possibleMatches.Any((x) => x.Declaration.ContainingScope.Equals(currentScope)))
                 {
-                    possibleMatches.RemoveAll((tuple) => !tuple.Declaration.ContainingScope.Equals(currentLookat));
+                    possibleMatches.RemoveAll((tuple) => !tuple.Declaration.ContainingScope.Equals(currentScope));
 
                     return possibleMatches;
                 }
-                currentLookat = ascendStrategy.Invoke(currentLookat);
+                currentScope = ascendStrategy.Invoke(currentScope);
             }
 
             return possibleMatches;
@@ -260,24 +260,24 @@ namespace EVRARO.ST.Semantic.Builders
                 
                 if (!parameters.IsFormal)
                 {
-                    if (CallArgumentMatcher.MatchInformalCall(parameters, callableTypeDeclaration, out var matching, out var defaults))
+                    if (CallArgumentMatcher.MatchInformalCall(parameters, callableTypeDeclaration, out var informalConversions, out var informalDefaults))
                     {
-                        if (minDefaultParamsCnt > defaults)
+                        if (minDefaultParamsCnt > informalDefaults)
                         {
-                            minDefaultParamsCnt = defaults;
+                            minDefaultParamsCnt = informalDefaults;
                         }
-                        var tuple = (Declaration: decl, Matching: matching, Defaults: defaults);
+                        var tuple = (Declaration: decl, Matching: informalConversions, Defaults: informalDefaults);
                         possibleMatches.Add(tuple);
                     }
                     continue;
                 }
                 
-                if (CallArgumentMatcher.MatchFormalCall(parameters, callableTypeDeclaration, out var matching2, out var defaults2))
+                if (CallArgumentMatcher.MatchFormalCall(parameters, callableTypeDeclaration, out var formalConversions, out var formalDefaults))
                 {
-                    if (minDefaultParamsCnt > defaults2) {
-                        minDefaultParamsCnt = defaults2;
+                    if (minDefaultParamsCnt > formalDefaults) {
+                        minDefaultParamsCnt = formalDefaults;
                     }
-                    var tuple = (Declaration: decl, Matching: matching2, Defaults: defaults2);
+                    var tuple = (Declaration: decl, Matching: formalConversions, Defaults: formalDefaults);
                     possibleMatches.Add(tuple);
                 }
             }
@@ -327,15 +327,15 @@ namespace EVRARO.ST.Semantic.Builders
             return lastPossibleMatches;
         }
         
-        private static void BindQualifiedEnumAccess([NotNull] ISemanticNodeVisitor<ScopeData> visitor, [NotNull] ISemanticQualifiedEnumAccess qualifiedEnumAccess, in ScopeData scope)
+        private static void BindQualifiedEnumAccess([NotNull] ISemanticNodeVisitor<ScopeData> visitor, [NotNull] ISemanticQualifiedEnumAccess qualifiedEnumAccess, in ScopeData scopeData)
         {
-            BindTypeSymbol<INamedValueTypeDeclaration>(qualifiedEnumAccess.EnumType, scope);
-            BindTypeSymbol<IEnumTypeDeclaration>(qualifiedEnumAccess.EnumType, scope);
+            BindTypeSymbol<INamedValueTypeDeclaration>(qualifiedEnumAccess.EnumType, scopeData);
+            BindTypeSymbol<IEnumTypeDeclaration>(qualifiedEnumAccess.EnumType, scopeData);
 
             if (qualifiedEnumAccess.EnumType.TypeSymbol.IsDefined)
             {
                 var enumScope = qualifiedEnumAccess.EnumType.Type.LocalScope;
-                var enumScopeData = scope.WithoutImports(enumScope, enumScope, true);
+                var enumScopeData = scopeData.WithoutImports(enumScope, enumScope, true);
                 qualifiedEnumAccess.Value.Accept(visitor, enumScopeData);
             }
         }
@@ -351,14 +351,14 @@ namespace EVRARO.ST.Semantic.Builders
         [NotNull]
         private static IDeclaration BindSymbol<T>(
             [NotNull] ISymbol symbol, 
-            in ScopeData scope, 
+            in ScopeData scopeData, 
             LookupStrategy lookupStrategy = LookupStrategy.LocalAscending,
             OverloadStrategy overloadStrategy = OverloadStrategy.None)
             where T : class, IDeclaration
         {
             if (!symbol.IsDefined)
             {
-                return RebindSymbol<T>(symbol, scope, lookupStrategy, overloadStrategy);
+                return RebindSymbol<T>(symbol, scopeData, lookupStrategy, overloadStrategy);
             }
 
             return symbol.Declaration;
@@ -367,7 +367,7 @@ namespace EVRARO.ST.Semantic.Builders
         [NotNull]
         private static IDeclaration RebindSymbol<T>(
             [NotNull] ISymbol symbol, 
-            in ScopeData scope, 
+            in ScopeData scopeData, 
             LookupStrategy lookupStrategy = LookupStrategy.LocalAscending,
             OverloadStrategy overloadStrategy = OverloadStrategy.None)
             where T : class, IDeclaration
@@ -377,7 +377,7 @@ namespace EVRARO.ST.Semantic.Builders
                 return UndefinedDeclaration.Instance;
             }
 
-            var possibleMatches = scope.AccessScope.LookupDeclarations<T>(editableSymbol.Name, lookupStrategy);
+            var possibleMatches = scopeData.AccessScope.LookupDeclarations<T>(editableSymbol.Name, lookupStrategy);
             if (overloadStrategy == OverloadStrategy.None)
             {
                 possibleMatches = possibleMatches.Take(1);
@@ -392,8 +392,8 @@ namespace EVRARO.ST.Semantic.Builders
             if (uniqueElements.Count == 0)
             {
                 var lookedAt = new List<IScope>();
-                AddScopes(lookedAt, scope.AccessScope, lookupStrategy);
-                var span = scope.ImportedScopes.Span;
+                AddScopes(lookedAt, scopeData.AccessScope, lookupStrategy);
+                var span = scopeData.ImportedScopes.Span;
                 for (int i = 0; i < span.Length; i++)
                 {
                     var importedScope = span[i];
@@ -427,29 +427,29 @@ namespace EVRARO.ST.Semantic.Builders
             [NotNull] IScope start, 
             LookupStrategy lookupStrategy)
         {
-            var tmp = start;
+            var current = start;
             switch (lookupStrategy)
             {
                 case LookupStrategy.Local:
-                    scopes.Add(tmp);
+                    scopes.Add(current);
                     return;
                 case LookupStrategy.LocalAscending:
-                    while (tmp != null)
+                    while (current != null)
                     {
-                        scopes.Add(tmp);
-                        tmp = tmp.Parent;
+                        scopes.Add(current);
+                        current = current.Parent;
                     }
 
                     return;
                 case LookupStrategy.Parent:
-                    scopes.Add(tmp.Parent);
+                    scopes.Add(current.Parent);
                     return;
                 case LookupStrategy.ParentAscending:
-                    tmp = tmp.Parent;
-                    while (tmp != null)
+                    current = current.Parent;
+                    while (current != null)
                     {
-                        scopes.Add(tmp);
-                        tmp = tmp.Parent;
+                        scopes.Add(current);
+                        current = current.Parent;
                     }
                     
                     return;
@@ -591,11 +591,11 @@ namespace EVRARO.ST.Semantic.Builders
 
             private static void ConcatImportedScopes(Span<IScope> resultScopes, Memory<IScope> inheritedScopes, [NotNull][ItemNotNull] IEnumerable<IScope> localImports)
             {
-                var arr = localImports.ToArray();
+                var localImportArray = localImports.ToArray();
                 int i = 0;
-                for (; i < arr.Length; i++)
+                for (; i < localImportArray.Length; i++)
                 {
-                    resultScopes[i] = arr[i];
+                    resultScopes[i] = localImportArray[i];
                 }
 
                 for (int j = 0; j < inheritedScopes.Length; j++, i++)
@@ -847,8 +847,8 @@ namespace EVRARO.ST.Semantic.Builders
 
                 foreach (var methodDeclaration in classDeclaration.Methods)
                 {
-                    var methodWalker = scopeData.WithImports(methodDeclaration.LocalScope, methodDeclaration.Imports);
-                    methodDeclaration.Instructions.Accept(this, methodWalker);
+                    var methodScopeData = scopeData.WithImports(methodDeclaration.LocalScope, methodDeclaration.Imports);
+                    methodDeclaration.Instructions.Accept(this, methodScopeData);
                 }
             }
             
@@ -858,8 +858,8 @@ namespace EVRARO.ST.Semantic.Builders
 
                 if (memberAccessExpression.Lhs.IsTypeDefined)
                 {
-                    var scm = scopeData.WithoutImports(memberAccessExpression.Lhs.Type.LocalScope, scopeData.CodeBodyScope, true);
-                    memberAccessExpression.Member.Accept(this, scm);
+                    var memberScopeData = scopeData.WithoutImports(memberAccessExpression.Lhs.Type.LocalScope, scopeData.CodeBodyScope, true);
+                    memberAccessExpression.Member.Accept(this, memberScopeData);
                     return;
                 }
 
@@ -867,8 +867,8 @@ namespace EVRARO.ST.Semantic.Builders
                 {
                     if (identifierAccess.AccessedSymbol.Declaration is INamespaceDeclaration decl)
                     {
-                        var scm = scopeData.WithoutImports(decl.LocalScope, scopeData.CodeBodyScope, true);
-                        memberAccessExpression.Member.Accept(this, scm);
+                        var memberScopeData = scopeData.WithoutImports(decl.LocalScope, scopeData.CodeBodyScope, true);
+                        memberAccessExpression.Member.Accept(this, memberScopeData);
                     }
                 }
             }
@@ -940,10 +940,10 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticCallExpression call, ScopeData scopeData)
             {
-                var innerCallWalkerInstance = scopeData.WithoutImports(scopeData.CodeBodyScope);
+                var argumentScopeData = scopeData.WithoutImports(scopeData.CodeBodyScope);
                 foreach (var assignment in call.ParameterList.GetArguments())
                 {
-                    BindExpression(this, assignment, innerCallWalkerInstance);
+                    BindExpression(this, assignment, argumentScopeData);
                 }
 
                 Func<ISymbol, ScopeData, IDeclaration> resolveCallFunc;
@@ -978,16 +978,16 @@ namespace EVRARO.ST.Semantic.Builders
                     };
                 }
 
-                var walkerContext = scopeData.WithCallStrategy(resolveCallFunc);
-                call.Callee.Accept(this, walkerContext);
+                var calleeScopeData = scopeData.WithCallStrategy(resolveCallFunc);
+                call.Callee.Accept(this, calleeScopeData);
 
                 var declaration = (call.Callee.Type as ICallableTypeDeclaration)?.PouDeclaration;
-                var formalWalkerContext = declaration != null
+                var formalParameterScopeData = declaration != null
                     ? scopeData.WithoutImports(declaration.LocalScope)
                     : scopeData;
                 foreach (var parameterAssignment in call.ParameterList)
                 {
-                    BindSymbol<IVariableDeclaration>(parameterAssignment.Parameter, in formalWalkerContext);
+                    BindSymbol<IVariableDeclaration>(parameterAssignment.Parameter, in formalParameterScopeData);
                 }
             }
 
@@ -1079,10 +1079,10 @@ namespace EVRARO.ST.Semantic.Builders
                 VisitStorageDeclarations(methodDeclaration.Variables, in scopeData);
             }
 
-            public override void Visit(IMethodPrototypeDeclaration methodDeclaration, ScopeData scopeData)
+            public override void Visit(IMethodPrototypeDeclaration methodPrototypeDeclaration, ScopeData scopeData)
             {
-                scopeData = scopeData.WithImports(methodDeclaration.LocalScope, methodDeclaration.Imports);
-                VisitStorageDeclarations(methodDeclaration.Variables, in scopeData);
+                scopeData = scopeData.WithImports(methodPrototypeDeclaration.LocalScope, methodPrototypeDeclaration.Imports);
+                VisitStorageDeclarations(methodPrototypeDeclaration.Variables, in scopeData);
             }
 
             public override void Visit(IClassDeclaration classDeclaration, ScopeData scopeData)
@@ -1171,9 +1171,9 @@ namespace EVRARO.ST.Semantic.Builders
             {
                 memberInitializer.Member.Accept(this, scopeData);
 
-                var innerWalkerContext = DetermineInitializerScope(scopeData, memberInitializer.Member.Type, memberInitializer.Initializer);
+                var initializerScopeData = DetermineInitializerScope(scopeData, memberInitializer.Member.Type, memberInitializer.Initializer);
 
-                memberInitializer.Initializer.Accept(this, innerWalkerContext);
+                memberInitializer.Initializer.Accept(this, initializerScopeData);
             }
 
             public override void Visit(ISemanticIdentifierAccess identifierAccess, ScopeData scopeData)
@@ -1208,9 +1208,9 @@ namespace EVRARO.ST.Semantic.Builders
                     return;
                 }
 
-                var innerWalkerContext = DetermineInitializerScope(scopeData, storageDeclaration.Type, storageDeclaration.Initializer);
+                var initializerScopeData = DetermineInitializerScope(scopeData, storageDeclaration.Type, storageDeclaration.Initializer);
 
-                storageDeclaration.Initializer.Accept(this, innerWalkerContext);
+                storageDeclaration.Initializer.Accept(this, initializerScopeData);
             }
 
             private static ScopeData DetermineInitializerScope(

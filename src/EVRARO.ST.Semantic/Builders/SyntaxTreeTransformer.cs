@@ -31,13 +31,13 @@ namespace EVRARO.ST.Semantic.Builders
         private PredefinedTypeLookup TypeLookup { get; }
 
         public SyntaxTreeTransformer(
-            [NotNull] ISyntaxTree syntaxTrees,
+            [NotNull] ISyntaxTree syntaxTree,
             [NotNull] IScopeTable scopeTable,
             [NotNull] IInitializerBuilder initializerBuilder,
             [NotNull] IExpressionBuilder expressionBuilder,
             [NotNull] PredefinedTypeLookup typeLookup)
         {
-            this.SyntaxTree = syntaxTrees ?? throw new ArgumentNullException(nameof(syntaxTrees));
+            this.SyntaxTree = syntaxTree ?? throw new ArgumentNullException(nameof(syntaxTree));
             this.ScopeTable = scopeTable ?? throw new ArgumentNullException(nameof(scopeTable));
             this.ExpressionBuilder = expressionBuilder ?? throw new ArgumentNullException(nameof(expressionBuilder));
             this.TypeLookup = typeLookup ?? throw new ArgumentNullException(nameof(typeLookup));
@@ -47,14 +47,14 @@ namespace EVRARO.ST.Semantic.Builders
 
         [NotNull]
         public static PartialSemanticTree ToSemanticTree(
-            [NotNull] ISyntaxTree syntaxTrees,
+            [NotNull] ISyntaxTree syntaxTree,
             [NotNull] IScopeTable scopeTable,
             [NotNull] IInitializerBuilder initializerBuilder,
             [NotNull] IExpressionBuilder expressionBuilder,
             [NotNull] PredefinedTypeLookup typeLookup)
         {
             var builder =
-                new SyntaxTreeTransformer(syntaxTrees, scopeTable, initializerBuilder, expressionBuilder, typeLookup);
+                new SyntaxTreeTransformer(syntaxTree, scopeTable, initializerBuilder, expressionBuilder, typeLookup);
             return builder.Build();
         }
 
@@ -122,21 +122,21 @@ namespace EVRARO.ST.Semantic.Builders
             public List<PouDeclarationBuilder> PouItemBuilders { get; } = new List<PouDeclarationBuilder>();
 
             public SyntaxVisitor(
-                [NotNull] SyntaxTreeTransformer builder,
+                [NotNull] SyntaxTreeTransformer transformer,
                 [NotNull] NamespaceDeclaration globalNamespace)
             {
-                this.ConfigurationBuilder = new ConfigurationBuilder(builder.InitializerBuilder,
-                    builder.ExpressionBuilder, builder.TypeLookup, builder.ScopeTable);
-                this.TaskBuilder = new TaskBuilder(builder.InitializerBuilder, builder.ExpressionBuilder,
-                    builder.ScopeTable, globalNamespace);
-                this.TypeBuilder = new TypeBuilder(builder.InitializerBuilder, builder.ExpressionBuilder,
-                    builder.ScopeTable);
-                this.PouDeclBuilder = new PouDeclBuilder(builder.InitializerBuilder, builder.ExpressionBuilder,
-                    builder.ScopeTable, this.TypeBuilder, globalNamespace);
-                this.ClassBuilder = new ClassBuilder(builder.InitializerBuilder, builder.ExpressionBuilder,
-                    builder.ScopeTable, globalNamespace, this.PouDeclBuilder);
-                this.InterfaceBuilder = new InterfaceBuilder(builder.ScopeTable, globalNamespace, this.PouDeclBuilder);
-                this.ScopeTable = builder.ScopeTable;
+                this.ConfigurationBuilder = new ConfigurationBuilder(transformer.InitializerBuilder,
+                    transformer.ExpressionBuilder, transformer.TypeLookup, transformer.ScopeTable);
+                this.TaskBuilder = new TaskBuilder(transformer.InitializerBuilder, transformer.ExpressionBuilder,
+                    transformer.ScopeTable, globalNamespace);
+                this.TypeBuilder = new TypeBuilder(transformer.InitializerBuilder, transformer.ExpressionBuilder,
+                    transformer.ScopeTable);
+                this.PouDeclBuilder = new PouDeclBuilder(transformer.InitializerBuilder, transformer.ExpressionBuilder,
+                    transformer.ScopeTable, this.TypeBuilder, globalNamespace);
+                this.ClassBuilder = new ClassBuilder(transformer.InitializerBuilder, transformer.ExpressionBuilder,
+                    transformer.ScopeTable, globalNamespace, this.PouDeclBuilder);
+                this.InterfaceBuilder = new InterfaceBuilder(transformer.ScopeTable, globalNamespace, this.PouDeclBuilder);
+                this.ScopeTable = transformer.ScopeTable;
             }
 
             public override void Accept(IUsingDirectiveSyntax usingDirectiveSyntax, Payload data)
@@ -152,7 +152,7 @@ namespace EVRARO.ST.Semantic.Builders
                 foreach (var id in namespaceDeclarationSyntax.Name.Identifiers)
                 {
                     var parentScope = payload.CurrentNamespace;
-                    var @namespaceScope = this.ScopeTable.GetOrCreateScope(id.Text, parentScope, isInternal: false);
+                    var namespaceScope = this.ScopeTable.GetOrCreateScope(id.Text, parentScope, isInternal: false);
                     var symbol = new Symbol(id.Text, id.Location);
                     var currentNamespace = new NamespaceDeclaration(namespaceScope, symbol,
                         namespaceDeclarationSyntax.Location);
@@ -244,9 +244,9 @@ namespace EVRARO.ST.Semantic.Builders
             {
                 var accessModifier =
                     typeDeclarationSectionSyntax.AccessModifier.GetAccessModifier(AccessModifier.Public);
-                var currentSection = new Payload(payload.CurrentNamespace, payload.CurrentScope, payload.AddNode,
+                var sectionPayload = new Payload(payload.CurrentNamespace, payload.CurrentScope, payload.AddNode,
                     accessModifier);
-                base.Accept(typeDeclarationSectionSyntax, currentSection);
+                base.Accept(typeDeclarationSectionSyntax, sectionPayload);
             }
 
             public override void Accept(IStructTypeDeclarationSyntax structDeclarationSyntax, Payload payload)

@@ -21,7 +21,7 @@ namespace EVRARO.ST.Semantic.Builders
 
         private sealed class ThisQualifierVisitor : SemanticNodeVisitorBase<BuilderData>
         {
-            public override void Visit(IConfigurationDeclaration programDeclaration, BuilderData data)
+            public override void Visit(IConfigurationDeclaration configurationDeclaration, BuilderData data)
             {
                 // Do not recurse into nested components
             }
@@ -141,22 +141,22 @@ namespace EVRARO.ST.Semantic.Builders
                     this,
                     data.WithSetter(a =>
                     {
-                        var me = (SemanticMemberAccessExpression)memberAccessExpression;
-                        me.Member = new SemanticMemberAccessExpression(me.Lhs, me.Member, me.Location);
-                        me.Lhs = a;
+                        var memberAccessNode = (SemanticMemberAccessExpression)memberAccessExpression;
+                        memberAccessNode.Member = new SemanticMemberAccessExpression(memberAccessNode.Lhs, memberAccessNode.Member, memberAccessNode.Location);
+                        memberAccessNode.Lhs = a;
                     }));
                 ((ISemanticNode)memberAccess).Accept(this, data.WithForeignInstance());
             }
 
             public override void Visit(ISemanticIdentifierAccess identifierAccess, BuilderData data)
             {
-                IDeclaration dcl = identifierAccess.AccessedSymbol.Declaration;
+                IDeclaration declaration = identifierAccess.AccessedSymbol.Declaration;
                 if (data.This is null || data.IsForeignInstance)
                 {
                     return;
                 }
 
-                if (dcl is IStorageDeclaration decl && data.NeedsQualifying(decl))
+                if (declaration is IStorageDeclaration storage && data.NeedsQualifying(storage))
                 {
                     var @this = new SemanticIdentifierAccess(new Symbol("this", Location.None)
                             { Declaration = data.This },

@@ -39,14 +39,14 @@ namespace EVRARO.ST.Semantic.Builders
     }
 
     [CanBeNull]
-    public static ITypeDeclaration DeclareAnonymousReferenceType([NotNull] IAnonymousReferenceTypeSyntax referenceTypeDeclarationSyntax, [NotNull] IScope parentScope, [NotNull] IExpressionBuilder expressionBuilder, [CanBeNull, ItemNotNull] IEnumerable<IPragma> pragmas)
+    public static ITypeDeclaration DeclareAnonymousReferenceType([NotNull] IAnonymousReferenceTypeSyntax anonymousReferenceTypeSyntax, [NotNull] IScope parentScope, [NotNull] IExpressionBuilder expressionBuilder, [CanBeNull, ItemNotNull] IEnumerable<IPragma> pragmas)
     {
-      var typeAccess = referenceTypeDeclarationSyntax.Type.BuildTypeAccess(parentScope, expressionBuilder);
+      var typeAccess = anonymousReferenceTypeSyntax.Type.BuildTypeAccess(parentScope, expressionBuilder);
       if (typeAccess == null)
         return null;
 
-      var symbol          = new Symbol(referenceTypeDeclarationSyntax.TypeName, referenceTypeDeclarationSyntax.Location);
-      var typeDeclaration = new AnonymousReferenceTypeDeclaration(parentScope, symbol, referenceTypeDeclarationSyntax.Location, typeAccess, pragmas?.ToArray());
+      var symbol          = new Symbol(anonymousReferenceTypeSyntax.TypeName, anonymousReferenceTypeSyntax.Location);
+      var typeDeclaration = new AnonymousReferenceTypeDeclaration(parentScope, symbol, anonymousReferenceTypeSyntax.Location, typeAccess, pragmas?.ToArray());
 
       symbol.Declaration = typeDeclaration;
       return typeDeclaration;
@@ -281,22 +281,22 @@ namespace EVRARO.ST.Semantic.Builders
     }
 
     [NotNull]
-    public static ITypeDeclaration DeclareStringLiteralType([NotNull] ISyntaxToken literalSyntax, [NotNull] IScope scope)
+    public static ITypeDeclaration DeclareStringLiteralType([NotNull] ISyntaxToken literalToken, [NotNull] IScope scope)
     {
-      var syntaxKind = literalSyntax.SyntaxKind;
+      var syntaxKind = literalToken.SyntaxKind;
       var isString   = syntaxKind == SyntaxKind.StringLiteral || syntaxKind == SyntaxKind.TypedStringLiteral;
 
       int length;
       try
       {
-        length = (isString ? StringValueProvider : WStringValueProvider).GetValue(literalSyntax.Text).Length;
+        length = (isString ? StringValueProvider : WStringValueProvider).GetValue(literalToken.Text).Length;
       }
       catch (FormatException)
       {
-        length = literalSyntax.Text.Length - 2;
+        length = literalToken.Text.Length - 2;
       }
 
-      return DeclareStringLiteralType(scope, literalSyntax.Location, length, isString);
+      return DeclareStringLiteralType(scope, literalToken.Location, length, isString);
     }
 
     [NotNull]
