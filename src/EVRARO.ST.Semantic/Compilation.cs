@@ -165,8 +165,7 @@ namespace EVRARO.ST.Semantic
             foreach (ISyntaxTree syntaxTree in syntaxTrees)
             {
                 cancellationToken.ThrowIfCancellationRequested();
-                PartialSemanticTree partialSemanticTree = Compilation.CreatePartialSemanticTree(scopeTable, syntaxTree);
-                resultList.Add(partialSemanticTree);
+                resultList.Add(Compilation.CreatePartialSemanticTree(scopeTable, syntaxTree));
             }
             return resultList;
         }

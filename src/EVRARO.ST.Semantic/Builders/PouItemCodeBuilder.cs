@@ -130,8 +130,7 @@ namespace EVRARO.ST.Semantic.Builders
 
                 var localData = new CodeBuilderData(statement, data);
                 statement.Visit(this, localData);
-                var instr = (ISemanticInstruction)localData.ReturnNode;
-                instructions.Add(instr);
+                instructions.Add((ISemanticInstruction)localData.ReturnNode);
             }
 
             public override void Accept(ICodeBodySyntax codeBodySyntax, CodeBuilderData data)

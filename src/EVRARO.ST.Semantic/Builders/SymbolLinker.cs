@@ -33,8 +33,7 @@ namespace EVRARO.ST.Semantic.Builders
                 var expressionLinker = new CodeLinker();
                 foreach (var (expression, scope) in declarationsLinker.ExpressionToLink)
                 {
-                    var walkerContext = new ScopeData(scope);
-                    expression.Accept<ScopeData>(expressionLinker, walkerContext);
+                    expression.Accept(expressionLinker, new ScopeData(scope));
                 }
             }
         }
@@ -266,8 +265,7 @@ namespace EVRARO.ST.Semantic.Builders
                         {
                             minDefaultParamsCnt = informalDefaults;
                         }
-                        var tuple = (Declaration: decl, Matching: informalConversions, Defaults: informalDefaults);
-                        possibleMatches.Add(tuple);
+                        possibleMatches.Add((decl, informalConversions, informalDefaults));
                     }
                     continue;
                 }
@@ -277,8 +275,7 @@ namespace EVRARO.ST.Semantic.Builders
                     if (minDefaultParamsCnt > formalDefaults) {
                         minDefaultParamsCnt = formalDefaults;
                     }
-                    var tuple = (Declaration: decl, Matching: formalConversions, Defaults: formalDefaults);
-                    possibleMatches.Add(tuple);
+                    possibleMatches.Add((decl, formalConversions, formalDefaults));
                 }
             }
 
@@ -470,9 +467,7 @@ namespace EVRARO.ST.Semantic.Builders
             }
 
             var strategy = scopeData.IsQualifiedAccess ? LookupStrategy.Local : LookupStrategy.LocalAscending;
-            IDeclaration ret = BindSymbol<T>(typeAccess.TypeSymbol, in scopeData, strategy);
-
-            ((IEditableSymbol)typeAccess.TypeSymbol).Declaration = ret;
+            ((IEditableSymbol)typeAccess.TypeSymbol).Declaration = BindSymbol<T>(typeAccess.TypeSymbol, in scopeData, strategy);
         }
 
         private enum OverloadStrategy

@@ -53,9 +53,7 @@ namespace EVRARO.ST.Semantic.Builders
             [NotNull] IExpressionBuilder expressionBuilder,
             [NotNull] PredefinedTypeLookup typeLookup)
         {
-            var builder =
-                new SyntaxTreeTransformer(syntaxTree, scopeTable, initializerBuilder, expressionBuilder, typeLookup);
-            return builder.Build();
+            return new SyntaxTreeTransformer(syntaxTree, scopeTable, initializerBuilder, expressionBuilder, typeLookup).Build();
         }
 
         [NotNull]

@@ -14,7 +14,7 @@ namespace EVRARO.ST.Semantic.Builders
         public static ISemanticTree Qualify(ISemanticTree semanticTree)
         {
             var visitor = new ThisQualifierVisitor();
-            ((SemanticRootNode) semanticTree.GetRoot()).Accept(visitor, default);
+            semanticTree.GetRoot().Accept(visitor, default);
 
             return semanticTree;
         }
@@ -38,7 +38,7 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(IFunctionBlockDeclaration functionBlockDeclaration, BuilderData data)
             {
-                ((ISemanticNode)functionBlockDeclaration.Instructions)
+                functionBlockDeclaration.Instructions
                     .Accept(this, new BuilderData(
                         functionBlockDeclaration.Type.This,
                         variable => functionBlockDeclaration.FunctionBlockType.Fields.Any(f =>
@@ -51,7 +51,7 @@ namespace EVRARO.ST.Semantic.Builders
                     .OfType<IClassDeclaration>();
                 foreach (var method in classDeclaration.Methods)
                 {
-                    ((ISemanticNode)method.Instructions)
+                    method.Instructions
                         .Accept(this, new BuilderData(method.Type.This,
                             field => classDeclaration.Fields.Contains(field) ||
                                      allExtendedTypes.Any(s => s.Fields.Contains(field))));
@@ -60,13 +60,13 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticBinaryExpression binExpr, BuilderData data)
             {
-                ((ISemanticNode)binExpr.Left).Accept(
+                binExpr.Left.Accept(
                     this,
                     data.WithSetter(a =>
                     {
                         ((SemanticBinaryExpression)binExpr).Left = Qualify(a, binExpr.Left);
                     }));
-                ((ISemanticNode)binExpr.Right).Accept(
+                binExpr.Right.Accept(
                     this,
                     data.WithSetter(b =>
                     {
@@ -76,7 +76,7 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticUnaryExpression unaryExpression, BuilderData data)
             {
-                ((ISemanticNode)unaryExpression.Operand).Accept(
+                unaryExpression.Operand.Accept(
                     this,
                     data.WithSetter(a =>
                     {
@@ -87,7 +87,7 @@ namespace EVRARO.ST.Semantic.Builders
             public override void Visit(ISemanticArrayAccessExpression arrayAccessExpression, BuilderData data)
             {
                 var arrayAccess = (SemanticArrayAccessExpression)arrayAccessExpression;
-                ((ISemanticNode)arrayAccess.Lhs).Accept(
+                arrayAccess.Lhs.Accept(
                     this,
                     data.WithSetter(a =>
                     {
@@ -99,7 +99,7 @@ namespace EVRARO.ST.Semantic.Builders
                 {
                     var originalIndex = arrayAccess.Indices[i];
                     indices[i] = originalIndex;
-                    ((ISemanticNode)originalIndex).Accept(
+                    originalIndex.Accept(
                         this,
                         data.WithSetter(b =>
                         {
@@ -112,14 +112,14 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticCallExpression call, BuilderData data)
             {
-                ((ISemanticNode)call.Callee).Accept(
+                call.Callee.Accept(
                     this,
                     data.WithSetter(a =>
                     {
                         ((SemanticCallExpression)call).Callee = Qualify(a, call.Callee);
                     }));
 
-                ((ISemanticNode)call.ParameterList).Accept(this, data);
+                call.ParameterList.Accept(this, data);
             }
 
             public override void Visit(ISemanticParameterList parameterList, BuilderData data)
@@ -132,12 +132,12 @@ namespace EVRARO.ST.Semantic.Builders
                 if (memberAccessExpression.Lhs is ISemanticIdentifierAccess lhs &&
                     lhs.AccessedSymbol.Declaration.Equals(data.This))
                 {
-                    ((ISemanticNode)memberAccessExpression.Member).Accept(this, data.WithSetter(e => { }));
+                    memberAccessExpression.Member.Accept(this, data.WithSetter(e => { }));
                     return;
                 }
 
                 var memberAccess = memberAccessExpression.Member;
-                ((ISemanticNode)memberAccessExpression.Lhs).Accept(
+                memberAccessExpression.Lhs.Accept(
                     this,
                     data.WithSetter(a =>
                     {
@@ -145,7 +145,7 @@ namespace EVRARO.ST.Semantic.Builders
                         memberAccessNode.Member = new SemanticMemberAccessExpression(memberAccessNode.Lhs, memberAccessNode.Member, memberAccessNode.Location);
                         memberAccessNode.Lhs = a;
                     }));
-                ((ISemanticNode)memberAccess).Accept(this, data.WithForeignInstance());
+                memberAccess.Accept(this, data.WithForeignInstance());
             }
 
             public override void Visit(ISemanticIdentifierAccess identifierAccess, BuilderData data)
@@ -167,13 +167,13 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticAssignmentInstruction assignment, BuilderData data)
             {
-                ((ISemanticNode)assignment.Expression).Accept(
+                assignment.Expression.Accept(
                     this,
                     data.WithSetter(a =>
                     {
                         ((SemanticAssignmentInstruction)assignment).Expression = Qualify(a, assignment.Expression);
                     }));
-                ((ISemanticNode)assignment.StorageLocation).Accept(
+                assignment.StorageLocation.Accept(
                     this,
                     data.WithSetter(b =>
                     {
@@ -184,14 +184,14 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticAssignmentAttemptInstruction assignmentAttempt, BuilderData data)
             {
-                ((ISemanticNode)assignmentAttempt.Expression).Accept(
+                assignmentAttempt.Expression.Accept(
                     this,
                     data.WithSetter(a =>
                     {
                         ((SemanticAssignmentAttemptInstruction)assignmentAttempt).Expression =
                             Qualify(a, assignmentAttempt.Expression);
                     }));
-                ((ISemanticNode)assignmentAttempt.StorageLocation).Accept(
+                assignmentAttempt.StorageLocation.Accept(
                     this,
                     data.WithSetter(b =>
                     {
@@ -202,7 +202,7 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticParameterAssignment paramAssignment, BuilderData data)
             {
-                ((ISemanticNode)paramAssignment.Argument).Accept(
+                paramAssignment.Argument.Accept(
                     this,
                     data.WithSetter(a =>
                     {
@@ -213,7 +213,7 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticExpressionInstruction expression, BuilderData data)
             {
-                ((ISemanticNode)expression.Expression).Accept(
+                expression.Expression.Accept(
                     this,
                     data.WithSetter(a =>
                     {
@@ -224,33 +224,33 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticForStatement forStatement, BuilderData data)
             {
-                ((ISemanticNode)forStatement.InitialValueAssignment).Accept(this, data);
-                ((ISemanticNode)forStatement.FinalValueExpression).Accept(
+                forStatement.InitialValueAssignment.Accept(this, data);
+                forStatement.FinalValueExpression.Accept(
                     this,
                     data.WithSetter(a =>
                     {
                         ((SemanticForStatement)forStatement).FinalValueExpression =
                             Qualify(a, forStatement.FinalValueExpression);
                     }));
-                ((ISemanticNode)forStatement.IncrementExpression)?.Accept(
+                forStatement.IncrementExpression?.Accept(
                     this,
                     data.WithSetter(b =>
                     {
                         ((SemanticForStatement)forStatement).IncrementExpression =
                             Qualify(b, forStatement.IncrementExpression);
                     }));
-                ((ISemanticNode)forStatement.Instructions).Accept(this, data);
+                forStatement.Instructions.Accept(this, data);
             }
 
             public override void Visit(ISemanticSubrange subrange, BuilderData data)
             {
-                ((ISemanticNode)subrange.Lower).Accept(
+                subrange.Lower.Accept(
                     this,
                     data.WithSetter(a =>
                     {
                         ((SemanticSubrange)subrange).Lower = Qualify(a, subrange.Lower);
                     }));
-                ((ISemanticNode)subrange.Upper)?.Accept(
+                subrange.Upper?.Accept(
                     this,
                     data.WithSetter(b =>
                     {
@@ -260,7 +260,7 @@ namespace EVRARO.ST.Semantic.Builders
 
             public override void Visit(ISemanticCaseStatement caseStatement, BuilderData data)
             {
-                ((ISemanticNode)caseStatement.CaseSelector).Accept(
+                caseStatement.CaseSelector.Accept(
                     this,
                     data.WithSetter(a =>
                     {
@@ -268,15 +268,15 @@ namespace EVRARO.ST.Semantic.Builders
                     }));
                 foreach (var selection in caseStatement.CaseSelections)
                 {
-                    ((ISemanticNode)selection).Accept(this, data);
+                    selection.Accept(this, data);
                 }
 
-                ((ISemanticNode)caseStatement.ElseInstructionList)?.Accept(this, data);
+                caseStatement.ElseInstructionList?.Accept(this, data);
             }
 
             public override void Visit(IConditionalInstructionList condInstrList, BuilderData data)
             {
-                ((ISemanticNode)condInstrList.Condition).Accept(
+                condInstrList.Condition.Accept(
                     this,
                     data.WithSetter(a =>
                     {
@@ -298,12 +298,12 @@ namespace EVRARO.ST.Semantic.Builders
                                 throw new ArgumentException("Invalid type of conditional instruction list.");
                         }
                     }));
-                ((ISemanticNode)condInstrList.Instructions).Accept(this, data);
+                condInstrList.Instructions.Accept(this, data);
             }
 
             public override void Visit(IPartialAccessExpression partialAccessExpression, BuilderData data)
             {
-                ((ISemanticNode)partialAccessExpression.Expression).Accept(
+                partialAccessExpression.Expression.Accept(
                     this,
                     data.WithSetter(a =>
                     {
