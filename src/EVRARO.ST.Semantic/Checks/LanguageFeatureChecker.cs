@@ -47,10 +47,10 @@ namespace EVRARO.ST.Semantic.Checks
                 if (v.Pragmas.Count == 0)
                     return;
 
-                IPragma symbolicAssignedVar = v.Pragmas.FirstOrDefault(p => p.Content.Equals("io", StringComparison.OrdinalIgnoreCase));
+                IPragma ioPragma = v.Pragmas.FirstOrDefault(p => p.Content.Equals("io", StringComparison.OrdinalIgnoreCase));
 
-                if (symbolicAssignedVar != null)
-                    ReportUnsupportedLanguageFeature(symbolicAssignedVar, FeatureFlags.SymbolicIo, "Symbolic IO access");
+                if (ioPragma != null)
+                    ReportUnsupportedLanguageFeature(ioPragma, FeatureFlags.SymbolicIo, "Symbolic IO access");
             });
         }
 

@@ -81,17 +81,17 @@ namespace EVRARO.ST.Semantic.Checks
                 AddDiagnostics(Messages, DiagnosticCode);
             }
 
-            private void AddDiagnostics([NotNull] IEnumerable<(Location location, string message)> locations,
+            private void AddDiagnostics([NotNull] IEnumerable<(Location location, string message)> messages,
                                         string diagnosticCode)
             {
-                (Location location, string message)[] list = locations.ToArray();
-                DiagnosticRelatedInformation[] related = list.Skip(1)
+                (Location location, string message)[] entries = messages.ToArray();
+                DiagnosticRelatedInformation[] related = entries.Skip(1)
                                                              .Select(l => new DiagnosticRelatedInformation(
                                                                           l.location, l.message))
                                                              .ToArray();
                 Diagnostic diag = new Diagnostic(
-                    list[0].location,
-                    list[0].message,
+                    entries[0].location,
+                    entries[0].message,
                     DiagnosticSeverity.Error, diagnosticCode, related);
 
                 Parent.Diagnostics.Add(diag);

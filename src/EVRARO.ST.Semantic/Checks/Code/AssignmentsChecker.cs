@@ -288,10 +288,10 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
         private bool CheckAssignmentTargetIsValidSection([NotNull] ISemanticExpression to)
         {
-            var storageVisitor1 = ExpressionStorageVisitor.New();
-            to.Accept(storageVisitor1, ExpressionStorageVisitor.Mode.Root);
+            var rootStorageVisitor = ExpressionStorageVisitor.New();
+            to.Accept(rootStorageVisitor, ExpressionStorageVisitor.Mode.Root);
 
-            if (storageVisitor1.StorageDeclaration is IVariableDeclaration { Section: Section.Input })
+            if (rootStorageVisitor.StorageDeclaration is IVariableDeclaration { Section: Section.Input })
             {
                 ReportErrorForInvalidAssignmentTarget(to);
                 return false;
@@ -299,10 +299,10 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
             if (to is ISemanticMemberAccessExpression memberAccess)
             {
-                var storageVisitor2 = ExpressionStorageVisitor.New();
-                storageVisitor2.Visit(memberAccess, ExpressionStorageVisitor.Mode.Leaf);
+                var leafStorageVisitor = ExpressionStorageVisitor.New();
+                leafStorageVisitor.Visit(memberAccess, ExpressionStorageVisitor.Mode.Leaf);
 
-                if (storageVisitor2.StorageDeclaration is IVariableDeclaration { Section: Section.Output } storage &&
+                if (leafStorageVisitor.StorageDeclaration is IVariableDeclaration { Section: Section.Output } storage &&
                     storage.ContainingScope is IFunctionBlockDeclaration functionBlock)
                 {
                     if (FunctionBlockContext != null &&
@@ -480,9 +480,9 @@ namespace EVRARO.ST.Semantic.Checks.Code
                 $"{callExpression.Callee.Type.Kind.Stringify()} '{callExpression.Callee.Type.Name}' does not return a value.");
         }
 
-        private void ReportWarningForDirectAccessTarget([NotNull] ISemanticNode expression, string text)
+        private void ReportWarningForDirectAccessTarget([NotNull] ISemanticNode expression, string message)
         {
-            DiagnosticTarget.ReportWarning(expression.Location, DiagnosticCodes.None, text);
+            DiagnosticTarget.ReportWarning(expression.Location, DiagnosticCodes.None, message);
         }
 
         private void ReportHintCanBeAssign([NotNull] ISemanticAssignmentAttemptInstruction statement)

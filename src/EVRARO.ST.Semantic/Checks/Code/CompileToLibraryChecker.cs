@@ -18,7 +18,7 @@ DiagnosticTarget = diagnosticTarget;
 
 public void AddCheckToVisitor(ConfigurableSemanticNodeVisitor csnv)
 {
-csnv.AddVisitingMethod<IConfigurationDeclaration>(td => { ReportWrongUsage(td); });
+csnv.AddVisitingMethod<IConfigurationDeclaration>(configuration => { ReportWrongUsage(configuration); });
 csnv.AddVisitingMethod<IProgramDeclaration>(pd => { ReportWrongUsage(pd); });
 }
 

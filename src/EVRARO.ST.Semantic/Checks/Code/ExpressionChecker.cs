@@ -229,10 +229,10 @@ namespace EVRARO.ST.Semantic.Checks.Code
                         continue;
                     }
 
-                    var dimensionValue = arrayDimensionIndex.GetValue<decimal>();
-                    if (dimensionValue < dimension.LowerBoundValue || dimensionValue > dimension.UpperBoundValue)
+                    var indexValue = arrayDimensionIndex.GetValue<decimal>();
+                    if (indexValue < dimension.LowerBoundValue || indexValue > dimension.UpperBoundValue)
                     {
-                        ReportMessage(arrayDimensionIndex.Location, DiagnosticCodes.InvalidAccess, $"The index of '{dimensionValue}' exceeds the bounds of " + $"{dimension.LowerBoundValue}..{dimension.UpperBoundValue}.");
+                        ReportMessage(arrayDimensionIndex.Location, DiagnosticCodes.InvalidAccess, $"The index of '{indexValue}' exceeds the bounds of " + $"{dimension.LowerBoundValue}..{dimension.UpperBoundValue}.");
                     }
                 }
             }
@@ -840,9 +840,9 @@ namespace EVRARO.ST.Semantic.Checks.Code
             ReportMessage(expression.Location, DiagnosticCodes.TypeMismatch, message);
         }
 
-        private void ReportMessage([NotNull] Location location, string kind, [NotNull] string message)
+        private void ReportMessage([NotNull] Location location, string diagnosticCode, [NotNull] string message)
         {
-            DiagnosticTarget.ReportError(location, kind, message);
+            DiagnosticTarget.ReportError(location, diagnosticCode, message);
         }
 
         private class AllowedOperandTypes

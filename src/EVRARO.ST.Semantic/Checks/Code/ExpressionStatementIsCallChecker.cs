@@ -25,8 +25,8 @@ namespace EVRARO.ST.Semantic.Checks.Code {
 			ReportErrorForInvalidExpressionStatement(expressionInstruction);
 		}
 
-		private void ReportErrorForInvalidExpressionStatement(ISemanticNode expression) {
-			this.diagnosticTarget.ReportError(expression.Location, Text.Diagnostics.DiagnosticCodes.InvalidStatement, "Only assignment and call expressions can be used as a statement.");
+		private void ReportErrorForInvalidExpressionStatement(ISemanticNode instruction) {
+			this.diagnosticTarget.ReportError(instruction.Location, Text.Diagnostics.DiagnosticCodes.InvalidStatement, "Only assignment and call expressions can be used as a statement.");
 		}
 	}
 }

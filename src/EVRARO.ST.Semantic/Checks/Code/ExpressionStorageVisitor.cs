@@ -22,11 +22,11 @@ namespace EVRARO.ST.Semantic.Checks.Code {
 			StorageDeclaration = null;
 		}
 
-		public override void Visit(ISemanticConstantExpression constExpr, Mode a) {
+		public override void Visit(ISemanticConstantExpression constExpr, Mode mode) {
 			StorageDeclaration = null;
 		}
 
-		public override void Visit(ISemanticBinaryExpression binExpr, ExpressionStorageVisitor.Mode a) {
+		public override void Visit(ISemanticBinaryExpression binExpr, ExpressionStorageVisitor.Mode mode) {
 			StorageDeclaration = null;
 		}
 
@@ -38,11 +38,11 @@ namespace EVRARO.ST.Semantic.Checks.Code {
 			}
 		}
 
-		public override void Visit(ISemanticQualifiedEnumAccess qualifiedEnumAccess, ExpressionStorageVisitor.Mode a) {
+		public override void Visit(ISemanticQualifiedEnumAccess qualifiedEnumAccess, ExpressionStorageVisitor.Mode mode) {
 			StorageDeclaration = null;
 		}
 
-		public override void Visit(ISemanticIdentifierAccess identifierAccess, ExpressionStorageVisitor.Mode a) {
+		public override void Visit(ISemanticIdentifierAccess identifierAccess, ExpressionStorageVisitor.Mode mode) {
 			StorageDeclaration = identifierAccess.AccessedSymbol.Declaration as IStorageDeclaration;
 		}
 

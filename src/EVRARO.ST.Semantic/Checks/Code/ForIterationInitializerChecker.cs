@@ -13,11 +13,11 @@ namespace EVRARO.ST.Semantic.Checks.Code {
 			DiagnosticTarget = diagnosticTarget;
 		}
 
-		private void CheckForStatement(ISemanticForStatement cond) {
-			if (IsValidLocalValueType(cond.InitialValueAssignment, out ITypeDeclaration localValueType)) {
-				CheckFinIncValue(cond.FinalValueExpression, localValueType);
-				if (cond.IncrementExpression != null) {
-					CheckFinIncValue(cond.IncrementExpression, localValueType);
+		private void CheckForStatement(ISemanticForStatement forStatement) {
+			if (IsValidLocalValueType(forStatement.InitialValueAssignment, out ITypeDeclaration controlVariableType)) {
+				CheckFinIncValue(forStatement.FinalValueExpression, controlVariableType);
+				if (forStatement.IncrementExpression != null) {
+					CheckFinIncValue(forStatement.IncrementExpression, controlVariableType);
 				}
 			}
 		}
@@ -26,32 +26,32 @@ namespace EVRARO.ST.Semantic.Checks.Code {
 			csnv.AddVisitingMethod<ISemanticForStatement>(CheckForStatement);
 		}
 
-		bool IsValidLocalValueType(ISemanticAssignmentInstruction condInitialValueAssignment, out ITypeDeclaration localValueType) {
-			localValueType = condInitialValueAssignment.StorageLocation.Type;
-			if (!condInitialValueAssignment.StorageLocation.IsTypeDefined) {
+		bool IsValidLocalValueType(ISemanticAssignmentInstruction initialValueAssignment, out ITypeDeclaration controlVariableType) {
+			controlVariableType = initialValueAssignment.StorageLocation.Type;
+			if (!initialValueAssignment.StorageLocation.IsTypeDefined) {
 				return false;
 			}
 
-			if (!localValueType.IsOfGenericType(GenericDataType.AnyInt)) {
-				ReportErrorForInvalidInitialValueType(condInitialValueAssignment.StorageLocation);
+			if (!controlVariableType.IsOfGenericType(GenericDataType.AnyInt)) {
+				ReportErrorForInvalidInitialValueType(initialValueAssignment.StorageLocation);
 				return false;
 			}
 
 			return true;
 		}
 
-		void ReportErrorForInvalidInitialValueType(ISemanticNode assignmentInstruction) {
-			DiagnosticTarget.ReportError(assignmentInstruction.Location, Text.Diagnostics.DiagnosticCodes.TypeMismatch, $"The control variable '{assignmentInstruction.GetText()}' is not of type {GenericDataType.AnySigned}.");
+		void ReportErrorForInvalidInitialValueType(ISemanticNode controlVariable) {
+			DiagnosticTarget.ReportError(controlVariable.Location, Text.Diagnostics.DiagnosticCodes.TypeMismatch, $"The control variable '{controlVariable.GetText()}' is not of type {GenericDataType.AnySigned}.");
 		}
 
-		void CheckFinIncValue(ISemanticExpression condFinalValueExpression, ITypeDeclaration localValueType) {
-			if (condFinalValueExpression.IsTypeDefined && !condFinalValueExpression.Type.IsAssignableTo(localValueType)) {
-				ReportErrorInvalidFinIncValueType(condFinalValueExpression, localValueType);
+		void CheckFinIncValue(ISemanticExpression valueExpression, ITypeDeclaration controlVariableType) {
+			if (valueExpression.IsTypeDefined && !valueExpression.Type.IsAssignableTo(controlVariableType)) {
+				ReportErrorInvalidFinIncValueType(valueExpression, controlVariableType);
 			}
 		}
 
-		void ReportErrorInvalidFinIncValueType(ISemanticNode condFinalValueExpression, IDeclaration localValueType) {
-			DiagnosticTarget.ReportError(condFinalValueExpression.Location, Text.Diagnostics.DiagnosticCodes.TypeMismatch, "The value '" + condFinalValueExpression.GetText() + "' is not of type " + localValueType.Name + ".");
+		void ReportErrorInvalidFinIncValueType(ISemanticNode valueExpression, IDeclaration controlVariableType) {
+			DiagnosticTarget.ReportError(valueExpression.Location, Text.Diagnostics.DiagnosticCodes.TypeMismatch, "The value '" + valueExpression.GetText() + "' is not of type " + controlVariableType.Name + ".");
 		}
 	}
 }

@@ -39,15 +39,15 @@ namespace EVRARO.ST.Semantic.Checks.Code {
 		}
 
 		private void CheckAssignmentToAllOutputs(IPouDeclaration function, bool functionHasReturn, IVariableDeclaration functionReturnValue) {
-			var ouputVarList = new List<IVariableDeclaration>();
+			var outputVariables = new List<IVariableDeclaration>();
 			if (functionHasReturn) {
-				ouputVarList.Add(functionReturnValue);
+				outputVariables.Add(functionReturnValue);
 			}
 
 			var outputs = function.LocalScope.GetDeclarations(LookupStrategy.Local).OfType<IVariableDeclaration>().Where(s => s.Section == Section.Output && s.Address == null);
-			ouputVarList.AddRange(outputs);
+			outputVariables.AddRange(outputs);
 
-			CheckAssignments(ouputVarList.ToArray(), function, out List<IVariableDeclaration> unassignedOutputs);
+			CheckAssignments(outputVariables.ToArray(), function, out List<IVariableDeclaration> unassignedOutputs);
 
 			foreach (IVariableDeclaration outputVariableDeclaration in unassignedOutputs) {
 				Text.Location varLocation = outputVariableDeclaration.Symbol.Location;
@@ -79,9 +79,9 @@ namespace EVRARO.ST.Semantic.Checks.Code {
 		private sealed class VariableAssignmentFinder : SemanticNodeVisitorBase<IVariableDeclaration> {
 			public bool VariableIsAssigned { get; set; }
 
-			public override void Visit(ISemanticWhileStatement whileStatement, IVariableDeclaration a) { }
+			public override void Visit(ISemanticWhileStatement whileStatement, IVariableDeclaration variableToAssign) { }
 
-			public override void Visit(ISemanticRepeatStatement repeatStatement, IVariableDeclaration a) { }
+			public override void Visit(ISemanticRepeatStatement repeatStatement, IVariableDeclaration variableToAssign) { }
 
 			public override void Visit(ISemanticForStatement forStatement, IVariableDeclaration variableToAssign) {
 				if (!(forStatement.InitialValueAssignment.StorageLocation is ISemanticIdentifierAccess forLoopIdAccess)) {
@@ -119,9 +119,9 @@ namespace EVRARO.ST.Semantic.Checks.Code {
 				}
 			}
 
-			public override void Visit(ISemanticParameterAssignment pa, IVariableDeclaration variableToAssign) {
-				if (pa.Argument is ISemanticIdentifierAccess act) {
-					VariableIsAssigned |= act.AccessedSymbol.Declaration.Equals(variableToAssign);
+			public override void Visit(ISemanticParameterAssignment parameterAssignment, IVariableDeclaration variableToAssign) {
+				if (parameterAssignment.Argument is ISemanticIdentifierAccess identifierAccess) {
+					VariableIsAssigned |= identifierAccess.AccessedSymbol.Declaration.Equals(variableToAssign);
 				}
 			}
 

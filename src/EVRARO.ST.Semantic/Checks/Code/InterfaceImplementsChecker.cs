@@ -38,10 +38,10 @@ namespace EVRARO.ST.Semantic.Checks.Code
                     .GroupBy(i => i.Type)
                     .SelectMany(grp => grp.Skip(1)));
 
-            foreach (var type in redundantImplementations)
+            foreach (var interfaceAccess in redundantImplementations)
             {
-                DiagnosticTarget.ReportHint(type.Location, DiagnosticCodes.Redundant,
-                    $"Implementation of '{type.Type.Name}' is redundant.");
+                DiagnosticTarget.ReportHint(interfaceAccess.Location, DiagnosticCodes.Redundant,
+                    $"Implementation of '{interfaceAccess.Type.Name}' is redundant.");
             }
 
             var info = ClassInterfaceInfo.ForClassDeclaration(declaration);

@@ -44,8 +44,8 @@ internal static class TypeDeclarationChecker
                 case IEnumTypeDeclaration enumTypeDecl:
                     CheckEnumType(enumTypeDecl, diagnosticTarget);
                     break;
-                case INamedValueTypeDeclaration namedValueTypeDechlNL:
-                    CheckNamedValueType(namedValueTypeDechlNL, diagnosticTarget);
+                case INamedValueTypeDeclaration namedValueTypeDecl:
+                    CheckNamedValueType(namedValueTypeDecl, diagnosticTarget);
                     break;
                 case IStringTypeDeclaration stringTypeDecl:
                     CheckStringType(stringTypeDecl, diagnosticTarget);
@@ -127,28 +127,28 @@ internal static class TypeDeclarationChecker
                                             [NotNull] ISemanticDiagnosticTarget diagnosticTarget)
     {
         var implementedInterfaces = structuredType.ImplementedInterfaces;
-        foreach (var implementedInterfaceDecl in implementedInterfaces)
+        foreach (var implementedInterfaceAccess in implementedInterfaces)
         {
-            if (implementedInterfaceDecl.TypeSymbol.Declaration.Kind != DeclarationKind.Interface)
+            if (implementedInterfaceAccess.TypeSymbol.Declaration.Kind != DeclarationKind.Interface)
             {
-                var message = "'" + implementedInterfaceDecl.TypeSymbol.Name + "' is not an " + Stringify(DeclarationKind.Interface) + ".";
-                diagnosticTarget.ReportError(implementedInterfaceDecl.Location, DiagnosticCodes.TypeMismatch, message);
+                var message = "'" + implementedInterfaceAccess.TypeSymbol.Name + "' is not an " + Stringify(DeclarationKind.Interface) + ".";
+                diagnosticTarget.ReportError(implementedInterfaceAccess.Location, DiagnosticCodes.TypeMismatch, message);
             }
         }
         var extendedTypes = structuredType.ExtendedTypeAccesses;
-        foreach (var extendedTypeDecl in extendedTypes)
+        foreach (var extendedTypeAccess in extendedTypes)
         {
-            if (extendedTypeDecl.TypeSymbol.IsDefined)
+            if (extendedTypeAccess.TypeSymbol.IsDefined)
             {
-                if (extendedTypeDecl.Type.Kind != DeclarationKind.Class)
+                if (extendedTypeAccess.Type.Kind != DeclarationKind.Class)
                 {
-                    var message = "'" + extendedTypeDecl.Type.Name + "' is not a " + Stringify(DeclarationKind.Class) + ".";
-                    diagnosticTarget.ReportError(extendedTypeDecl.Location, DiagnosticCodes.TypeMismatch, message);
+                    var message = "'" + extendedTypeAccess.Type.Name + "' is not a " + Stringify(DeclarationKind.Class) + ".";
+                    diagnosticTarget.ReportError(extendedTypeAccess.Location, DiagnosticCodes.TypeMismatch, message);
                 }
-                else if (((IClassDeclaration)extendedTypeDecl.Type).ClassModifier == ClassModifier.Final)
+                else if (((IClassDeclaration)extendedTypeAccess.Type).ClassModifier == ClassModifier.Final)
                 {
-                    var message = "'" + extendedTypeDecl.Type.Name + "' is final and cannot be extended.";
-                    diagnosticTarget.ReportError(extendedTypeDecl.Location, DiagnosticCodes.ExtendingFinalClass, message);
+                    var message = "'" + extendedTypeAccess.Type.Name + "' is final and cannot be extended.";
+                    diagnosticTarget.ReportError(extendedTypeAccess.Location, DiagnosticCodes.ExtendingFinalClass, message);
                 }
             }
         }
@@ -236,11 +236,11 @@ internal static class TypeDeclarationChecker
 
             dependingDeclarations.Add(type);
             var extendedTypes = type.ExtendedTypeAccesses;
-            foreach (var baseTypeDecl in extendedTypes)
+            foreach (var baseTypeAccess in extendedTypes)
             {
-                if (baseTypeDecl.TypeSymbol.IsDefined)
+                if (baseTypeAccess.TypeSymbol.IsDefined)
                 {
-                    CheckRecursiveDeclarations(baseTypeDecl.Type, dependingDeclarations, byReference);
+                    CheckRecursiveDeclarations(baseTypeAccess.Type, dependingDeclarations, byReference);
                 }
             }
 

@@ -26,17 +26,17 @@ namespace EVRARO.ST.Semantic.Checks.Code.Literals
         {
             switch (declaration)
             {
-                case IConfigurationDeclaration resources:
-                    Check(resources.GetDescendentNodes().OfType<ISemanticConstantExpression>());
+                case IConfigurationDeclaration configuration:
+                    Check(configuration.GetDescendentNodes().OfType<ISemanticConstantExpression>());
                     break;
                 case IPouDeclaration pou:
                     Check(pou.GetDescendentNodes().OfType<ISemanticConstantExpression>());
                     break;
-                case ITypeDeclaration typePou:
+                case ITypeDeclaration typeDeclaration:
                     {
-                        if (!(typePou is IAnonymousTypeDeclaration))
+                        if (!(typeDeclaration is IAnonymousTypeDeclaration))
                         {
-                            Check(typePou.GetDescendentNodes().OfType<ISemanticConstantExpression>());
+                            Check(typeDeclaration.GetDescendentNodes().OfType<ISemanticConstantExpression>());
                         }
                     }
                     break;
