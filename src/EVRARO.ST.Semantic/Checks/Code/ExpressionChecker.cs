@@ -5,6 +5,7 @@ using EVRARO.ST.Semantic.Model;
 using EVRARO.ST.Semantic.Model.Declarations;
 using EVRARO.ST.Semantic.Model.Declarations.Types;
 using EVRARO.ST.Semantic.Tree;
+using EVRARO.ST.Syntax.Tree;
 using AX.Text;
 using AX.Text.Diagnostics;
 using JetBrains.Annotations;
@@ -16,7 +17,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 {
     internal sealed class ExpressionChecker : ISemanticChecker
     {
-        private const int MaxArrayDimensions = 6;
+        private const int MaxArrayDimensions = ArrayTypeDeclaration.MaxDimensionCount;
 
         [NotNull]
         private ISemanticDiagnosticTarget DiagnosticTarget
@@ -81,8 +82,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
                 return;
             }
 
-            var oType = expression.Expression.Type;
-            var type = oType;
+            var type = expression.Expression.Type;
 
             if (!type.IsOfGenericType(GenericDataType.AnySigned | GenericDataType.AnyUnsigned | GenericDataType.AnyBit)
                 || type.Equals(PredefinedTypeDeclarations.Bool))
@@ -396,7 +396,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
             switch (convertExpression.ToTypeKind)
             {
-                case 187:
+                case SyntaxKind.BoolKeyword:
                     if (!source.IsOfGenericType(GenericDataType.AnyBit))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, source);
@@ -405,7 +405,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 188:
+                case SyntaxKind.ByteKeyword:
                     if (!(source.IsOfGenericType(GenericDataType.AnySigned | GenericDataType.AnyUnsigned | GenericDataType.AnyBit) || source.Equals(PredefinedTypeDeclarations.Char)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, source);
@@ -414,7 +414,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 189:
+                case SyntaxKind.WordKeyword:
                     if (!(source.IsOfGenericType(GenericDataType.AnySigned | GenericDataType.AnyUnsigned | GenericDataType.AnyBit) || source.IsOfGenericType(GenericDataType.AnyChar)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, source);
@@ -423,7 +423,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 190:
+                case SyntaxKind.DwordKeyword:
                     if (!(source.IsOfGenericType(GenericDataType.AnySigned | GenericDataType.AnyUnsigned | GenericDataType.AnyBit) || source.IsOfGenericType(GenericDataType.AnyChar) || source.Equals(PredefinedTypeDeclarations.Real)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, source);
@@ -432,7 +432,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 191:
+                case SyntaxKind.LwordKeyword:
                     if (!(source.IsOfGenericType(GenericDataType.AnySigned | GenericDataType.AnyUnsigned | GenericDataType.AnyBit) || source.IsOfGenericType(GenericDataType.AnyChar) || source.Equals(PredefinedTypeDeclarations.LReal)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, source);
@@ -441,7 +441,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 196:
+                case SyntaxKind.UsintKeyword:
                     if (!(source.Equals(PredefinedTypeDeclarations.Char) || source.IsOfGenericType(GenericDataType.AnyNum) || source.IsOfGenericType(GenericDataType.AnyBit)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -450,12 +450,12 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 192:
-                case 193:
-                case 194:
-                case 197:
-                case 198:
-                case 199:
+                case SyntaxKind.SintKeyword:
+                case SyntaxKind.IntKeyword:
+                case SyntaxKind.DintKeyword:
+                case SyntaxKind.UintKeyword:
+                case SyntaxKind.UdintKeyword:
+                case SyntaxKind.UlintKeyword:
                     if (!(source.IsOfGenericType(GenericDataType.AnyNum) || source.IsOfGenericType(GenericDataType.AnyBit)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -464,7 +464,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 195:
+                case SyntaxKind.LintKeyword:
                     if (!(source.IsOfGenericType(GenericDataType.AnyNum) || source.IsOfGenericType(GenericDataType.AnyBit) || source.Equals(PredefinedTypeDeclarations.LTime) || source.Equals(PredefinedTypeDeclarations.Time)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -473,7 +473,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 200:
+                case SyntaxKind.RealKeyword:
                     if (!(source.IsOfGenericType(GenericDataType.AnyNum) || source.Equals(PredefinedTypeDeclarations.DWord)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -482,7 +482,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 201:
+                case SyntaxKind.LrealKeyword:
                     if (!(source.IsOfGenericType(GenericDataType.AnyNum) || source.Equals(PredefinedTypeDeclarations.LWord)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -491,7 +491,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 179:
+                case SyntaxKind.DtKeyword:
                     if (!source.Equals(PredefinedTypeDeclarations.LDT))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -500,10 +500,10 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 181:
-                case 182:
-                case 183:
-                case 184:
+                case SyntaxKind.TodKeyword:
+                case SyntaxKind.LtodKeyword:
+                case SyntaxKind.DateKeyword:
+                case SyntaxKind.LdateKeyword:
                     if (!(source.Equals(PredefinedTypeDeclarations.DT) || source.Equals(PredefinedTypeDeclarations.LDT)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -512,7 +512,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 180:
+                case SyntaxKind.LdtKeyword:
                     if (!source.Equals(PredefinedTypeDeclarations.DT))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -521,7 +521,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 185:
+                case SyntaxKind.TimeKeyword:
                     if (!(source.Equals(PredefinedTypeDeclarations.LTime) || source.Equals(PredefinedTypeDeclarations.LInt)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -530,7 +530,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 186:
+                case SyntaxKind.LtimeKeyword:
                     if (!(source.Equals(PredefinedTypeDeclarations.Time) || source.Equals(PredefinedTypeDeclarations.LInt)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -539,7 +539,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 202:
+                case SyntaxKind.CharKeyword:
                     if (!(source.Equals(PredefinedTypeDeclarations.WChar) || source.Equals(PredefinedTypeDeclarations.Byte)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);
@@ -548,7 +548,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
 
                     break;
 
-                case 203:
+                case SyntaxKind.WcharKeyword:
                     if (!(source.Equals(PredefinedTypeDeclarations.Word) || source.Equals(PredefinedTypeDeclarations.Char)))
                     {
                         ReportErrorForInvalidOperationType(convertExpression, operand.Type);

@@ -76,7 +76,7 @@ namespace EVRARO.ST.Semantic.Checks.Code {
 			}
 
 			public override void Visit(ISemanticParameterAssignment paramAssignment, HashSet<IVariableDeclaration> controlVariables) {
-				var argNode = (ISemanticNode)paramAssignment.Argument;
+				var argNode = paramAssignment.Argument;
 				argNode.Accept(this, controlVariables);
 
 				IVariableDeclaration variableDeclaration;

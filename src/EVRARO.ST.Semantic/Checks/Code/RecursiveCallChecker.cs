@@ -124,7 +124,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
             {
                 foreach (ISemanticParameterAssignment argument in callParameterList)
                 {
-                    ((ISemanticNode)argument.Argument).Accept(this, data);
+                    argument.Argument.Accept(this, data);
                 }
             }
         }

@@ -126,8 +126,7 @@ internal static class TypeDeclarationChecker
     private static void CheckStructuredType([NotNull] IStructuredTypeDeclaration structuredType,
                                             [NotNull] ISemanticDiagnosticTarget diagnosticTarget)
     {
-        var implementedInterfaces = structuredType.ImplementedInterfaces;
-        foreach (var implementedInterfaceAccess in implementedInterfaces)
+        foreach (var implementedInterfaceAccess in structuredType.ImplementedInterfaces)
         {
             if (implementedInterfaceAccess.TypeSymbol.Declaration.Kind != DeclarationKind.Interface)
             {
@@ -135,8 +134,7 @@ internal static class TypeDeclarationChecker
                 diagnosticTarget.ReportError(implementedInterfaceAccess.Location, DiagnosticCodes.TypeMismatch, message);
             }
         }
-        var extendedTypes = structuredType.ExtendedTypeAccesses;
-        foreach (var extendedTypeAccess in extendedTypes)
+        foreach (var extendedTypeAccess in structuredType.ExtendedTypeAccesses)
         {
             if (extendedTypeAccess.TypeSymbol.IsDefined)
             {
@@ -235,8 +233,7 @@ internal static class TypeDeclarationChecker
             }
 
             dependingDeclarations.Add(type);
-            var extendedTypes = type.ExtendedTypeAccesses;
-            foreach (var baseTypeAccess in extendedTypes)
+            foreach (var baseTypeAccess in type.ExtendedTypeAccesses)
             {
                 if (baseTypeAccess.TypeSymbol.IsDefined)
                 {
@@ -248,8 +245,7 @@ internal static class TypeDeclarationChecker
             {
                 case IStructuredTypeDeclaration structuredType:
                 {
-                    var fields = structuredType.Fields;
-                    foreach (var fieldDecl in fields)
+                    foreach (var fieldDecl in structuredType.Fields)
                     {
                         CheckRecursiveDeclarations(fieldDecl.TypeAccess.Type, dependingDeclarations, byReference);
                     }
@@ -334,7 +330,7 @@ internal static class TypeDeclarationChecker
         {
             CheckRecursiveDeclaration(arrayType, diagnosticTarget);
         }
-        const int maxCountDimension = 6;
+        const int maxCountDimension = ArrayTypeDeclaration.MaxDimensionCount;
         if (arrayType.Dimensions.Count > maxCountDimension)
         {
             var message = $"The maximum count of an {Stringify(DeclarationKind.Array)} dimension is {maxCountDimension}.";
@@ -395,8 +391,7 @@ internal static class TypeDeclarationChecker
         {
             if (bound.TryGetValue(out var intBound))
             {
-                var declBounds = PredefinedDataTypeBounds.DInt;
-                (decimal minBound, _, decimal maxBound) = declBounds;
+                (decimal minBound, _, decimal maxBound) = PredefinedDataTypeBounds.DInt;
                 var value = intBound.GetValue<decimal>();
                 if ((value < minBound) || (value > maxBound))
                 {

@@ -82,8 +82,7 @@ namespace EVRARO.ST.Semantic.Checks.Code
                 {
                     if (childNode is ISymbol symbol)
                     {
-                        var result = CheckSymbol(symbol, ambiguityHandler);
-                        if (!result)
+                        if (!CheckSymbol(symbol, ambiguityHandler))
                         {
                             return;
                         }
