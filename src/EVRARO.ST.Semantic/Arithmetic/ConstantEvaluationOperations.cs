@@ -39,8 +39,8 @@ namespace EVRARO.ST.Semantic.Arithmetic
         )
         {
             ITypeDeclaration exprType = binExpr.Type;
-            if (exprType is INamedValueTypeDeclaration varType)
-                exprType = varType.ValueTypeAccess.Type;
+            if (exprType is INamedValueTypeDeclaration namedValueType)
+                exprType = namedValueType.ValueTypeAccess.Type;
             if (exprType is IScalarTypeDeclaration scalarType)
             {
                 if (scalarType.Type.IsOfGenericType(GenericDataType.AnyInt)
@@ -190,9 +190,9 @@ namespace EVRARO.ST.Semantic.Arithmetic
         {
             try
             {
-                bool isSimple = Equals(scalarType, PredefTypes.Real);
+                bool isSinglePrecision = Equals(scalarType, PredefTypes.Real);
                 return RealArithmeticOperations.RealValueBinOp(
-                    leftResult, rightResult, binExpr.Kind, isSimple);
+                    leftResult, rightResult, binExpr.Kind, isSinglePrecision);
             }
             catch (DivideByZeroException)
             {

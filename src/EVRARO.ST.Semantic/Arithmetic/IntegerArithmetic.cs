@@ -4,29 +4,29 @@ namespace EVRARO.ST.Semantic.Arithmetic {
 
     internal static class IntegerArithmetic
     {
-        public static (bool overflow, long) SignedCast((bool overflow, long x) x, int bitwidth)
+        public static (bool overflow, long) SignedCast((bool overflow, long value) input, int bitwidth)
         {
             if (bitwidth < 2) throw new ArgumentOutOfRangeException(nameof(bitwidth));
             if (bitwidth > 64) throw new ArgumentOutOfRangeException(nameof(bitwidth));
             var mask = unchecked((long)(-1L << (bitwidth - 1)));
             var highestBit = unchecked((long)(1L << (bitwidth - 1)));
-            var converted = x.x & ~mask;
-            if ((x.x & highestBit) != 0)
+            var converted = input.value & ~mask;
+            if ((input.value & highestBit) != 0)
             {
                 converted = converted | mask;
             }
 
-            return (x.overflow || converted != x.x, converted);
+            return (input.overflow || converted != input.value, converted);
         }
 
-        public static (bool overflow, ulong) UnsignedCast((bool overflow, ulong x) x, int bitwidth)
+        public static (bool overflow, ulong) UnsignedCast((bool overflow, ulong value) input, int bitwidth)
         {
             if (bitwidth < 1) throw new ArgumentOutOfRangeException(nameof(bitwidth));
             if (bitwidth > 64) throw new ArgumentOutOfRangeException(nameof(bitwidth));
             var mask = ulong.MaxValue << bitwidth;
             if (bitwidth == 64) mask = 0;
-            var converted = x.x & ~mask;
-            return (x.overflow || converted != x.x, converted);
+            var converted = input.value & ~mask;
+            return (input.overflow || converted != input.value, converted);
         }
 
         public static (bool overflow, long) SignedAdd(long x, long y)
@@ -75,14 +75,14 @@ namespace EVRARO.ST.Semantic.Arithmetic {
             return UnsignedCast(UnsignedSub(x, y), bitwidth);
         }
 
-        private static (bool overflow, long) ApplySignedDivisionOverflowPredicate((bool overflow, long) input, long x, long y, int bitwidth)
+        private static (bool overflow, long) ApplySignedDivisionOverflowPredicate((bool overflow, long value) input, long x, long y, int bitwidth)
         {
             var mask = -1L << (bitwidth - 1);
             var to2PowNm1 = -1L ^ mask;
             var iMin = -1L * (to2PowNm1 + 1);
             return (
                     input.overflow || (x == iMin && y == -1),
-                    input.Item2
+                    input.value
                 );
         }
 
@@ -170,8 +170,8 @@ namespace EVRARO.ST.Semantic.Arithmetic {
             // Adaption of hackers delight 2-13 for the inverse test
 
             var res = x * y;
-            var test = (y < 0 && x == long.MinValue) || (y != 0 && !(res / y == x));
-            return (test, res);
+            var overflow = (y < 0 && x == long.MinValue) || (y != 0 && !(res / y == x));
+            return (overflow, res);
         }
 
         public static (bool overflow, long) SignedMultiply(long x, long y, int bitwidth)
@@ -183,8 +183,8 @@ namespace EVRARO.ST.Semantic.Arithmetic {
         {
             // HD 2-13, also valid for unsigned for low multiply.
             var res = x * y;
-            var test = y != 0 && !(res / y == x);
-            return (test, res);
+            var overflow = y != 0 && !(res / y == x);
+            return (overflow, res);
         }
 
         public static (bool overflow, ulong) UnsignedMultiply(ulong x, ulong y, int bitwidth)
@@ -192,9 +192,9 @@ namespace EVRARO.ST.Semantic.Arithmetic {
             return UnsignedCast(UnsignedMultiply(x, y), bitwidth);
         }
 
-        private static (bool overflow, ulong) HideOverflow((bool overflow, ulong) input)
+        private static (bool overflow, ulong) HideOverflow((bool overflow, ulong value) input)
         {
-            return (false, input.Item2);
+            return (false, input.value);
         }
 
         internal static (bool overflow, ulong) UnsignedNot(ulong x, int bitWidth)

@@ -86,15 +86,15 @@ namespace EVRARO.ST.Semantic.Extensions
                 return singleBitAddress;
             }
 
-            isValid = uint.TryParse(splitOffsetText[0], out var word);
+            isValid = uint.TryParse(splitOffsetText[0], out var byteOffset);
             if (!isValid || partsCount == 1)
-                return (ulong)word << 3;
+                return (ulong)byteOffset << 3;
 
             if (width == 1)
             {
                 isValid = isValid & byte.TryParse(splitOffsetText[1], out byte bit);
                 isValid = isValid & bit < 8;
-                return ((ulong)word << 3) + bit;
+                return ((ulong)byteOffset << 3) + bit;
             }
 
             isValid = false;

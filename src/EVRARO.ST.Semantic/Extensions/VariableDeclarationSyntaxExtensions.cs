@@ -44,7 +44,7 @@ namespace EVRARO.ST.Semantic.Extensions
             {
                 Symbol symbol = new Symbol(variableName.Text, variableName.Location);
 
-                FieldDeclaration semanticVariableDeclaration =
+                FieldDeclaration fieldDeclaration =
                     new FieldDeclaration(localScope, symbol, variableDeclarationSyntax.Location, typeAccess, address, defaultValue,
                         variableDeclarationSyntax.Pragmas.GetPragmas()?.ToArray())
                     {
@@ -52,10 +52,10 @@ namespace EVRARO.ST.Semantic.Extensions
                         StorageModifier = storageModifier
                     };
 
-                symbol.Declaration = semanticVariableDeclaration;
-                localScope.Add(semanticVariableDeclaration);
+                symbol.Declaration = fieldDeclaration;
+                localScope.Add(fieldDeclaration);
 
-                yield return semanticVariableDeclaration;
+                yield return fieldDeclaration;
             }
         }
 

@@ -40,9 +40,9 @@ namespace EVRARO.ST.Semantic.LibHandling
 			var symbolInfo = new SymbolInfo { Version = SymbolInfo.CurrentVersion };
 			TypeDecls.Clear();
 
-			foreach (var funcOrClass in semanticTree.NamedTypes.Concat(semanticTree.FunctionBlocks.Cast<ITypeDeclaration>()))
+			foreach (var typeDeclaration in semanticTree.NamedTypes.Concat(semanticTree.FunctionBlocks.Cast<ITypeDeclaration>()))
 			{
-				CreateTypeDeclaration(funcOrClass, new HashSet<ITypeDeclaration>());
+				CreateTypeDeclaration(typeDeclaration, new HashSet<ITypeDeclaration>());
 			}
 
 			foreach (IClassDeclaration @class in semanticTree.Classes)
@@ -408,13 +408,13 @@ namespace EVRARO.ST.Semantic.LibHandling
 				{
 					case ISemanticInitializerExpression e when e.Expression.IsConstant:
 						return new Initializer {ConstantInitializer = CreateConstantInitializer(e.Expression)};
-					case ISemanticArrayInitializer init2:
-						var elements = init2.ElementInitializers.Select(e => new ArrayInitializerElement {RepetitionCount = (long) e.RepetitionCount, Initializer = CreateInitializer(e.Initializer)});
-						var arr = new ArrayInitializer();
-						arr.Elements.AddRange(elements);
-						return new Initializer {ArrayInitializer = arr};
-					case ISemanticStructureInitializer init2:
-						var memberInitializers = init2.MemberInitializers.Select(e => new MemberInitializer {MemberName = e.Member.AccessedSymbol.Name, Initializer = CreateInitializer(e.Initializer)});
+					case ISemanticArrayInitializer arrayInit:
+						var elements = arrayInit.ElementInitializers.Select(e => new ArrayInitializerElement {RepetitionCount = (long) e.RepetitionCount, Initializer = CreateInitializer(e.Initializer)});
+						var arrayInitializer = new ArrayInitializer();
+						arrayInitializer.Elements.AddRange(elements);
+						return new Initializer {ArrayInitializer = arrayInitializer};
+					case ISemanticStructureInitializer structInit:
+						var memberInitializers = structInit.MemberInitializers.Select(e => new MemberInitializer {MemberName = e.Member.AccessedSymbol.Name, Initializer = CreateInitializer(e.Initializer)});
 						var structure = new StructureInitializer();
 						structure.MemberInitializers.AddRange(memberInitializers);
 						return new Initializer {StructureInitializer = structure};
@@ -468,13 +468,13 @@ namespace EVRARO.ST.Semantic.LibHandling
 
 		private NamedValueTypeDeclaration CreateNamedValueSymbolInfo([NotNull] INamedValueTypeDeclaration namedValueTypeDeclaration, [NotNull, ItemNotNull] ICollection<ITypeDeclaration> recursionGuard)
 		{
-			var enumValues = new NamedValueDeclaration[namedValueTypeDeclaration.Values.Count];
+			var namedValues = new NamedValueDeclaration[namedValueTypeDeclaration.Values.Count];
 
-			for (var i = 0; i < enumValues.Length; i++)
+			for (var i = 0; i < namedValues.Length; i++)
 			{
 				var value = namedValueTypeDeclaration.Values[i];
-				enumValues[i] = new NamedValueDeclaration {Name = value.Name, Initializer = CreateInitializer(value.Initializer)};
-				enumValues[i].Pragmas.AddRange(CreatePragmas(value));
+				namedValues[i] = new NamedValueDeclaration {Name = value.Name, Initializer = CreateInitializer(value.Initializer)};
+				namedValues[i].Pragmas.AddRange(CreatePragmas(value));
 			}
 
 			var info = new NamedValueTypeDeclaration
@@ -483,7 +483,7 @@ namespace EVRARO.ST.Semantic.LibHandling
 				ValueType = CreateTypeInfo(namedValueTypeDeclaration.ValueTypeAccess.Type, recursionGuard),
 				Initializer = CreateInitializer(namedValueTypeDeclaration.Initializer)
 			};
-			info.Values.AddRange(enumValues);
+			info.Values.AddRange(namedValues);
 			return info;
 		}
 
@@ -557,14 +557,14 @@ namespace EVRARO.ST.Semantic.LibHandling
 		}
 
 		[NotNull]
-		private static FunctionSignature BuildFunctionSignature([NotNull] IPouDeclaration callableType, [CanBeNull] TypeInfo @return, [NotNull, ItemNotNull] IEnumerable<Variable> @params)
+		private static FunctionSignature BuildFunctionSignature([NotNull] IPouDeclaration pouDeclaration, [CanBeNull] TypeInfo @return, [NotNull, ItemNotNull] IEnumerable<Variable> @params)
 		{
-			var info = new FunctionSignature {BaseAttributes = CreateBaseAttributes(callableType), FunctionModifier = GetMethodModifier(callableType), ReturnType = @return, Extern = callableType.IsExtern};
+			var info = new FunctionSignature {BaseAttributes = CreateBaseAttributes(pouDeclaration), FunctionModifier = GetMethodModifier(pouDeclaration), ReturnType = @return, Extern = pouDeclaration.IsExtern};
 			info.Parameters.AddRange(@params);
 			return info;
 		}
 
-		private (TypeInfo typeInfo, List<Variable> variables) GenerateFuncParameters([NotNull] ICallableTypeDeclaration callableType, [NotNull, ItemNotNull] ICollection<ITypeDeclaration> recursionGuard)
+		private (TypeInfo returnInfo, List<Variable> parameters) GenerateFuncParameters([NotNull] ICallableTypeDeclaration callableType, [NotNull, ItemNotNull] ICollection<ITypeDeclaration> recursionGuard)
 		{
 			var parameters = new List<Variable>(callableType.Parameters.Count);
 			foreach (var param in callableType.Parameters)
@@ -658,9 +658,9 @@ namespace EVRARO.ST.Semantic.LibHandling
 			return declaration.Pragmas.Select(p => new Pragma {Content = p.Content});
 		}
 
-		private static int GetMethodModifier([NotNull] IPouDeclaration callableType)
+		private static int GetMethodModifier([NotNull] IPouDeclaration pouDeclaration)
 		{
-			return callableType is IMethodDeclaration methodDeclaration ? (int) methodDeclaration.MethodModifiers : 0;
+			return pouDeclaration is IMethodDeclaration methodDeclaration ? (int) methodDeclaration.MethodModifiers : 0;
 		}
 	}
 }

@@ -181,11 +181,11 @@ namespace EVRARO.ST.Semantic.LibHandling
             var scope = new Scope(@interface.BaseAttributes.Name, parent, false);
             IEnumerable<SemanticTypeAccess> extendedInterfaces =
                 @interface.ExtendedInterfaces.Select(ei => CreateSemanticTypeAccess(ei, scopeTable));
-            var classDecl = new InterfaceDeclaration(scope, symbol, LibraryLocation, extendedInterfaces.ToArray(), null,
+            var interfaceDecl = new InterfaceDeclaration(scope, symbol, LibraryLocation, extendedInterfaces.ToArray(), null,
                     CreatePragmas(@interface.BaseAttributes.Pragmas))
                 { AccessModifier = (AccessModifier)@interface.BaseAttributes.AccessModifier };
-            symbol.Declaration = classDecl;
-            parent.Add(classDecl);
+            symbol.Declaration = interfaceDecl;
+            parent.Add(interfaceDecl);
         }
 
         private void CreateClass([NotNull] ClassTypeDeclaration @class, [NotNull] IScopeTable scopeTable)
@@ -247,8 +247,8 @@ namespace EVRARO.ST.Semantic.LibHandling
 
             foreach (FunctionSignature methodProto in itfDecl.Methods)
             {
-                MethodPrototypeDeclaration methodDecl = CreateMethodPrototype(thisItf, methodProto, scopeTable);
-                methodProtoDecls.Add(methodDecl);
+                MethodPrototypeDeclaration methodPrototypeDecl = CreateMethodPrototype(thisItf, methodProto, scopeTable);
+                methodProtoDecls.Add(methodPrototypeDecl);
             }
 
             thisItf.Methods = methodProtoDecls;
@@ -453,8 +453,8 @@ namespace EVRARO.ST.Semantic.LibHandling
             var capacity =
                 new SemanticConstantValue<decimal>(stringTypeInfo.Capacity, PredefinedTypeDeclarations.Int,
                     LibraryLocation);
-            bool isWide = charType.Equals(PredefinedTypeDeclarations.Char);
-            var valueProvider = new StringOrCharValueProvider(new DecimalValueProvider(isWide ? 74 : 75));
+            bool isChar = charType.Equals(PredefinedTypeDeclarations.Char);
+            var valueProvider = new StringOrCharValueProvider(new DecimalValueProvider(isChar ? 74 : 75));
             return new StringTypeDeclaration(containingScope, symbol, LibraryLocation,
                 charType, valueProvider, capacity, CreatePragmas(stringTypeInfo.BaseAttributes.Pragmas));
         }
@@ -512,7 +512,7 @@ namespace EVRARO.ST.Semantic.LibHandling
 
             fbDecl.Type = new CallableTypeDeclaration(fbDecl);
 
-            var typeStuct = new StructTypeDeclaration
+            var typeStruct = new StructTypeDeclaration
             {
                 BaseAttributes = new BaseAttributes
                 {
@@ -521,11 +521,11 @@ namespace EVRARO.ST.Semantic.LibHandling
                     AccessModifier = functionBlockDecl.BaseAttributes.AccessModifier
                 }
             };
-            typeStuct.BaseAttributes.AccessModifier = functionBlockDecl.BaseAttributes.AccessModifier;
-            typeStuct.Fields.AddRange(fbFields);
-            typeStuct.BaseAttributes.Pragmas.AddRange(functionBlockDecl.BaseAttributes.Pragmas);
+            typeStruct.BaseAttributes.AccessModifier = functionBlockDecl.BaseAttributes.AccessModifier;
+            typeStruct.Fields.AddRange(fbFields);
+            typeStruct.BaseAttributes.Pragmas.AddRange(functionBlockDecl.BaseAttributes.Pragmas);
 
-            fbDecl.FunctionBlockType = CreateStruct(typeStuct, scopeTable, fbDecl);
+            fbDecl.FunctionBlockType = CreateStruct(typeStruct, scopeTable, fbDecl);
 
             ns.Add(fbDecl);
         }
@@ -663,10 +663,10 @@ namespace EVRARO.ST.Semantic.LibHandling
         private VariableDeclaration CreateThisVariable([NotNull] ITypeDeclaration thisType, [NotNull] IScope pouScope)
         {
             var symbol = new Symbol("this", Location.None);
-            var this_ = new VariableDeclaration(pouScope, symbol, Location.None, CreateSemanticTypeAccess(thisType),
+            var thisVariable = new VariableDeclaration(pouScope, symbol, Location.None, CreateSemanticTypeAccess(thisType),
                 Model.Declarations.Section.This);
-            symbol.Declaration = this_;
-            return this_;
+            symbol.Declaration = thisVariable;
+            return thisVariable;
         }
 
         [NotNull]
@@ -674,13 +674,13 @@ namespace EVRARO.ST.Semantic.LibHandling
             [NotNull] IEditableScope scope,
             [NotNull] IScopeTable scopeTable)
         {
-            var param = new Symbol(variable.BaseAttributes.Name, LibraryLocation);
+            var symbol = new Symbol(variable.BaseAttributes.Name, LibraryLocation);
             SemanticTypeAccess typeAccess = CreateSemanticTypeAccess(variable.TypeInfo, scope, scopeTable);
-            var varDecl = new VariableDeclaration(scope, param, LibraryLocation, typeAccess,
+            var varDecl = new VariableDeclaration(scope, symbol, LibraryLocation, typeAccess,
                 (Model.Declarations.Section)variable.Section, (StorageModifier)variable.StorageModifier,
                 CreateInitializer(typeAccess.Type, variable.Initializer), null,
                 CreatePragmas(variable.BaseAttributes.Pragmas));
-            param.Declaration = varDecl;
+            symbol.Declaration = varDecl;
             scope.Add(varDecl);
             return varDecl;
         }
@@ -792,23 +792,23 @@ namespace EVRARO.ST.Semantic.LibHandling
         }
 
         [NotNull]
-        private static T Resolve<T>([NotNull] SymbolicRef symbol, [NotNull] IScopeTable scopeTable)
+        private static T Resolve<T>([NotNull] SymbolicRef symbolicRef, [NotNull] IScopeTable scopeTable)
             where T : class, IDeclaration
         {
             T declaration;
-            if (string.IsNullOrEmpty(symbol.Namespace))
+            if (string.IsNullOrEmpty(symbolicRef.Namespace))
             {
-                declaration = scopeTable.GlobalScope.LookupDeclaration<T>(symbol.Name, LookupStrategy.LocalAscending);
+                declaration = scopeTable.GlobalScope.LookupDeclaration<T>(symbolicRef.Name, LookupStrategy.LocalAscending);
             }
             else
             {
-                declaration = scopeTable.GetScope(symbol.Namespace).LookupDeclaration<T>(symbol.Name, LookupStrategy.Local);
+                declaration = scopeTable.GetScope(symbolicRef.Namespace).LookupDeclaration<T>(symbolicRef.Name, LookupStrategy.Local);
             }
 
             if (declaration == null)
             {
                 throw new InvalidOperationException(
-                    $"Cannot resolve symbol reference {typeof(T).Name} '{symbol.Namespace}.{symbol.Name}'.");
+                    $"Cannot resolve symbol reference {typeof(T).Name} '{symbolicRef.Namespace}.{symbolicRef.Name}'.");
             }
 
             return declaration;

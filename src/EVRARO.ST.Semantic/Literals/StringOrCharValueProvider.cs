@@ -19,10 +19,10 @@ namespace EVRARO.ST.Semantic.Literals
         /// <summary>
         /// Constructs a new string or char provider.
         /// </summary>
-        /// <param name="decimalDecimalValueProvider">The decimal value provider to use for providing int values.</param>
-        public StringOrCharValueProvider([NotNull] IValueProvider<decimal> decimalDecimalValueProvider)
+        /// <param name="decimalValueProvider">The decimal value provider to use for providing int values.</param>
+        public StringOrCharValueProvider([NotNull] IValueProvider<decimal> decimalValueProvider)
         {
-            DecimalValueProvider = decimalDecimalValueProvider;
+            DecimalValueProvider = decimalValueProvider;
         }
 
         decimal IValueProvider<decimal>.GetValue(string literal)
@@ -50,8 +50,8 @@ namespace EVRARO.ST.Semantic.Literals
 
             if (kind == StCharsValueKind.Int)
             {
-                decimal toDecimal = DecimalValueProvider.GetValue(literal);
-                return $"{(char)toDecimal}";
+                decimal charCode = DecimalValueProvider.GetValue(literal);
+                return $"{(char)charCode}";
             }
 
             if (kind == StCharsValueKind.S_String || kind == StCharsValueKind.D_String)
@@ -123,29 +123,29 @@ namespace EVRARO.ST.Semantic.Literals
         /// <param name="valueString">The value string.</param>
         /// <param name="dissection">The dissection of the value string.</param>
         /// <param name="parseData">The string value parse result.</param>
-        private static void CheckParseAndDissectionErrors(string valueString, (StCharsTypeKind, StCharsValueKind, string) dissection, (StCharsStringValueParseResult, string) parseData)
+        private static void CheckParseAndDissectionErrors(string valueString, (StCharsTypeKind typeKind, StCharsValueKind valueKind, string valueData) dissection, (StCharsStringValueParseResult result, string value) parseData)
         {
-            if (dissection.Item1 == StCharsTypeKind.Char && dissection.Item2 == StCharsValueKind.D_String)
+            if (dissection.typeKind == StCharsTypeKind.Char && dissection.valueKind == StCharsValueKind.D_String)
             {
                 throw new FormatException("The literal value «" + StCharAndStringUtils.SafeEscape(valueString) + "» must be enclosed by single quotes for type CHAR.");
             }
 
-            if (dissection.Item1 == StCharsTypeKind.String && dissection.Item2 == StCharsValueKind.D_String)
+            if (dissection.typeKind == StCharsTypeKind.String && dissection.valueKind == StCharsValueKind.D_String)
             {
                 throw new FormatException("The literal value «" + StCharAndStringUtils.SafeEscape(valueString) + "» must be enclosed by single quotes for type STRING.");
             }
 
-            if (parseData.Item1 == StCharsStringValueParseResult.IllegalControlSequence)
+            if (parseData.result == StCharsStringValueParseResult.IllegalControlSequence)
             {
                 throw new FormatException("The literal value «" + StCharAndStringUtils.SafeEscape(valueString) + "» contains an illegal control sequence.");
             }
 
-            if (parseData.Item1 == StCharsStringValueParseResult.UnexpectedEndOfControlSequence)
+            if (parseData.result == StCharsStringValueParseResult.UnexpectedEndOfControlSequence)
             {
                 throw new FormatException("The literal value «" + StCharAndStringUtils.SafeEscape(valueString) + "» contains a control sequence ending unexpectedly.");
             }
 
-            if (parseData.Item1 == StCharsStringValueParseResult.CharacterOutOfBounds)
+            if (parseData.result == StCharsStringValueParseResult.CharacterOutOfBounds)
             {
                 throw new FormatException("The literal value «" + StCharAndStringUtils.SafeEscape(valueString) + "» contains a character exceeding the valid range.");
             }

@@ -20,15 +20,15 @@ namespace EVRARO.ST.Semantic.Services
             if (localScope.Equals(symbolScope)) return true;
             var symbolVisibility = GetAccessModifier(symbolScope, accessedSymbol);
 
-            var localPouDeclaration = localScope as IClassDeclaration ?? (localScope as IMethodDeclaration)?.ContainingClass;
-            if (localPouDeclaration != null)
+            var localClass = localScope as IClassDeclaration ?? (localScope as IMethodDeclaration)?.ContainingClass;
+            if (localClass != null)
             {
-                if (localPouDeclaration.Equals(symbolScope)) return true;
+                if (localClass.Equals(symbolScope)) return true;
 
                 if (symbolVisibility == AccessModifier.Protected)
                 {
                     return symbolScope is ITypeDeclaration accessedClass &&
-                           localPouDeclaration.Extends(accessedClass);
+                           localClass.Extends(accessedClass);
                 }
             }
 

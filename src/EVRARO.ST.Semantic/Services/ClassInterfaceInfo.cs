@@ -30,23 +30,23 @@ namespace EVRARO.ST.Semantic.Services
             PerformInterfaceCheckOnClass(IClassDeclaration @class)
         {
             var result = new Dictionary<IInterfaceDeclaration, InterfaceMethodImplementationInfo>();
-            foreach (var impementedInterface in @class.ImplementedInterfaces)
+            foreach (var implementedInterface in @class.ImplementedInterfaces)
             {
-                if (impementedInterface.Type is IInterfaceDeclaration interfaceDecl)
+                if (implementedInterface.Type is IInterfaceDeclaration interfaceDecl)
                 {
                     var check = CheckInterfaceImplemented(@class, interfaceDecl);
-                    if (result.TryGetValue(interfaceDecl, out var infoObj))
+                    if (result.TryGetValue(interfaceDecl, out var implementationInfo))
                     {
-                        infoObj.ImplementationLocations.Add(impementedInterface.Location);
+                        implementationInfo.ImplementationLocations.Add(implementedInterface.Location);
                     }
                     else
                     {
-                        infoObj = new InterfaceMethodImplementationInfo(
-                            impementedInterface.Location,
+                        implementationInfo = new InterfaceMethodImplementationInfo(
+                            implementedInterface.Location,
                             check.notImpl,
                             check.impl);
 
-                        result[interfaceDecl] = infoObj;
+                        result[interfaceDecl] = implementationInfo;
                     }
                 }
             }
@@ -56,7 +56,7 @@ namespace EVRARO.ST.Semantic.Services
 
         private static IReadOnlyDictionary<IClassDeclaration, AbstractMethodImplementationInfo> PerformAbstractnessCheckOnClass(IClassDeclaration classDecl)
         {
-            IDictionary<IClassDeclaration, (Location location, IList<IMethodDeclaration> methods)> dictForNonImplementedListing = new Dictionary<IClassDeclaration, (Location, IList<IMethodDeclaration>)>();
+            IDictionary<IClassDeclaration, (Location location, IList<IMethodDeclaration> methods)> notImplementedByClass = new Dictionary<IClassDeclaration, (Location, IList<IMethodDeclaration>)>();
             if (classDecl.ClassModifier == ClassModifier.Abstract)
             {
                 return new Dictionary<IClassDeclaration, AbstractMethodImplementationInfo>();
@@ -64,28 +64,28 @@ namespace EVRARO.ST.Semantic.Services
 
             var abstractMethods = classDecl.GetMethodsFromExtendedTypes().Where(m =>
                 m.MethodModifiers.HasFlag(MethodModifiers.Abstract)).ToArray();
-            var othermethods = classDecl.GetAllMethods().Where(m =>
+            var nonAbstractMethods = classDecl.GetAllMethods().Where(m =>
                 !m.MethodModifiers.HasFlag(MethodModifiers.Abstract)).ToArray();
 
             foreach (var abstractMethod in abstractMethods)
             {
-                if (!othermethods.Any(m => m.IsImplementationOf(abstractMethod)))
+                if (!nonAbstractMethods.Any(m => m.IsImplementationOf(abstractMethod)))
                 {
-                    if (!dictForNonImplementedListing.TryGetValue(abstractMethod.ContainingClass,
-                        out var calcLocationAndLogSet))
+                    if (!notImplementedByClass.TryGetValue(abstractMethod.ContainingClass,
+                        out var locationAndMethods))
                     {
-                        dictForNonImplementedListing[abstractMethod.ContainingClass] = (
+                        notImplementedByClass[abstractMethod.ContainingClass] = (
                             location: abstractMethod.ContainingClass.Location,
                             methods: new List<IMethodDeclaration> {abstractMethod});
                     }
                     else
                     {
-                        calcLocationAndLogSet.methods.Add(abstractMethod);
+                        locationAndMethods.methods.Add(abstractMethod);
                     }
                 }
             }
 
-            return dictForNonImplementedListing.ToDictionary(
+            return notImplementedByClass.ToDictionary(
                 kvp => kvp.Key,
                 kvp => new AbstractMethodImplementationInfo(kvp.Value.location,
                     new ReadOnlyCollection<IMethodDeclaration>(kvp.Value.methods)));
@@ -106,18 +106,18 @@ namespace EVRARO.ST.Semantic.Services
 
             foreach (var interfaceMethod in @interface.GetAllMethodPrototypes())
             {
-                var classImpl = OwnerClassWithInterface();
+                var implementingMethod = FindImplementingMethod();
 
-                if (classImpl == null)
+                if (implementingMethod == null)
                 {
                     notImpl.Add(interfaceMethod);
                 }
                 else
                 {
-                    impl.Add((interfaceMethod, classImpl));
+                    impl.Add((interfaceMethod, implementingMethod));
                 }
 
-                IMethodDeclaration OwnerClassWithInterface()
+                IMethodDeclaration FindImplementingMethod()
                 {
                     IClassDeclaration classDecl = @class;
 

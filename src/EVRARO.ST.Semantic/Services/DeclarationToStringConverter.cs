@@ -32,8 +32,8 @@ namespace EVRARO.ST.Semantic.Services
 
             }
 
-            var hasparameters = callable.Parameters.Count > 0;
-            if (hasparameters)
+            var hasParameters = callable.Parameters.Count > 0;
+            if (hasParameters)
             {
                 sb.AppendLine();
                 foreach (var parametersPerSection in callable.Parameters.GroupBy(p => p.Section))
@@ -55,7 +55,7 @@ namespace EVRARO.ST.Semantic.Services
                 sb.Append(" ");
             }
 
-            if (hasBody || hasparameters)
+            if (hasBody || hasParameters)
             {
                 sb.Append(indent);
             }

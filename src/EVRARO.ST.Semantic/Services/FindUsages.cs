@@ -19,13 +19,13 @@ namespace EVRARO.ST.Semantic.Services
             if (startNode == null) throw new ArgumentNullException(nameof(startNode));
             if (declaration == null) throw new ArgumentNullException(nameof(declaration));
 
-            var filter = new SymbolCollector(symbol =>
+            var collector = new SymbolCollector(symbol =>
                 symbol.Location != Location.None &&
                 symbol.Declaration.Equals(declaration));
 
             var symbols = new Collection<ISymbol>();
 
-            startNode.Accept<ICollection<ISymbol>>(filter, symbols);
+            startNode.Accept<ICollection<ISymbol>>(collector, symbols);
 
             return symbols;
         }

@@ -62,13 +62,13 @@ namespace EVRARO.ST.Semantic.Services
         private static T FindDeepest<T>(
          [NotNull] ISemanticNode startNode,
          [NotNull] Location location,
-         [NotNull] Func<ISemanticNode, (bool ignoreDescendandts, T deepestItem)> selector)
+         [NotNull] Func<ISemanticNode, (bool isMatch, T deepestItem)> selector)
          where T : class
         {
-            var nameOfLocation = location.GetLineSpan().Filename;
+            var fileName = location.GetLineSpan().Filename;
             var position = location.Span.Start;
 
-            foreach (var node in startNode.ChildNodes.Where(n => Equals(n.Location.GetLineSpan().Filename, nameOfLocation)))
+            foreach (var node in startNode.ChildNodes.Where(n => Equals(n.Location.GetLineSpan().Filename, fileName)))
             {
                 T deepestItem = null;
 
@@ -85,7 +85,7 @@ namespace EVRARO.ST.Semantic.Services
             void FindDeepestItem(ISemanticNode node, ref T deepestItem)
             {
                 foreach (var descendantNode in node.ChildNodes
-                    .Where(n => Equals(nameOfLocation, n.Location.GetLineSpan().Filename) && n.Location.Span.IntersectsWith(position)))
+                    .Where(n => Equals(fileName, n.Location.GetLineSpan().Filename) && n.Location.Span.IntersectsWith(position)))
                 {
                     var (isMatch, item) = selector(descendantNode);
 
