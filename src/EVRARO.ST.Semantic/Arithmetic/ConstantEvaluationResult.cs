@@ -94,7 +94,7 @@ namespace EVRARO.ST.Semantic.Arithmetic
         {
             if (ResultType == ExpressionEvalResultType.Untouched)
             {
-                return ((ISemanticExpression)UntouchedConstant!).GetValue<T>();
+                return UntouchedConstant!.GetValue<T>();
             }
             else if (typeof(T) == typeof(decimal))
             {

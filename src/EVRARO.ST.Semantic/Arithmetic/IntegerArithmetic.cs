@@ -8,8 +8,8 @@ namespace EVRARO.ST.Semantic.Arithmetic {
         {
             if (bitwidth < 2) throw new ArgumentOutOfRangeException(nameof(bitwidth));
             if (bitwidth > 64) throw new ArgumentOutOfRangeException(nameof(bitwidth));
-            var mask = unchecked((long)(-1L << (bitwidth - 1)));
-            var highestBit = unchecked((long)(1L << (bitwidth - 1)));
+            var mask = -1L << (bitwidth - 1);
+            var highestBit = 1L << (bitwidth - 1);
             var converted = input.value & ~mask;
             if ((input.value & highestBit) != 0)
             {

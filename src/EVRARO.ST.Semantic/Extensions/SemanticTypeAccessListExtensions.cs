@@ -29,8 +29,7 @@ namespace EVRARO.ST.Semantic.Extensions
                 var typeName = SemanticQualifiedAccess.FromTokens(listElement.Name.Identifiers);
                 if (typeName != null)
                 {
-                    var semantic = new SemanticTypeAccess(typeName, listElement.Name.Location);
-                    qualifiedIdentifiers.Add(semantic);
+                    qualifiedIdentifiers.Add(new SemanticTypeAccess(typeName, listElement.Name.Location));
                 }
             }
 

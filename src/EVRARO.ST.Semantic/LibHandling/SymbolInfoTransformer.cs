@@ -328,7 +328,6 @@ namespace EVRARO.ST.Semantic.LibHandling
                     CreateInitializer(valueTypeAccess.Type, namedValueType.Initializer),
                     CreatePragmas(namedValueType.BaseAttributes.Pragmas))
                 { AccessModifier = (AccessModifier)namedValueType.BaseAttributes.AccessModifier };
-            SemanticTypeAccess typeAccess = valueTypeAccess;
             symbol.Declaration = namedValDecl;
             parent.Add(namedValDecl);
 
@@ -337,7 +336,7 @@ namespace EVRARO.ST.Semantic.LibHandling
             foreach (AX.Languages.Iec.Symbols.V1.NamedValueDeclaration namedValueElement in namedValueType.Values)
             {
                 var valueSymbol = new Symbol(namedValueElement.Name, LibraryLocation);
-                var valueDecl = new Model.Declarations.NamedValueDeclaration(namedValDecl, typeAccess,
+                var valueDecl = new Model.Declarations.NamedValueDeclaration(namedValDecl, valueTypeAccess,
                     valueSymbol, LibraryLocation,
                     CreateInitializer(valueTypeAccess.Type, namedValueElement.Initializer),
                     CreatePragmas(namedValueElement.Pragmas));
@@ -486,7 +485,7 @@ namespace EVRARO.ST.Semantic.LibHandling
             pouSymbol.Declaration = fbDecl;
 
             var fbFields = new List<Field>();
-            var fbVars = new List<IVariableDeclaration> { (IVariableDeclaration)CreateThisVariable(fbDecl, fbDecl) };
+            var fbVars = new List<IVariableDeclaration> { CreateThisVariable(fbDecl, fbDecl) };
             foreach (Variable variable in functionBlockDecl.Variables)
             {
                 VariableDeclaration varDecl = CreateVariableDeclaration(variable, fbDecl, scopeTable);
@@ -656,7 +655,7 @@ namespace EVRARO.ST.Semantic.LibHandling
 
             pouDecl.Variables = varDecls;
             pouDecl.AccessModifier = (AccessModifier)funcSignature.BaseAttributes.AccessModifier;
-            ((PouDeclaration)pouDecl).Type = new CallableTypeDeclaration((IPouDeclaration)pouDecl);
+            pouDecl.Type = new CallableTypeDeclaration(pouDecl);
             return pouDecl;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using EVRARO.ST.Semantic.Model.Declarations.Types.Limits;
 
 namespace EVRARO.ST.Semantic.Literals
 {
@@ -38,7 +39,7 @@ namespace EVRARO.ST.Semantic.Literals
             }
 
             decimal fraction = decimal.Parse("0." + fractionDigits, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
-            return (long)Math.Round(fraction * 1_000_000_000m, MidpointRounding.AwayFromZero);
+            return (long)Math.Round(fraction * DateTimeConstants.SecondInNanos, MidpointRounding.AwayFromZero);
         }
     }
 }

@@ -28,17 +28,17 @@ namespace EVRARO.ST.Semantic.Literals
             }
             GroupCollection groups = match.Groups;
             var result = new HighPrecisionDateTime();
-            var hours = (byte) groups.GetValue("hours", byte.Parse);
+            var hours = groups.GetValue("hours", byte.Parse);
             CheckUpperBound(hours, 23);
             result.Hour = hours;
-            var minutes = (byte) groups.GetValue("minutes", byte.Parse);
+            var minutes = groups.GetValue("minutes", byte.Parse);
             CheckUpperBound(minutes, 59);
             result.Minute = minutes;
-            var seconds = (byte) groups.GetValue("seconds", byte.Parse);
+            var seconds = groups.GetValue("seconds", byte.Parse);
             CheckUpperBound(seconds, 59);
             result.Second = seconds;
             if (!groups["fraction"].Success) { return result; }
-            var fraction = (long) groups.GetValue("fraction", Fraction.GetNanos);
+            var fraction = groups.GetValue("fraction", Fraction.GetNanos);
             CheckUpperBound(fraction, 999_999_999);
             result.Nanosecond = fraction;
             return result;
