@@ -22,9 +22,9 @@ namespace EVRARO.ST.Semantic.Model
         {
             get
             {
-                foreach (ISemanticSubrange caseSelection in CaseList)
+                foreach (ISemanticSubrange subrange in CaseList)
                 {
-                    yield return caseSelection;
+                    yield return subrange;
                 }
 
                 yield return Instructions;

@@ -91,9 +91,9 @@ namespace EVRARO.ST.Semantic.Model
 
         public byte[] GetBytes()
         {
-            if (GetInitializerOfConstant() is ISemanticInitializerExpression ise && ise.Expression.IsConstant && ise.Expression.Type.IsAssignableTo(Type))
+            if (GetInitializerOfConstant() is ISemanticInitializerExpression initializer && initializer.Expression.IsConstant && initializer.Expression.Type.IsAssignableTo(Type))
             {
-                return ConstantSerializer.SerializeValueOfExpression(ise.Expression, Type);
+                return ConstantSerializer.SerializeValueOfExpression(initializer.Expression, Type);
             }
 
             throw new InvalidOperationException();

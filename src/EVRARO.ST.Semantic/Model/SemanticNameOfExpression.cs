@@ -92,9 +92,9 @@ namespace EVRARO.ST.Semantic.Model
         [ItemCanBeNull]
         private static IEnumerable<ISemanticNode> GetAccessors([NotNull] ISemanticNode root)
         {
-            if (root is ISemanticIdentifierAccess accessedSymbol)
+            if (root is ISemanticIdentifierAccess identifierAccess)
             {
-                yield return accessedSymbol;
+                yield return identifierAccess;
             }
             else if (root is ISemanticMemberAccessExpression memberAccess)
             {
@@ -102,9 +102,9 @@ namespace EVRARO.ST.Semantic.Model
                 foreach (var a in GetAccessors(memberAccess.Member))
                     yield return a;
             }
-            else if (root is ISemanticQualifiedEnumAccess memberAccess2)
+            else if (root is ISemanticQualifiedEnumAccess qualifiedEnumAccess)
             {
-                yield return memberAccess2.Value;
+                yield return qualifiedEnumAccess.Value;
             }
             else
             {

@@ -65,8 +65,8 @@ namespace EVRARO.ST.Semantic.Model
             {
                 yield return Identifier;
                 if (Tail != null)
-                    foreach (var access in Tail.Symbols)
-                        yield return access;
+                    foreach (var symbol in Tail.Symbols)
+                        yield return symbol;
             }
         }
     }

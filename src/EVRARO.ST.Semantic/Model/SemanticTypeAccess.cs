@@ -37,11 +37,11 @@ namespace EVRARO.ST.Semantic.Model
         {
             get
             {
-                IEnumerable<ISemanticNode> properties = QualifiedTypeName.Symbols;
+                IEnumerable<ISemanticNode> childNodes = QualifiedTypeName.Symbols;
                 if (Type is IAnonymousTypeDeclaration inlineDeclaration)
-                    properties = properties.Append(inlineDeclaration);
+                    childNodes = childNodes.Append(inlineDeclaration);
 
-                return properties;
+                return childNodes;
             }
         }
 

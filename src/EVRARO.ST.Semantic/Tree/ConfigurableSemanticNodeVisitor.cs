@@ -172,9 +172,9 @@ namespace EVRARO.ST.Semantic.Tree {
 			base.Visit(caseStatement, data);
 		}
 
-		public override void Visit(ISemanticCaseSelection caseStatement, object data) {
-			CallVisitingMethods(caseStatement);
-			base.Visit(caseStatement, data);
+		public override void Visit(ISemanticCaseSelection caseSelection, object data) {
+			CallVisitingMethods(caseSelection);
+			base.Visit(caseSelection, data);
 		}
 
 		public override void Visit(IConditionalInstructionList condInstrList, object data) {
@@ -310,9 +310,9 @@ namespace EVRARO.ST.Semantic.Tree {
 			base.Visit(semanticTypeAccess, data);
 		}
 
-		public override void Visit(IPartialAccessExpression semanticSliceAccessExpression, object data) {
-			CallVisitingMethods(semanticSliceAccessExpression);
-			base.Visit(semanticSliceAccessExpression, data);
+		public override void Visit(IPartialAccessExpression partialAccessExpression, object data) {
+			CallVisitingMethods(partialAccessExpression);
+			base.Visit(partialAccessExpression, data);
 		}
 	}
 }

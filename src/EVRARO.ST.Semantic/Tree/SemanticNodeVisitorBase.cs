@@ -43,8 +43,8 @@ namespace EVRARO.ST.Semantic.Tree
         {
             VisitDeclaration(configurationDeclaration, data);
 
-            foreach (var var in configurationDeclaration.Variables)
-                var.Accept(this, data);
+            foreach (var variable in configurationDeclaration.Variables)
+                variable.Accept(this, data);
 
             foreach (var taskConfig in configurationDeclaration.TaskConfigurations)
                 taskConfig.Accept(this, data);
@@ -105,8 +105,8 @@ namespace EVRARO.ST.Semantic.Tree
             foreach (var import in programDeclaration.Imports)
                 import.Accept(this, data);
 
-            foreach (var var in programDeclaration.Variables)
-                var.Accept(this, data);
+            foreach (var variable in programDeclaration.Variables)
+                variable.Accept(this, data);
 
             programDeclaration.Instructions.Accept(this, data);
         }
@@ -148,8 +148,8 @@ namespace EVRARO.ST.Semantic.Tree
             foreach (var import in functionDeclaration.Imports)
                 import.Accept(this, data);
 
-            foreach (var var in functionDeclaration.Variables)
-                var.Accept(this, data);
+            foreach (var variable in functionDeclaration.Variables)
+                variable.Accept(this, data);
 
             functionDeclaration.Instructions.Accept(this, data);
         }
@@ -162,8 +162,8 @@ namespace EVRARO.ST.Semantic.Tree
             foreach (var import in functionBlockDeclaration.Imports)
                 import.Accept(this, data);
 
-            foreach (var var in functionBlockDeclaration.Variables)
-                var.Accept(this, data);
+            foreach (var variable in functionBlockDeclaration.Variables)
+                variable.Accept(this, data);
 
             functionBlockDeclaration.Instructions.Accept(this, data);
         }
@@ -178,8 +178,8 @@ namespace EVRARO.ST.Semantic.Tree
             foreach (var import in methodDeclaration.Imports)
                 import.Accept(this, data);
 
-            foreach (var var in methodDeclaration.Variables)
-                var.Accept(this, data);
+            foreach (var variable in methodDeclaration.Variables)
+                variable.Accept(this, data);
 
             methodDeclaration.Instructions.Accept(this, data);
         }
@@ -194,8 +194,8 @@ namespace EVRARO.ST.Semantic.Tree
             foreach (var import in methodPrototypeDeclaration.Imports)
                 import.Accept(this, data);
 
-            foreach (var var in methodPrototypeDeclaration.Variables)
-                var.Accept(this, data);
+            foreach (var variable in methodPrototypeDeclaration.Variables)
+                variable.Accept(this, data);
         }
 
         #endregion

@@ -14,10 +14,10 @@ namespace EVRARO.ST.Semantic.Tree
     {
         #region Methods: protected
 
-        protected virtual Exception BuildException<T>(T varType) where T : ISemanticNode
+        protected virtual Exception BuildException<T>(T node) where T : ISemanticNode
         {
             throw new SemanticNotSupportedException(
-                $"The type of semantic node {typeof(T).Name} is not supported at {varType.Location.GetDebuggerDisplay()}.");
+                $"The type of semantic node {typeof(T).Name} is not supported at {node.Location.GetDebuggerDisplay()}.");
         }
 
         #endregion

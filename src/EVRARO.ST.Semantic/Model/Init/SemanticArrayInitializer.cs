@@ -9,9 +9,9 @@ namespace EVRARO.ST.Semantic.Model.Init
 {
 	internal class SemanticArrayInitializer : SemanticNode, ISemanticArrayInitializer
 	{
-		public SemanticArrayInitializer([NotNull] IReadOnlyList<ArrayElementInitializer> initializer, [NotNull] Location location) : base(location)
+		public SemanticArrayInitializer([NotNull] IReadOnlyList<ArrayElementInitializer> elementInitializers, [NotNull] Location location) : base(location)
 		{
-			ElementInitializers = initializer ?? throw new ArgumentNullException(nameof(initializer));
+			ElementInitializers = elementInitializers ?? throw new ArgumentNullException(nameof(elementInitializers));
 		}
 
 		/// <inheritdoc />

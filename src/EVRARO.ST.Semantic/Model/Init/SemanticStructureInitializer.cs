@@ -9,12 +9,12 @@ namespace EVRARO.ST.Semantic.Model.Init
 	internal class SemanticStructureInitializer : SemanticNode, ISemanticStructureInitializer
 	{
 		public SemanticStructureInitializer(
-			[NotNull] IReadOnlyList<ISemanticMemberInitializer> memberInitializer,
+			[NotNull] IReadOnlyList<ISemanticMemberInitializer> memberInitializers,
 			[NotNull] Location location
 		)
 			: base(location)
 		{
-			MemberInitializers = memberInitializer ?? throw new System.ArgumentNullException(nameof(memberInitializer));
+			MemberInitializers = memberInitializers ?? throw new System.ArgumentNullException(nameof(memberInitializers));
 		}
 
 		public bool TryGetScalarMemberValue<T>(string memberName, out T value)
