@@ -1,5 +1,6 @@
 using EVRARO.ST.Semantic.Model.Declarations.Types;
 using EVRARO.ST.Semantic.Tree;
+using EVRARO.ST.Syntax.Tree;
 using AX.Text;
 using JetBrains.Annotations;
 
@@ -18,12 +19,12 @@ namespace EVRARO.ST.Semantic.Model
         {
             switch (toTypeKind)
             {
-                case 179:
-                case 180:
-                case 181:
-                case 182:
-                case 183:
-                case 184:
+                case SyntaxKind.DtKeyword:
+                case SyntaxKind.LdtKeyword:
+                case SyntaxKind.TodKeyword:
+                case SyntaxKind.LtodKeyword:
+                case SyntaxKind.DateKeyword:
+                case SyntaxKind.LdateKeyword:
                     return SemanticUnaryExpressionKind.ConvertDate;
                 default:
                     return SemanticUnaryExpressionKind.Convert;

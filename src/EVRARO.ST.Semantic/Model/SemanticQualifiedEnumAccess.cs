@@ -38,7 +38,7 @@ namespace EVRARO.ST.Semantic.Model
 
         public bool IsConstant => Value.IsConstant;
 
-        public T GetValue<T>() => ((ISemanticExpression)Value).GetValue<T>();
+        public T GetValue<T>() => Value.GetValue<T>();
         
         public byte[] GetBytes() => Value.GetBytes();
 
