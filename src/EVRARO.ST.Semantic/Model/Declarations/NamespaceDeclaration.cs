@@ -13,7 +13,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations {
 	internal sealed class NamespaceDeclaration : ScopeDeclaration, INamespaceDeclaration {
 		[NotNull]
 		[ItemNotNull]
-		private readonly List<IDeclaration> childNodes = new List<IDeclaration>();
+		private readonly List<IDeclaration> declarations = new List<IDeclaration>();
 
 		public IReadOnlyList<IUsingDirective> Imports { get; private set; } = Array.Empty<IUsingDirective>();
 
@@ -31,7 +31,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations {
 			Imports = usingDirectives.Concat(Imports).ToArray();
 		}
 
-		public IReadOnlyCollection<IDeclaration> Declarations => childNodes;
+		public IReadOnlyCollection<IDeclaration> Declarations => declarations;
 
 		public bool IsAbove(INamespaceDeclaration otherNamespace) {
 			if (otherNamespace == null) {
@@ -65,7 +65,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations {
 					yield return c;
 				}
 
-				foreach (var d in childNodes) {
+				foreach (var d in declarations) {
 					yield return d;
 				}
 			}
@@ -74,7 +74,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations {
 		public override void Accept<T>(ISemanticNodeVisitor<T> visitor, T data) => visitor.Visit(this, data);
 
 		public override void Add(IDeclaration declaration) {
-			childNodes.Add(declaration);
+			declarations.Add(declaration);
 			base.Add(declaration);
 		}
 

@@ -48,9 +48,9 @@ namespace EVRARO.ST.Semantic.Model.Declarations.Types
 
                 yield return ValueTypeAccess;
 
-                foreach (var enumValueDeclaration in Values)
+                foreach (var namedValueDeclaration in Values)
                 {
-                    yield return enumValueDeclaration;
+                    yield return namedValueDeclaration;
                 }
             }
         }

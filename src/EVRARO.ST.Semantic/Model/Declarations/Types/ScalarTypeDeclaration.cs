@@ -73,7 +73,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations.Types
          || ImplicitConvertibleTypes.Contains(other)
          || IsCompatibleNamedValue(other);
         private bool IsAnyCharToAnyStringType(ITypeDeclaration other) =>
-            IsOfGenericType(GenericDataType.AnyChar) && other.Type is IStringTypeDeclaration type && type.CharType.IsEqualType(this);
+            IsOfGenericType(GenericDataType.AnyChar) && other.Type is IStringTypeDeclaration stringType && stringType.CharType.IsEqualType(this);
 
     }
 }

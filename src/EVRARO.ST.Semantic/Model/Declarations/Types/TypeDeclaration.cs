@@ -35,8 +35,8 @@ internal abstract class TypeDeclaration(
     /// <inheritdoc />
     public override INamespaceDeclaration ContainingNamespace => ContainingScope switch
     {
-        INamespaceDeclaration thisNs => thisNs,
-        IDeclaration thisDecl => thisDecl.ContainingNamespace,
+        INamespaceDeclaration containingNamespace => containingNamespace,
+        IDeclaration containingDeclaration => containingDeclaration.ContainingNamespace,
         _ => null
     };
 
@@ -124,12 +124,12 @@ internal abstract class TypeDeclaration(
 
         foreach (ISemanticTypeAccess extendedType in ExtendedTypeAccesses)
         {
-            AddSemanticTypeAccesses(extendedType.Type, allTypes);
+            AddWithBaseTypes(extendedType.Type, allTypes);
         }
 
         return allTypes;
 
-        void AddSemanticTypeAccesses(ITypeDeclaration type, ISet<ITypeDeclaration> allBaseTypes)
+        void AddWithBaseTypes(ITypeDeclaration type, ISet<ITypeDeclaration> allBaseTypes)
         {
             if (type == null)
             {
@@ -143,7 +143,7 @@ internal abstract class TypeDeclaration(
 
             foreach (ISemanticTypeAccess extendedType in type.ExtendedTypeAccesses)
             {
-                AddSemanticTypeAccesses(extendedType.Type, allBaseTypes);
+                AddWithBaseTypes(extendedType.Type, allBaseTypes);
             }
         }
     }
@@ -151,24 +151,24 @@ internal abstract class TypeDeclaration(
     /// <inheritdoc />
     public IReadOnlyCollection<IInterfaceDeclaration> GetAllImplementedInterfaces()
     {
-        var allTypes = new HashSet<IInterfaceDeclaration>();
+        var allInterfaces = new HashSet<IInterfaceDeclaration>();
 
         foreach (ISemanticTypeAccess implementedInterface in ImplementedInterfaces)
         {
-            AddSemanticTypeAccesses(implementedInterface.Type, allTypes);
+            AddWithExtendedInterfaces(implementedInterface.Type, allInterfaces);
         }
 
         foreach (ITypeDeclaration extendedType in GetAllExtendedTypes())
         {
             foreach (ISemanticTypeAccess implementedInterface in extendedType.ImplementedInterfaces)
             {
-                AddSemanticTypeAccesses(implementedInterface.Type, allTypes);
+                AddWithExtendedInterfaces(implementedInterface.Type, allInterfaces);
             }
         }
 
-        return allTypes;
+        return allInterfaces;
 
-        void AddSemanticTypeAccesses(ITypeDeclaration type, ISet<IInterfaceDeclaration> allImplementedInterfaces)
+        void AddWithExtendedInterfaces(ITypeDeclaration type, ISet<IInterfaceDeclaration> allImplementedInterfaces)
         {
             if (type is IInterfaceDeclaration interfaceDeclaration)
             {
@@ -179,7 +179,7 @@ internal abstract class TypeDeclaration(
 
                 foreach (var extendedInterface in interfaceDeclaration.ExtendedInterfaces)
                 {
-                    AddSemanticTypeAccesses(extendedInterface.Type, allImplementedInterfaces);
+                    AddWithExtendedInterfaces(extendedInterface.Type, allImplementedInterfaces);
                 }
             }
         }
@@ -188,12 +188,12 @@ internal abstract class TypeDeclaration(
     /// <inheritdoc />
     public IReadOnlyCollection<IInterfaceDeclaration> GetAllImplementedInterfacesUniquely()
     {
-        var allDeclarations = GetAllImplementedInterfaces().ToArray();
+        var allInterfaces = GetAllImplementedInterfaces().ToArray();
         var uniqueInterfaces = new List<IInterfaceDeclaration>();
 
-        foreach (IInterfaceDeclaration itf in allDeclarations)
+        foreach (IInterfaceDeclaration itf in allInterfaces)
         {
-            if (!allDeclarations.Any(i => !i.IsEqualType(itf) && i.Extends(itf)))
+            if (!allInterfaces.Any(i => !i.IsEqualType(itf) && i.Extends(itf)))
             {
                 uniqueInterfaces.Add(itf);
             }
@@ -205,7 +205,7 @@ internal abstract class TypeDeclaration(
     private static bool ExtendsIntern(
         [NotNull] [ItemNotNull] IEnumerable<ISemanticTypeAccess> types,
         [NotNull] [ItemNotNull] ISet<ITypeDeclaration> allBaseTypes,
-        [NotNull] ITypeDeclaration @interface)
+        [NotNull] ITypeDeclaration targetType)
     {
         foreach (ISemanticTypeAccess extendedInterfaceAccess in types)
         {
@@ -216,12 +216,12 @@ internal abstract class TypeDeclaration(
                 continue;
             }
 
-            if (@interface switch
+            if (targetType switch
             {
                 // case for interface implementation 
                 var itf when itf.IsEqualType(extendedInterface) => true,
                 // case for inheritance or transitive interface implementation
-                var _ when ExtendsIntern(extendedInterface.ExtendedTypeAccesses, allBaseTypes, @interface) => true,
+                var _ when ExtendsIntern(extendedInterface.ExtendedTypeAccesses, allBaseTypes, targetType) => true,
                 _ => false
             })
             {

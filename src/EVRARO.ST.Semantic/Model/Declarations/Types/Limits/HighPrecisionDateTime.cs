@@ -104,9 +104,9 @@ public class HighPrecisionDateTime : IComparable<HighPrecisionDateTime>, IConver
     private void SetNanosSinceEpoch(decimal nanos)
     {
         long totalTicks = (long)Math.Floor(nanos / TicksToNanos);
-        long secondsPastEpoch = TicksToEpoch + totalTicks;
+        long dateTimeTicks = TicksToEpoch + totalTicks;
 
-        var converted = new DateTime(secondsPastEpoch, DateTimeKind.Utc);
+        var converted = new DateTime(dateTimeTicks, DateTimeKind.Utc);
         AssignDate(converted);
         AssignTime(converted, (long)((nanos % 1_000_000_000 + 1_000_000_000) % 1_000_000_000));
     }
