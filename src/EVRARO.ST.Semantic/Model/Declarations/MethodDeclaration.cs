@@ -54,8 +54,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations {
 		public override void Accept<T>(ISemanticNodeVisitor<T> visitor, T data) => visitor.Visit(this, data);
 
 		private bool CompareSignature([NotNull] IPouDeclaration other, PouSignatureComparer.Options options = PouSignatureComparer.Options.Default) {
-			PouSignatureComparer comparer = new PouSignatureComparer(options);
-			return comparer.Equals(this, other);
+			return new PouSignatureComparer(options).Equals(this, other);
 		}
 	}
 }

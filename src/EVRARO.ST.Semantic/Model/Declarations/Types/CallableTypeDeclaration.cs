@@ -136,8 +136,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations.Types
 
             _ = stringBuilder.Append(")");
 
-            var printableSignature = stringBuilder.ToString();
-            return printableSignature;
+            return stringBuilder.ToString();
         }
     }
 }

@@ -63,7 +63,7 @@ namespace EVRARO.ST.Semantic.Model.Declarations.Types
         /// <inheritdoc />
         public ScalarDataTypeBounds<T> GetBounds<T>() => (ScalarDataTypeBounds<T>) (object) Bounds;
 
-        private static ScalarDataTypeBounds<decimal> Bounds { get; } = new(decimal.Zero, new decimal(1024));
+        private static ScalarDataTypeBounds<decimal> Bounds { get; } = new(decimal.Zero, 1024m);
 
         /// <inheritdoc />
         public byte[] GetDefaultValueBytes() => ConstantSerializer.Serialize(Bounds.Default, this);

@@ -30,16 +30,16 @@ public class HighPrecisionDateTime : IComparable<HighPrecisionDateTime>, IConver
     public byte Second { get; set; }
     public int Millisecond
     {
-        get => (int)(Nanosecond / 1000000L);
-        set => Nanosecond = value * 1000000L;
+        get => (int)(Nanosecond / DateTimeConstants.MillisInNanos);
+        set => Nanosecond = value * DateTimeConstants.MillisInNanos;
     }
 
     public long Nanosecond { get; set; }
 
     public decimal Timestamp
     {
-        get => GetNanosSinceEpoch() / 1_000_000;
-        set => SetNanosSinceEpoch(value * 1_000_000);
+        get => GetNanosSinceEpoch() / DateTimeConstants.MillisInNanos;
+        set => SetNanosSinceEpoch(value * DateTimeConstants.MillisInNanos);
     }
     public decimal HighPrecisionTimestamp
     {
@@ -55,14 +55,12 @@ public class HighPrecisionDateTime : IComparable<HighPrecisionDateTime>, IConver
 
     public void SetTimeInMillis(int millis)
     {
-        var temp = new HighPrecisionDateTime { Timestamp = millis };
-        AssignTime(temp);
+        AssignTime(new HighPrecisionDateTime { Timestamp = millis });
     }
 
     public void SetTimeInNanos(long nanos)
     {
-        var temp = new HighPrecisionDateTime { HighPrecisionTimestamp = nanos };
-        AssignTime(temp);
+        AssignTime(new HighPrecisionDateTime { HighPrecisionTimestamp = nanos });
     }
 
     public bool IsValid(decimal minNanos, decimal maxNanos)
@@ -92,8 +90,7 @@ public class HighPrecisionDateTime : IComparable<HighPrecisionDateTime>, IConver
 
     private bool IsExistingDate()
     {
-        int days = DateTime.DaysInMonth(Year, Month);
-        return Day <= days;
+        return Day <= DateTime.DaysInMonth(Year, Month);
     }
 
     private decimal GetNanosSinceEpoch()
@@ -108,7 +105,7 @@ public class HighPrecisionDateTime : IComparable<HighPrecisionDateTime>, IConver
 
         var converted = new DateTime(dateTimeTicks, DateTimeKind.Utc);
         AssignDate(converted);
-        AssignTime(converted, (long)((nanos % 1_000_000_000 + 1_000_000_000) % 1_000_000_000));
+        AssignTime(converted, (long)((nanos % DateTimeConstants.SecondInNanos + DateTimeConstants.SecondInNanos) % DateTimeConstants.SecondInNanos));
     }
 
     private void AssignDate(DateTime dateTime)
@@ -139,8 +136,7 @@ public class HighPrecisionDateTime : IComparable<HighPrecisionDateTime>, IConver
     {
         var epochDate = NewEpochDate();
         var actual = NewDate();
-        var daysPastEpoch = (int)Math.Floor((actual - epochDate).TotalDays);
-        return daysPastEpoch;
+        return (int)Math.Floor((actual - epochDate).TotalDays);
     }
 
     private void SetDaysSinceEpoch(int days)
