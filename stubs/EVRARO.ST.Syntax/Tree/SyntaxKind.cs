@@ -230,7 +230,7 @@ namespace EVRARO.ST.Syntax.Tree
 
         #endregion
 
-        #region Elementary type keywords (values fixed: the semantic checks switch on 179..203)
+        #region Elementary type keywords
 
         /// <summary><c>DT</c>, <c>DATE_AND_TIME</c> (and <c>TO_DT</c>).</summary>
         public const int DtKeyword = 179;
