@@ -226,7 +226,7 @@ internal class PouDeclBuilder
         var thisVariable = DeclareThisVariable(interfaceDeclaration, methodPrototype);
         var returnVariable = DeclareReturnVariableIfRequired(methodPrototypeSyntax.ReturnType, methodPrototype);
         var variables = methodPrototypeSyntax.Declarations.NonErroneousNodes(NonErroneousNodesOptions.Direct)
-                                                  .DeclareVariablesInSections(methodPrototype, InitializerBuilder, ExpressionBuilder, true).ToList();
+                                             .DeclareVariablesInSections(methodPrototype, InitializerBuilder, ExpressionBuilder, true).ToList();
         if (returnVariable != null)
             variables.Add(returnVariable);
         variables.Insert(0, thisVariable);

@@ -86,9 +86,9 @@ namespace EVRARO.ST.Semantic.Checks
             {
                 (Location location, string message)[] entries = messages.ToArray();
                 DiagnosticRelatedInformation[] related = entries.Skip(1)
-                                                             .Select(l => new DiagnosticRelatedInformation(
-                                                                          l.location, l.message))
-                                                             .ToArray();
+                                                                .Select(l => new DiagnosticRelatedInformation(
+                                                                             l.location, l.message))
+                                                                .ToArray();
                 Diagnostic diag = new Diagnostic(
                     entries[0].location,
                     entries[0].message,
